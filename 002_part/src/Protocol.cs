@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// Contract every network backend implements. Each Message method carries one game event to the
+/// other side.
+/// </summary>
+public interface Protocol {
+	string GetName();
+
+	void MessageCreateOverTimeGame(string w, string l);
+	void MessagePlayerReceive(bool isDone, bool isThrown, bool wasSwatted, bool didBounce, Vector3 position);
+	/// <summary>
+	/// The time argument travels with the physics state so the receiver can place the ball at the
+	/// moment it was sent.
+	/// </summary>
+	void MessageUpdateBallPosition(Vector3 position, Quaternion rotation, Vector3 velocity, Vector3 angularVelocity, float time);
+	void MessageHolding(Vector3 position);
+	void MessageThrowBall(string playerName, Vector3 force, Vector3 position, float time);
+	void MessageSwatBall(Vector3 force);
+	void MessageSinkCup(string throwerName, string opponentName, string cupName, bool wasFromThrow);
+	/// <summary>
+	/// Takes four fixed player slots. Slots beyond numberOfPlayers still have to be passed.
+	/// </summary>
+	void MessageSetUpMatch(	int cupStyle, int numberOfPlayers,
+		int playerReracks1, int playerReracks2, int playerReracks3, int playerReracks4, 
+		int playerAIDifficulty1, int playerAIDifficulty2, int playerAIDifficulty3, int playerAIDifficulty4, 
+		bool playerIsHuman1, bool playerIsHuman2, bool playerIsHuman3, bool playerIsHuman4);
+	void MessageLostTheGame(string target);
+	void MessageWonTheGame(string target);
+	void MessageEndTurn(string target);
+	void MessageStartTurn(string target);
+	void MessageShootRebuttleShots(string target);
+	void MessageResetShotCount(string target);
+	void MessageGotBounceTableShot(string target);
+	void MessageIgnoreCupsWithTag(string target);
+	void MessageResetForTurn(Vector3 target);
+	void MessageRerack(string target);
+	void MessageSetState(string state);
+	void MessageSetWinnerAndLoser(string w, string l);
+	void MessageAddGameInfo(string message, bool immediate);
+	void MessageSetPlayerNameAndScore(string gameObjectName, string playerName, int score);
+	/// <summary>
+	/// Sends the right player's sixteen stats followed by the left player's, in the same order.
+	/// Both sides must list them identically.
+	/// </summary>
+	void MessageSetGameOver(int rightPlayer1score, int rightPlayer1gamesPlayed, int rightPlayer1gamesWon, int rightPlayer1overTimesPlayed, int rightPlayer1overTimesWon, int rightPlayer1lastComputerVS, bool rightPlayer1lastComputerWin, int rightPlayer1shots, int rightPlayer1lobShots, int rightPlayer1lobSuccessShots, int rightPlayer1throwShots, int rightPlayer1throwSuccessShots, int rightPlayer1bounceShots, int rightPlayer1bounceSuccessShots, int rightPlayer1greatShots, int rightPlayer1excellentShots, 
+		int leftPlayer1score, int leftPlayer1gamesPlayed, int leftPlayer1gamesWon, int leftPlayer1overTimesPlayed, int leftPlayer1overTimesWon, int leftPlayer1lastComputerVS, bool leftPlayer1lastComputerWin, int leftPlayer1shots, int leftPlayer1lobShots, int leftPlayer1lobSuccessShots, int leftPlayer1throwShots, int leftPlayer1throwSuccessShots, int leftPlayer1bounceShots, int leftPlayer1bounceSuccessShots, int leftPlayer1greatShots, int leftPlayer1excellentShots);
+	void MessageForfeit();
+	void MessageDisconnect();
+	void MessageDisconnected();
+	/// <summary>
+	/// The @ prefix lets the C# keyword "is" be used as a parameter name.
+	/// </summary>
+	void MessageSetOpponentIsServer(bool @is, float time);
+	void MessageChangeTexture(string @object, string texture);
+
+	/// <summary>
+	/// Connection and lobby calls follow, kept apart from the game messages.
+	/// </summary>
+	string GetFriendlyName();
+	void SetIsConnected(bool @is);
+	void CreateServer(string name, string password);
+	/// <summary>
+	/// Read after CreateServer to learn why the server could not be created.
+	/// </summary>
+	string GetCreateServerError();
+	bool IsConnected();
+	void JoinLobby();
+}

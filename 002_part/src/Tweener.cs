@@ -1,0 +1,6 @@
+using UnityEngine;
+using SmartFoxClientAPI;
+
+[System.Serializable]
+public class Tweener : MonoBehaviour {
+}
