@@ -40,7 +40,7 @@ public class AIPlayer : Player {
 			powerArrayAI = GetPowerArrayAI(2);
 	}
 	
-	public override Vector3 GetDrunkAccuracy () {
+	public virtual Vector3 GetDrunkAccuracy () {
 		Vector3 drunkVect;
 		// Difficulty 10 always aims without drunk scatter.
 		if (intelligenceAI == 10)
@@ -58,7 +58,7 @@ public class AIPlayer : Player {
 		return drunkVect;
 	}
 	
-	public override void SetAIDifficulty (int hardness) {
+	public virtual void SetAIDifficulty (int hardness) {
 		intelligenceAI = hardness;
 
 		// Indexed by difficulty, so difficulty must be in 0..10. Difficulty 0 gives a box of ±50,
@@ -67,7 +67,7 @@ public class AIPlayer : Player {
 		offsetBoxAI = boxOffAI[intelligenceAI];
 	}
 	
-	public override void RemoveFromPowerArrayAI (GameObject cupRemoveObj) {
+	public virtual void RemoveFromPowerArrayAI (GameObject cupRemoveObj) {
 		if (cupRemoveObj == null)
 			return;
 		
@@ -133,7 +133,7 @@ public class AIPlayer : Player {
 		StartCoroutine(RunAI());
 	}
 	
-	public override IEnumerator RunAI () {
+	public virtual IEnumerator RunAI () {
 		Vector3 offsetBox = new Vector3();
 		
 		// Swatting is only considered during the opponent's turn, after their ball has bounced and
@@ -298,7 +298,7 @@ public class AIPlayer : Player {
 	/// Returns the aim vectors for a formation of the given size as three concatenated bands of
 	/// that size. Sizes other than 10, 6, 4, 3 and 2 return null.
 	/// </summary>
-	public override List<Vector3> GetPowerArrayAI (int cups) {
+	public virtual List<Vector3> GetPowerArrayAI (int cups) {
 		if(cups == 10) {
 			List<Vector3> p1 = null;
 			List<Vector3> p2 = null;
@@ -439,7 +439,7 @@ public class AIPlayer : Player {
 		maxReracksAI = numReracks;
 	}
 	
-	public override void RemoveOpponentCupAI () {
+	public virtual void RemoveOpponentCupAI () {
 		if (canRemoveOpponentCup) {
 			GameObject[] oppCups = null;
 			if (isOnLeftSideOfTable)
@@ -488,7 +488,7 @@ public class AIPlayer : Player {
 		canRemoveOpponentCup = false;
 	}
 	
-	public override int GetAIDifficulty () {
+	public virtual int GetAIDifficulty () {
 		return intelligenceAI;
 	}
 	
@@ -498,6 +498,6 @@ public class AIPlayer : Player {
 		myLastCupSank = cup;
 	}
 	
-	public override void Main () {
+	public virtual void Main () {
 	}
 }

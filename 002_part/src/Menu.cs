@@ -201,6 +201,18 @@ public class Menu : MonoBehaviour
 
 
 
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+    }
+
+    public virtual void SetNetworkState(bool on)
+    {
+    }
+
     public virtual void Main()
     {
     }

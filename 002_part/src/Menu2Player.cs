@@ -205,7 +205,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         menuController.EndGroup();
     }
 
-    public override void DrawBlueTooth()
+    public virtual void DrawBlueTooth()
     {
         if (lastTypeOfTwoPlayer != typeOfTwoPlayer)
         {
@@ -228,7 +228,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         }
     }
 
-    public override void DrawNetworkPopup()
+    public virtual void DrawNetworkPopup()
     {
         if (!(isConnectedToInternet))
         {
@@ -248,7 +248,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         }
     }
 
-    public override void DrawPassAndPlay()
+    public virtual void DrawPassAndPlay()
     {
         if (lastTypeOfTwoPlayer != typeOfTwoPlayer)
         {
@@ -260,7 +260,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         defaultPlayer2Name = UnityEngine.GUI.TextField(Animations.SineInFromRight(generic2PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer2Name, 25, menuData.guiSkin.textField);
     }
 
-    public override void DrawNetworked()
+    public virtual void DrawNetworked()
     {
         if (lastTypeOfTwoPlayer != typeOfTwoPlayer)
         {
@@ -289,13 +289,13 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         }
     }
 
-    public override void DrawRandomMatch()
+    public virtual void DrawRandomMatch()
     {
         UnityEngine.GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = UnityEngine.GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
     }
 
-    public override void DrawFindMatch()
+    public virtual void DrawFindMatch()
     {
         UnityEngine.GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = UnityEngine.GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
@@ -411,7 +411,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         UnityEngine.GUI.EndScrollView();
     }
 
-    public override void DrawJoinMatch()
+    public virtual void DrawJoinMatch()
     {
         UnityEngine.GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = UnityEngine.GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
@@ -423,7 +423,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         serverPassword = UnityEngine.GUI.TextField(Animations.SineInFromRight(findOrCreatePasswordTextField[menuController.GetResolutionIndex()], animationFrame), serverPassword, 25, menuData.guiSkin.textField);
     }
 
-    public override void DrawCreateMatch()
+    public virtual void DrawCreateMatch()
     {
         UnityEngine.GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = UnityEngine.GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);

@@ -167,7 +167,7 @@ public class MenuGameOver : MenuStats
     /// deleted first, so remote profiles do not outlive the match. Both objects must exist, or
     /// GetComponent fails on a null.
     /// </summary>
-    public override void CleanUp()
+    public virtual void CleanUp()
     {
         Player leftPlayer = ((Player)GameObject.Find("LeftPlayer1").GetComponent(typeof(Player)) as Player);
         if (leftPlayer.IsAcrossNetwork())

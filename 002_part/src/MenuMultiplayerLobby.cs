@@ -428,7 +428,7 @@ public class MenuMultiplayerLobby : Menu {
 		StartCoroutine(webController.RetrieveVersionInfo());
 	}
 
-	public override void DrawErrorBox(string title, string desc) {
+	public virtual void DrawErrorBox(string title, string desc) {
 		GUI.Box(Animations.SineInFromRight(errorBox[menuController.GetResolutionIndex()], animationFrame), string.Empty, menuData.guiSkin.customStyles[4]);
 		GUI.Label(Animations.SineInFromRight(errorTitle[menuController.GetResolutionIndex()], animationFrame), title, menuData.guiSkin.label);
 		GUI.Label(Animations.SineInFromRight(errorText[menuController.GetResolutionIndex()], animationFrame), desc, menuData.guiSkin.label);
@@ -437,7 +437,7 @@ public class MenuMultiplayerLobby : Menu {
 		}
 	}
 
-	public override void DrawUserList() {
+	public virtual void DrawUserList() {
 		Rect scrollRect = usersScrollBox[menuController.GetResolutionIndex()];
 		GUI.Box(Animations.SineInFromRight(usersTitle[menuController.GetResolutionIndex()], animationFrame), "Users", menuData.guiSkin.customStyles[4]);
 		// The content height leaves space for two extra rows of 25 beyond the users; row 0 is left
@@ -465,7 +465,7 @@ public class MenuMultiplayerLobby : Menu {
 		}
 	}
 
-	public override void DrawRoomsList(bool showGames) {
+	public virtual void DrawRoomsList(bool showGames) {
 		Rect	labelRect	= usersScrollBox[menuController.GetResolutionIndex()];
 		string[] array = null;
 		string[] array2 = null;
@@ -526,7 +526,7 @@ public class MenuMultiplayerLobby : Menu {
 		roomSelection = -1;
 	}
 
-	public override void DrawChatBox() {
+	public virtual void DrawChatBox() {
 		if (!RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null)) {
 			if (smartFox.LastJoinedRoom.IsGame) {
 				GUI.Box(Animations.SineInFromRight(chatBoxTitle[menuController.GetResolutionIndex()], animationFrame), "Game Over Chat", menuData.guiSkin.customStyles[4]);
@@ -556,7 +556,7 @@ public class MenuMultiplayerLobby : Menu {
 		}
 	}
 
-	public override void DrawSendMessage() {
+	public virtual void DrawSendMessage() {
 		newMessage = GUI.TextField(Animations.SineInFromRight(sendMessageTextField[menuController.GetResolutionIndex()], animationFrame), newMessage, 50, menuData.guiSkin.textField);
 		// GUI.TextField puts a newline into the text when Enter is pressed, so Enter counts as a
 		// press of Send.
@@ -787,7 +787,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// because of firstRun, and every later one processes them. Events are only handled through
 	/// ProcessEvents here, so all handlers run on the main thread.
 	/// </summary>
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 		if (running) {
 			if (!RuntimeServices.EqualityOperator(smartFox, null)) {
 				if (firstRun) {
@@ -808,7 +808,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// Only a successful connection moves on to login. A failure clears isAttemptingToConnect, so
 	/// OnGUI tries again on the next frame.
 	/// </summary>
-	public override void OnConnection(BaseEvent evt) {
+	public virtual void OnConnection(BaseEvent evt) {
 		bool success = false;
 		string errorMessage = string.Empty;
 		if (!RuntimeServices.EqualityOperator(evt.Params["success"], null)) {
@@ -828,7 +828,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// A loss of connection is ignored during a logout, and for 4 s after Reset, through
 	/// AllowDisconnectAfter.
 	/// </summary>
-	public override void OnConnectionLost(BaseEvent evt) {
+	public virtual void OnConnectionLost(BaseEvent evt) {
 		if (!isLoggingOut) {
 			GameController gameController = (GameController)((GameObject.Find("GameControl").GetComponent(typeof(GameController)) as GameController));
 			if (canDisconnect) {
@@ -846,7 +846,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// Login success is assumed when no "success" parameter is present. UDP is started next, and
 	/// PrepareLobby runs from OnUdpInit.
 	/// </summary>
-	public override void OnLogin(BaseEvent evt) {
+	public virtual void OnLogin(BaseEvent evt) {
 		if (RuntimeServices.EqualityOperator(evt, null) || RuntimeServices.EqualityOperator(evt.Params, null) || RuntimeServices.EqualityOperator(smartFox, null) || RuntimeServices.EqualityOperator(serverPort, null) || serverName == null) {
 			return;
 		}
@@ -871,7 +871,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// A UDP failure stops the lobby from opening and shows the server message. Without a "success"
 	/// key, the lobby opens.
 	/// </summary>
-	public override void OnUdpInit(BaseEvent evt) {
+	public virtual void OnUdpInit(BaseEvent evt) {
 		if (evt.Params.ContainsKey("success") && !bool.Parse(((object)evt.Params["success"]).ToString())) {
 			loginErrorMessage = ((object)evt.Params["errorMessage"]).ToString();
 		} else {
@@ -883,7 +883,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// Listeners are removed before Disconnect, so the disconnect does not send events back into
 	/// this menu.
 	/// </summary>
-	public override void DoLogout() {
+	public virtual void DoLogout() {
 		isLoggedIn = false;
 		isAttemptingToLogIn = false;
 		isJoining = false;
@@ -896,21 +896,21 @@ public class MenuMultiplayerLobby : Menu {
 		menuController.SetMenu("Multiplayer");
 	}
 
-	public override void OnLogout(BaseEvent evt) {
+	public virtual void OnLogout(BaseEvent evt) {
 		DoLogout();
 		StopAllCoroutines();
 	}
 
-	public override IEnumerator ForceLogout(float time) {
+	public virtual IEnumerator ForceLogout(float time) {
 		yield return new WaitForSeconds(time);
 		DoLogout();
 	}
 
-	public override void OnDebugMessage(BaseEvent evt) {
+	public virtual void OnDebugMessage(BaseEvent evt) {
 		string message = ((object)evt.Params["message"]).ToString();
 	}
 
-	public override void OnJoinRoomError(BaseEvent evt) {
+	public virtual void OnJoinRoomError(BaseEvent evt) {
 		string errorMessage = ((object)evt.Params["errorMessage"]).ToString();
 		loginErrorMessage = errorMessage;
 		Debug.Log(loginErrorMessage);
@@ -920,7 +920,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// <summary>
 	/// Each join clears the chat. Lobby rooms then run PrepareLobby, which rebuilds the room list.
 	/// </summary>
-	public override void OnJoinRoom(BaseEvent evt) {
+	public virtual void OnJoinRoom(BaseEvent evt) {
 		Debug.Log("ALL IS GOOD IN THE HOOD");
 		Room room = evt.Params["room"] as Room;
 		currentActiveRoom = room;
@@ -935,21 +935,21 @@ public class MenuMultiplayerLobby : Menu {
 		}
 	}
 
-	public override void CreateNewMatch(int id) {
+	public virtual void CreateNewMatch(int id) {
 		sfsProtocol.SetCurrentRoom(id);
 		MenuController menuController = (MenuController)((GameObject.Find("MenuControl").GetComponent(typeof(MenuController)) as MenuController));
 		menuController.SetUpMatch(false, false);
 		menuController.SetMenu("Playing");
 	}
 
-	public override void OnCreateRoomError(BaseEvent evt) {
+	public virtual void OnCreateRoomError(BaseEvent evt) {
 		string errorMessage = ((object)evt.Params["errorMessage"]).ToString();
 		loginErrorMessage = errorMessage;
 		Debug.Log(loginErrorMessage);
 		hasHadError = true;
 	}
 
-	public override void OnUserEnterRoom(BaseEvent evt) {
+	public virtual void OnUserEnterRoom(BaseEvent evt) {
 		User user = evt.Params["user"] as User;
 		AddMessage(user.Name + " joined room\n");
 	}
@@ -959,14 +959,14 @@ public class MenuMultiplayerLobby : Menu {
 		AddMessage(user.Name + " left room\n");
 	}
 
-	public override void OnRoomAdded(BaseEvent evt) {
+	public virtual void OnRoomAdded(BaseEvent evt) {
 		Room room = evt.Params["room"] as Room;
 		if (room.IsGame) {
 			SetupRoomList();
 		}
 	}
 
-	public override void OnUserCountChange(BaseEvent evt) {
+	public virtual void OnUserCountChange(BaseEvent evt) {
 		if (RuntimeServices.EqualityOperator(evt, null) || RuntimeServices.EqualityOperator(evt.Params, null) || !evt.Params.ContainsKey("room") || RuntimeServices.EqualityOperator(evt.Params["room"], null) || RuntimeServices.EqualityOperator(smartFox, null)) {
 			return;
 		}
@@ -980,23 +980,23 @@ public class MenuMultiplayerLobby : Menu {
 		}
 	}
 
-	public override void OnRoomDeleted(BaseEvent evt) {
+	public virtual void OnRoomDeleted(BaseEvent evt) {
 		SetupRoomList();
 	}
 
-	public override void OnPublicMessage(BaseEvent evt) {
+	public virtual void OnPublicMessage(BaseEvent evt) {
 		string message = ((object)evt.Params["message"]).ToString();
 		User user = evt.Params["sender"] as User;
 		AddMessage(user.Name + ": " + message + "\n");
 	}
 
-	public override void OnPrivateMessage(BaseEvent evt) {
+	public virtual void OnPrivateMessage(BaseEvent evt) {
 		string message = ((object)evt.Params["message"]).ToString();
 		User user = evt.Params["sender"] as User;
 		AddMessage("[PRIVATE MESSAGE] " + user.Name + ": " + message + "\n");
 	}
 
-	public override void OnAdminMessage(BaseEvent evt) {
+	public virtual void OnAdminMessage(BaseEvent evt) {
 		string message = ((object)evt.Params["message"]).ToString();
 		User user = evt.Params["sender"] as User;
 		AddMessage("[ADMIN MESSAGE] " + user.Name + ": " + message + "\n");
@@ -1007,7 +1007,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// the first newline) is removed before the new one is added. Every message must end in "\n"
 	/// for this trimming to stay in step.
 	/// </summary>
-	public override void AddMessage(string message) {
+	public virtual void AddMessage(string message) {
 		Monitor.Enter(messagesLocker);
 		numberOfMessages++;
 		if (numberOfMessages > maxMessages) {
@@ -1024,7 +1024,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// <summary>
 	/// Sets hasHadError so the next timed refresh only shows "Retrying".
 	/// </summary>
-	public override void OnLoginError(BaseEvent evt) {
+	public virtual void OnLoginError(BaseEvent evt) {
 		isAttemptingToLogIn = false;
 		hasHadError = true;
 		loginErrorMessage = ((object)evt.Params["errorMessage"]).ToString();
@@ -1124,7 +1124,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// creates a new lobby named with the version prefix, lobbyRoomName and a growing counter, for
 	/// example prefix + "Room " + 2.
 	/// </summary>
-	public override void JoinOrCreateLobby() {
+	public virtual void JoinOrCreateLobby() {
 		bool flag = false;
 		for (int i = 0; i < ((System.Array)chatServerRoomStrings).Length; i++) {
 			// The threshold leaves room for users who are already joining; a lobby at 38 of 50
@@ -1196,7 +1196,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// canReset guards against re-entry. If a room is already joined, it only rejoins or creates a
 	/// lobby; otherwise it drops the connection, replaces the client and clears every state flag.
 	/// </summary>
-	public override void Reset() {
+	public virtual void Reset() {
 		if (!canReset) {
 			return;
 		}
@@ -1238,7 +1238,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// Fills the log with maxMessages empty lines. Through the trimming in AddMessage, this pushes
 	/// every older line out of view.
 	/// </summary>
-	public override void ClearChatLog() {
+	public virtual void ClearChatLog() {
 		for (int i = 0; i < maxMessages; i++) {
 			AddMessage("\n");
 		}
@@ -1253,7 +1253,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// <summary>
 	/// Keeps OnConnectionLost from acting for the given number of seconds after a reset.
 	/// </summary>
-	public override IEnumerator AllowDisconnectAfter(float time) {
+	public virtual IEnumerator AllowDisconnectAfter(float time) {
 		canDisconnect = false;
 		yield return new WaitForSeconds(time);
 		canDisconnect = true;

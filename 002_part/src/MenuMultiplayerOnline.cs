@@ -109,7 +109,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         menuController.EndGroup();
     }
 
-    public override void DrawNetworked()
+    public virtual void DrawNetworked()
     {
         // Toolbar indices 0 to 3 match RANDOMMATCH, FINDMATCH, JOINMATCH and CREATEMATCH.
         // RANDOMMATCH is never assigned, so it holds 0 and the order of these labels must not
@@ -125,13 +125,13 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
             DrawCreateMatch();
     }
 
-    public override void DrawRandomMatch()
+    public virtual void DrawRandomMatch()
     {
         GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
     }
 
-    public override void DrawFindMatch()
+    public virtual void DrawFindMatch()
     {
         GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
@@ -240,7 +240,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         GUI.EndScrollView();
     }
 
-    public override void DrawJoinMatch()
+    public virtual void DrawJoinMatch()
     {
         GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
@@ -252,7 +252,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         serverPassword = GUI.TextField(Animations.SineInFromRight(findOrCreatePasswordTextField[menuController.GetResolutionIndex()], animationFrame), serverPassword, 25, menuData.guiSkin.textField);
     }
 
-    public override void DrawCreateMatch()
+    public virtual void DrawCreateMatch()
     {
         GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);

@@ -272,7 +272,7 @@ public override void OnEnable() {
 /// The stored lastState is not read by this class; Back asks menuController for the last state
 /// instead.
 /// </summary>
-public override void SetGameState(string currentState, string lastState) {
+public virtual void SetGameState(string currentState, string lastState) {
 	lastGameState = lastState;
 }
 

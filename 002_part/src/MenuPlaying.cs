@@ -181,7 +181,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Resets The Menu
-	public override void Reset() {
+	public virtual void Reset() {
 		// Initialize Variables
 		useTracer = gameRules.GetUseTracer();
 	    isBallThrown = false;
@@ -205,7 +205,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	/// returns null, which callers such as DrawPlaying and the chat send path dereference without a
 	/// check.
 	/// </summary>
-	public override Player GetMe() {
+	public virtual Player GetMe() {
 		Player returnPlayer;
 		
 		if(gameRules.IsNetworkedGame()) {
@@ -410,7 +410,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 			gameController.IgnoreInput(0.5f);
 	}
 	// Our Ball Fader
-    public override void FadeBall(float transparency) {
+    public virtual void FadeBall(float transparency) {
         if(ballObj == null)
             return;
         // Truly fade the ball!
@@ -425,7 +425,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
     }
 
 	// Turns on the tracer
-	public override void StartTraceBall() {
+	public virtual void StartTraceBall() {
 		// Enable the tracer renderers
 		if(!lineExtrapolateUp.enabled || !lineExtrapolateDown.enabled) {
 			if(canTurnTracerOn) {
@@ -436,7 +436,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Turns off the tracer
-	public override void EndTraceBall() {
+	public virtual void EndTraceBall() {
 		// Disable the tracer renderers
 		if(lineExtrapolateUp != null)
 			lineExtrapolateUp.enabled = false;
@@ -445,7 +445,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// TraceBall
-	public override void TraceBall(Vector3 force) {
+	public virtual void TraceBall(Vector3 force) {
  		// The rendering of the raytraced trace arc must have a:
 		// Y-Axis: which is a clean downward arc
 		// X-Axis: which experiances the force that we see on the Y-Axis						
@@ -585,7 +585,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 		lineExtrapolateUp.material.SetTextureOffset("_MainTex", new Vector2(-Time.time*0.5f,0));
 		lineExtrapolateDown.material.SetTextureOffset("_MainTex", new Vector2(-Time.time*0.5f,0));
 	}
-    public override void DrawSendMessage() {
+    public virtual void DrawSendMessage() {
         // Remember the GUI state, it is disabled (non-clickable) during tweening!
         bool oldGUIEnabled = GUI.enabled;
 
@@ -700,7 +700,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
     }
 	
 	// Our Main Playing Menu
-	public override void DrawPlaying() {
+	public virtual void DrawPlaying() {
     	Player currentPlayer = gameRules.GetThrower();
  		HumanPlayer currentHumanPlayer = null;
 		
@@ -809,7 +809,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Draws A Rerack Button Relative To The GUI Skin
-	public override void DrawRerackButton(HumanPlayer player) {
+	public virtual void DrawRerackButton(HumanPlayer player) {
 		Rect rect = playingRerack[menuController.GetResolutionIndex()];
 		// The rerack button is right-aligned: only y, width and height come from the table, and x
 		// is the screen width minus the width.
@@ -826,7 +826,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Draws The Power bar On Screen
-	public override void DrawPowerBar(float percentage) {
+	public virtual void DrawPowerBar(float percentage) {
 		// Only Proceed If We Can Draw The Power Bar!
 		Player currentPlayer = gameRules.GetThrower();
 		
@@ -875,11 +875,11 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Draws The Text To The Screen
-	public override void DrawPlayerIsHoldingBallText(string name) {
+	public virtual void DrawPlayerIsHoldingBallText(string name) {
 	}
 	
 	// Draws The Text To The Screen
-	public override void DrawPlayerNotIsHoldingBallText(string name) {
+	public virtual void DrawPlayerNotIsHoldingBallText(string name) {
 		menuData.guiSkin.label.font = menuData.labelFont[menuController.GetResolutionIndex()];
 		menuController.BeginGroup();
 		if(!gameRules.IsProcessing())
@@ -888,7 +888,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Draws The Text To Screen
-	public override void DrawCanRemoveOpponentCup() {
+	public virtual void DrawCanRemoveOpponentCup() {
 		menuData.guiSkin.label.font = menuData.labelFont[menuController.GetResolutionIndex()];
 		menuController.BeginGroup();
 		if(!gameRules.IsProcessing())
@@ -897,7 +897,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Draws The GreatShot Text To Screen
-	public override void DrawGreatShot() {
+	public virtual void DrawGreatShot() {
 		menuData.guiSkin.label.font = menuData.titleFont[menuController.GetResolutionIndex()];
 		menuController.BeginGroup();
 		GUI.Label(playingPerfectShot[menuController.GetResolutionIndex()], "great shot!", this.menuData.guiSkin.label);
@@ -905,7 +905,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Draws The ExcellentShot Text To Screen
-	public override void DrawExcellentShot() {
+	public virtual void DrawExcellentShot() {
 		menuData.guiSkin.label.font = menuData.titleFont[menuController.GetResolutionIndex()];
 		menuController.BeginGroup();
 		GUI.Label(playingPerfectShot[menuController.GetResolutionIndex()], "Excellent Shot!", this.menuData.guiSkin.label);
@@ -913,7 +913,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Instruct The Player To Swat The Ball!
-	public override void DrawInstructSwat() {
+	public virtual void DrawInstructSwat() {
 		// Draw A Indicator
 		menuData.guiSkin.label.font = menuData.labelFont[menuController.GetResolutionIndex()];
 		menuController.BeginGroup();
@@ -923,7 +923,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Tell Player He/She Was Swatted
-	public override void DrawWasSwatted() {
+	public virtual void DrawWasSwatted() {
 		// Draw A Indicator
 		menuData.guiSkin.label.font = menuData.titleFont[menuController.GetResolutionIndex()];
 		menuController.BeginGroup();
@@ -958,7 +958,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	}
 	
 	// Inherited From Quality
-	public override void SetQuality(int q) {
+	public virtual void SetQuality(int q) {
 		// Quality levels at or below the threshold switch to economy mode, which hides the power
 		// bar.
 		if(q <= qualityToStopDrawingAt)

@@ -180,7 +180,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 
 	}
 
-	public override void CreateServer( string serverName, string password )
+	public virtual void CreateServer( string serverName, string password )
 	{
 		gameRules.SetIsServer( true );
 		Network.incomingPassword = password;
@@ -202,7 +202,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 			StartCoroutine( ConnectToServer( "Random", string.Empty ) );
 	}
 
-	public override IEnumerator ConnectToServer( string serverName, string password )
+	public virtual IEnumerator ConnectToServer( string serverName, string password )
 	{
 		isConnecting = true;
 
@@ -259,7 +259,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 			StartCoroutine( RandomlyPickClientOrServer() );
 	}
 
-	public override void OnFailedToConnect( NetworkConnectionError error )
+	public virtual void OnFailedToConnect( NetworkConnectionError error )
 	{
 		Debug.Log( "Could not connect to server: " + error );
 		StartCoroutine( RandomlyPickClientOrServer() );
@@ -281,7 +281,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 		StartCoroutine( RandomlyPickClientOrServer() );
 	}
 
-	public override bool CoinToss()
+	public virtual bool CoinToss()
 	{
 		// Returns 0 or 1, so joining and hosting are equally likely.
 		int coinToss = UnityEngine.Random.Range( 0, 2 );
@@ -291,7 +291,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 			return false;
 	}
 
-	public override IEnumerator RandomlyPickClientOrServer()
+	public virtual IEnumerator RandomlyPickClientOrServer()
 	{
 		// One second pause keeps retries from spinning on every failure.
 		yield return new WaitForSeconds( 1 );

@@ -32,7 +32,7 @@ public class MenuStartup : Menu
 	/// currentImage reaches images.Length. With an empty images array it goes straight to the menu
 	/// switch after time seconds.
 	/// </summary>
-	public override IEnumerator NextImage (float time)
+	public virtual IEnumerator NextImage (float time)
 	{
 		yield return new WaitForSeconds (time);
 		//Load next image if it exists

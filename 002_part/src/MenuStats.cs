@@ -29,7 +29,7 @@ public class MenuStats : Menu
     /// namesStats and isAcrossNetwork are read with the same index, so isAcrossNetwork must be at
     /// least as long as namesStats.
     /// </summary>
-    public override void DrawStats(string[] namesStats, bool[] isAcrossNetwork, bool extended)
+    public virtual void DrawStats(string[] namesStats, bool[] isAcrossNetwork, bool extended)
     {
         if (namesStats != null && namesStats.Length > 0)
         {
@@ -71,7 +71,7 @@ public class MenuStats : Menu
     /// GAMES" only for local players. A networked player with extended false gets just the heading
     /// line.
     /// </summary>
-    public override String GetStatsInfo(String nameForStats, bool isAcrossNetwork, bool extended)
+    public virtual String GetStatsInfo(String nameForStats, bool isAcrossNetwork, bool extended)
     {
         if (nameForStats != null)
         {
@@ -205,7 +205,7 @@ public class MenuStats : Menu
     /// Returns success/total as a percentage and 0 when total is 0. For example, 3 of 4 gives 75.
     /// Results above 100 are not clamped.
     /// </summary>
-    public override float ToPercentage(int success, int total)
+    public virtual float ToPercentage(int success, int total)
     {
         float _success = success;
         float _total = total;

@@ -236,7 +236,7 @@ public class MenuWaitingForPlayers : Menu, ReceiveNetworkStates {
 	
 	// Called whenever an error occurs while trying to connect to the master server.
 
-	public override void OnFailedToConnectToMasterServer(NetworkConnectionError error) {
+	public virtual void OnFailedToConnectToMasterServer(NetworkConnectionError error) {
 	
 		createdServer = false;
 		

@@ -271,7 +271,7 @@ public class Networked : Protocol
 	/// Waits one second, then disconnects only if still connected, so calling it twice or after the
 	/// peer has gone does nothing on the second pass.
 	/// </summary>
-	public override IEnumerator MD() {
+	public virtual IEnumerator MD() {
 		yield return new WaitForSeconds(1); //give the other machine time to process the above message.
 		if(Network.peerType != NetworkPeerType.Disconnected) 
 		{

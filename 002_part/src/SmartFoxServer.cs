@@ -38,7 +38,7 @@ public class SmartFoxServer : Protocol
 		gameController = GameObject.Find("GameControl").GetComponent(typeof(GameController))as GameController ;
 		gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules))as GameRules ;
 	}
-	public override void Init ()
+	public virtual void Init ()
 	{
 		// Listeners are cleared before a connection is picked, so a reused connection never keeps
 		// handlers from a previous run.
@@ -53,7 +53,7 @@ public class SmartFoxServer : Protocol
 			smartFox = new SmartFox(useDebug);
 		}
 	}
-	public override void UnInit()
+	public virtual void UnInit()
 	{
 		if (smartFox != null)
 		{
@@ -64,15 +64,15 @@ public class SmartFoxServer : Protocol
 		running = false;
 		firstRun = true;
 	}
-	public override void SetCurrentRoom (int id)
+	public virtual void SetCurrentRoom (int id)
 	{
 		roomId = id;
 	}
-	public override void SetRoomId (int id)
+	public virtual void SetRoomId (int id)
 	{
 		roomId = id;
 	}
-	public override int GetRoomId ()
+	public virtual int GetRoomId ()
 	{
 		return roomId;
 	}
@@ -82,7 +82,7 @@ public class SmartFoxServer : Protocol
 	}
 	public override void Start ()
 	{}
-	public override void Update ()
+	public virtual void Update ()
 	{
 		// The timer wraps to zero on the frame after it passes sendTime, so the throttled senders
 		// see sendTimer > sendTime for roughly one frame per 0.2 s window and send at most about
@@ -91,7 +91,7 @@ public class SmartFoxServer : Protocol
 			sendTimer = 0;
 		sendTimer += Time.deltaTime;
 	}
-	public override void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		// Events are pumped only in these three states; in any other state incoming server events
 		// wait in the client queue.
@@ -132,7 +132,7 @@ public class SmartFoxServer : Protocol
 			}
 		}
 	}
-	public override void AddEventListeners()
+	public virtual void AddEventListeners()
 	{
 		if (hasEventListeners)
 			return;
@@ -142,11 +142,11 @@ public class SmartFoxServer : Protocol
 		smartFox.AddEventListener(SFSEvent.USER_COUNT_CHANGE, HandleCountChange);
 		hasEventListeners = true;
 	}
-	public override void OnJoin(BaseEvent evt)
+	public virtual void OnJoin(BaseEvent evt)
 	{
 		
 	}
-	public override void HandleCountChange(BaseEvent evt)
+	public virtual void HandleCountChange(BaseEvent evt)
 	{
 		Room room = evt.Params["room"] as Room;
 		// Only user count changes for the game room this client last joined are handled; lobby and
@@ -169,7 +169,7 @@ public class SmartFoxServer : Protocol
 			}
 		}
 	}
-	public override void UnsubscribeDelegates()
+	public virtual void UnsubscribeDelegates()
 	{}	
 	#region Send Messages
 	
@@ -430,7 +430,7 @@ public class SmartFoxServer : Protocol
 		     "Others", "TCP");
 	}
 	#endregion
-	public override void OnExtensionResponse(BaseEvent evt)
+	public virtual void OnExtensionResponse(BaseEvent evt)
 	{
 		// Only the "msg" string of the extension response is used; the command name is read but
 		// not checked.
@@ -445,11 +445,11 @@ public class SmartFoxServer : Protocol
 		
 		CallFromPackedData(s);
 	}
-	public override void Send(string message)
+	public virtual void Send(string message)
 	{
 		Send(message, "All", "TCP");
 	}
-	public override void Send(string message, string mode, string protocol)
+	public virtual void Send(string message, string mode, string protocol)
 	{
 		// Messages are dropped silently unless the client is in a game room, so calls made from
 		// the lobby cost nothing.
@@ -471,7 +471,7 @@ public class SmartFoxServer : Protocol
 		
 		smartFox.Send(request);
 	}
-	public override string PackData(string[] strings)
+	public virtual string PackData(string[] strings)
 	{
 		// Every field, including the last, is followed by the delimiter. A field containing ";"
 		// itself would shift every later index on the receiving side.
@@ -480,7 +480,7 @@ public class SmartFoxServer : Protocol
 			message += s + delimiter;
 		return message;
 	}
-	public override void CallFromPackedData(string @string)
+	public virtual void CallFromPackedData(string @string)
 	{
 		// Incoming messages are ignored outside a game room, matching the guard on the sending
 		// side.
@@ -658,7 +658,7 @@ public class SmartFoxServer : Protocol
 		// The final argument is the room being left when the new room is joined on creation.
 		smartFox.Send(new CreateRoomRequest(settings, true, smartFox.LastJoinedRoom));
 	}
-	public override void OnCreateRoomError(BaseEvent evt)
+	public virtual void OnCreateRoomError(BaseEvent evt)
 	{
 		errorMessage = "Could Not Create Server.";
 		string error = (string)evt.Params["errorMessage"].ToString();
