@@ -86,6 +86,7 @@ namespace UnityEngine.StandIn
         /// <summary>Loads a scene at once: the host's first scene, or a test's.</summary>
         public static void LoadLevel(string name)
         {
+            QuitRequested = false;
             foreach (GameObject go in objects.ToArray()) DestroyNow(go);
             objects.Clear();
             coroutines.Clear();

@@ -156,6 +156,8 @@ namespace UnityEngine.StandIn
         /// <summary>Ends a pass; input that found no control is reported and dropped.</summary>
         internal static void EndPass()
         {
+            foreach (Object o in Object.FindObjectsOfType(typeof(GUIText)))
+                if (((GUIText)o).enabled) lines.Add("text: " + Text(((GUIText)o).text));
             screen = new List<string>(lines);
             if (clickText != null) Engine.Output("no enabled button \"" + clickText + "\" on the screen");
             if (pickIndex >= 0) Engine.Output("no toolbar or grid " + pickIndex + " with \"" + pickText + "\"");

@@ -39,7 +39,9 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c)) found.Add(c);
             }
-            return found.ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         /// <summary>A destroyed object compares equal to null, as in the engine.</summary>
@@ -117,9 +119,16 @@ namespace UnityEngine
                     if (!c.destroyed && t.Name == type) return c;
             return null;
         }
+        /// <summary>The array is of the asked type, so a caller may cast it, as in the engine.</summary>
         public Component[] GetComponents(Type type)
         {
-            return components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+            return Typed(type, components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)));
+        }
+        static Component[] Typed(Type type, List<Component> found)
+        {
+            Component[] typed = (Component[])Array.CreateInstance(typeof(Component).IsAssignableFrom(type) ? type : typeof(Component), found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
         public Component GetComponentInChildren(Type type)
         {
@@ -137,7 +146,7 @@ namespace UnityEngine
         {
             List<Component> found = new List<Component>();
             CollectInChildren(type, found);
-            return found.ToArray();
+            return Typed(type, found);
         }
         internal void CollectInChildren(Type type, List<Component> found)
         {
