@@ -95,9 +95,12 @@ namespace UnityEngine
 
         public static void BeginGroup(Rect position) { Gui.Push(position, Vector2.zero); }
         public static void EndGroup() { Gui.Pop(); }
+        /// <summary>The scroll position comes back kept within the content, as the engine keeps it.</summary>
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
         {
-            Gui.Push(position, scrollPosition);
+            scrollPosition.x = Mathf.Clamp(scrollPosition.x, 0, Math.Max(0, viewRect.width - position.width));
+            scrollPosition.y = Mathf.Clamp(scrollPosition.y, 0, Math.Max(0, viewRect.height - position.height));
+            Gui.Scroll(position, scrollPosition);
             return scrollPosition;
         }
         public static void EndScrollView() { Gui.Pop(); }
@@ -125,7 +128,7 @@ namespace UnityEngine.StandIn
         static readonly List<string> lines = new List<string>();
         static List<string> screen = new List<string>();
         static readonly Stack<Area> areas = new Stack<Area>();
-        static int fields, sliders, choices, clickSeen;
+        static int fields, sliders, choices, scrolls, clickSeen;
         static string clickText; static int clickIndex;
         static int pickIndex = -1; static string pickText;
         static int typeIndex = -1; static string typeText;
@@ -142,7 +145,7 @@ namespace UnityEngine.StandIn
         internal static void BeginPass()
         {
             lines.Clear();
-            fields = sliders = choices = clickSeen = 0;
+            fields = sliders = choices = scrolls = clickSeen = 0;
             GUI.tooltip = string.Empty;
         }
 
@@ -176,6 +179,12 @@ namespace UnityEngine.StandIn
             areas.Push(new Area { x = x - scroll.x, y = y - scroll.y, clip = new Rect(left, top, Math.Max(0, right - left), Math.Max(0, bottom - top)) });
         }
         internal static void Pop() { if (areas.Count > 1) areas.Pop(); }
+
+        internal static void Scroll(Rect position, Vector2 scroll)
+        {
+            lines.Add("scroll " + scrolls++ + ": " + Number(scroll.x) + ", " + Number(scroll.y));
+            Push(position, scroll);
+        }
 
         static string Text(string text)
         {
