@@ -73,21 +73,23 @@ namespace Host
             loading.guiSkin = new GUISkin();
         }
 
+        /// <summary>The menus in the order the controller merges their values, later ones winning:
+        /// the flow's order, so the screen a player went through last has the last word.</summary>
         static readonly string[] menuStates =
         {
-            "Startup", "QueryUpload", "Profile", "Splash", "1Player", "2Player", "Multiplayer", "Online", "Nearby",
-            "PassNPlay", "Lobby", "Connecting", "RandomConnecting", "WaitingForBlueTooth", "WaitingForPlayers",
-            "SelectTable", "GameStyle", "NewGame", "Playing", "Paused", "GameOver", "Disconnected", "Forfeited",
+            "Startup", "QueryUpload", "Profile", "Splash", "NewGame", "Multiplayer", "1Player", "2Player", "Online",
+            "Nearby", "PassNPlay", "Lobby", "Connecting", "RandomConnecting", "WaitingForBlueTooth", "WaitingForPlayers",
+            "SelectTable", "GameStyle", "Playing", "Paused", "GameOver", "Disconnected", "Forfeited",
             "Options", "Help", "StatsSelection", "MyStats", "OnlineScores", "GameInfo", "MoreGames"
         };
 
         static readonly Type[] menuTypes =
         {
-            typeof(MenuStartup), typeof(MenuQueryUpload), typeof(MenuProfile), typeof(MenuSplash), typeof(Menu1Player),
-            typeof(Menu2Player), typeof(MenuMultiplayerSelection), typeof(MenuMultiplayerOnline), typeof(MenuMultiplayerNearby),
-            typeof(MenuMultiplayerPassNPlay), typeof(MenuMultiplayerLobby), typeof(MenuConnecting), typeof(MenuRandomConnecting),
-            typeof(MenuWaitingForBlueTooth), typeof(MenuWaitingForPlayers), typeof(MenuSelectTable), typeof(MenuGameStyle),
-            typeof(MenuNewGame), typeof(MenuPlaying), typeof(MenuPaused), typeof(MenuGameOver), typeof(MenuDisconnected),
+            typeof(MenuStartup), typeof(MenuQueryUpload), typeof(MenuProfile), typeof(MenuSplash), typeof(MenuNewGame),
+            typeof(MenuMultiplayerSelection), typeof(Menu1Player), typeof(Menu2Player), typeof(MenuMultiplayerOnline),
+            typeof(MenuMultiplayerNearby), typeof(MenuMultiplayerPassNPlay), typeof(MenuMultiplayerLobby), typeof(MenuConnecting),
+            typeof(MenuRandomConnecting), typeof(MenuWaitingForBlueTooth), typeof(MenuWaitingForPlayers), typeof(MenuSelectTable),
+            typeof(MenuGameStyle), typeof(MenuPlaying), typeof(MenuPaused), typeof(MenuGameOver), typeof(MenuDisconnected),
             typeof(MenuForfeited), typeof(MenuOptions), typeof(MenuHowToPlay), typeof(MenuStatsSelection), typeof(MenuMyStats),
             typeof(MenuOnlineScores), typeof(MenuGameInfo), typeof(MenuEldeMexButton)
         };
@@ -109,7 +111,7 @@ namespace Host
             tableQuality.meshes = new[] { "TableLow", "TableLow", "TableMedium", "TableHigh" };
             qualityReceivers.Add(table);
             GameObject floor = Make("Floor", new Vector3(0, -8.8f, 0));
-            floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+            floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
             GameObject basement = Make("BasementMeshController", new Vector3(0, -8.3f, 0));
             basement.AddComponent<MeshFilter>();
             basement.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(1024, 1024) { name = "Basement" };

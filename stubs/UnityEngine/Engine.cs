@@ -35,7 +35,10 @@ namespace UnityEngine.StandIn
 
         internal static IEnumerable<GameObject> SceneObjects() { return objects.ToArray(); }
 
-        internal static void Register(GameObject go) { objects.Add(go); }
+        /// <summary>Counts changes to the set of objects and components, so a lookup may be cached.</summary>
+        internal static int Version { get; private set; }
+
+        internal static void Register(GameObject go) { objects.Add(go); Version++; }
 
         /// <summary>Takes an object and its children out of the scene, to serve as a prefab.</summary>
         public static GameObject MakePrefab(GameObject go)
@@ -49,6 +52,7 @@ namespace UnityEngine.StandIn
 
         internal static void Added(Component c)
         {
+            Version++;
             Behaviour b = c as Behaviour;
             if (b == null || c.owner.isAsset) return;
             if (loading) pendingAwake.Add(b);
@@ -301,6 +305,7 @@ namespace UnityEngine.StandIn
         static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            Version++;
             GameObject go = obj as GameObject;
             if (go != null)
             {

@@ -207,9 +207,17 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
+        static List<Collider> all;
+        static int allVersion = -1;
+
         static List<Collider> Colliders()
         {
-            return new List<Collider>(Array.ConvertAll(Object.FindObjectsOfType(typeof(Collider)), o => (Collider)o)).FindAll(c => c.Live);
+            if (allVersion != Engine.Version)
+            {
+                all = new List<Collider>(Array.ConvertAll(Object.FindObjectsOfType(typeof(Collider)), o => (Collider)o));
+                allVersion = Engine.Version;
+            }
+            return all.FindAll(c => c.Live);
         }
 
         internal static void Step(float dt)
@@ -230,13 +238,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Moves a ball in steps no longer than half its radius, pushing it out of solid
+        /// <summary>Moves a ball in steps no longer than half its radius (at most 16), pushing it out of solid
         /// colliders, bouncing it, and sending the collision and trigger messages.</summary>
         static void Move(Rigidbody rb, SphereCollider ball, List<Collider> colliders, float dt)
         {
             float r = ball.WorldRadius;
             Vector3 shift = rb.velocity * dt;
-            int steps = Math.Max(1, (int)Math.Ceiling(shift.magnitude / (r * 0.5f)));
+            int steps = Math.Min(16, Math.Max(1, (int)Math.Ceiling(shift.magnitude / (r * 0.5f))));
             HashSet<Collider> touching = new HashSet<Collider>(), inside = new HashSet<Collider>();
             Dictionary<Collider, Vector3> impact = new Dictionary<Collider, Vector3>();
             for (int s = 0; s < steps; s++)
