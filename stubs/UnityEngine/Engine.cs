@@ -17,7 +17,7 @@ namespace UnityEngine.StandIn
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
         static bool loading;
         static string levelToLoad;
         static float fixedAccumulator;
@@ -191,7 +191,7 @@ namespace UnityEngine.StandIn
         /// or, failing that, any number.</summary>
         internal static MethodInfo FindMessage(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
+            (Type, string, int) key = (type, name, argCount);
             MethodInfo found;
             if (messageCache.TryGetValue(key, out found)) return found;
             MethodInfo any = null;

@@ -284,10 +284,32 @@ namespace UnityEngine
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
+        /// <summary>Counts changes to any local pose, so world poses are worked out once between changes.</summary>
+        static int poseVersion;
+        int cachedVersion = -1;
+        Vector3 localPos = Vector3.zero, localScl = Vector3.one, worldPos, worldScl;
+        Quaternion localRot = Quaternion.identity, worldRot;
 
-        public Vector3 localPosition = Vector3.zero;
-        public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        public Vector3 localPosition { get { return localPos; } set { localPos = value; poseVersion++; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = value; poseVersion++; } }
+        public Vector3 localScale { get { return localScl; } set { localScl = value; poseVersion++; } }
+
+        void Refresh()
+        {
+            if (cachedVersion == poseVersion) return;
+            if (parentTransform == null)
+            {
+                worldPos = localPos; worldRot = localRot; worldScl = localScl;
+            }
+            else
+            {
+                parentTransform.Refresh();
+                worldScl = Vector3.Scale(parentTransform.worldScl, localScl);
+                worldRot = parentTransform.worldRot * localRot;
+                worldPos = parentTransform.worldPos + parentTransform.worldRot * Vector3.Scale(parentTransform.worldScl, localPos);
+            }
+            cachedVersion = poseVersion;
+        }
 
         public Transform parent
         {
@@ -299,6 +321,7 @@ namespace UnityEngine
                 if (parentTransform != null) parentTransform.children.Remove(this);
                 parentTransform = value;
                 if (value != null) value.children.Add(this);
+                poseVersion++;
                 position = p;
                 rotation = r;
             }
@@ -319,16 +342,16 @@ namespace UnityEngine
             return t;
         }
 
-        public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
+        public Vector3 lossyScale { get { Refresh(); return worldScl; } }
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+            get { Refresh(); return worldPos; }
             set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+            get { Refresh(); return worldRot; }
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
