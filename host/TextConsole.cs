@@ -152,6 +152,8 @@ namespace Host
             }
             Transform t = go.transform;
             output.WriteLine("look " + name + ": position " + t.position + ", rotation " + t.eulerAngles + ", scale " + t.localScale + (go.activeInHierarchy ? ", active" : ", inactive"));
+            Vector3 seen = Camera.main == null ? Vector3.zero : Camera.main.WorldToScreenPoint(t.position);
+            if (seen.z > 0) output.WriteLine("  on screen at (" + Math.Round(seen.x) + ", " + Math.Round(seen.y) + ")");
             Renderer renderer = go.renderer;
             if (renderer != null)
             {
