@@ -295,6 +295,7 @@ public class BallController : MonoBehaviour, Resets
         // position.
         dontGoThroughThings.Reset();
         ((Behaviour)dontGoThroughThings).enabled = true;
+        enabled = true;
 
         // Forward force at or below 650 classifies the shot as a lob; anything above it is a
         // throw.

@@ -86,8 +86,9 @@ public class HumanPlayer : Player
         // Remote players are driven only by HandleNetworkReceive. Local input must not move their
         // ball.
         if (isAcrossNetwork || waitForReset) { return; }
-        // Until the ball is picked up, it stays parked at this side's throw position every frame.
-        if (!isHoldingBall) { simpleBall.SetPosition(throwPosition); }
+        // During this player's turn, until the ball is picked up, it stays parked at this side's
+        // throw position every frame; otherwise it follows the opponent's ball, which a swat needs.
+        if (!isHoldingBall && isMyTurn) { simpleBall.SetPosition(throwPosition); }
 
         base.Update();
         if (!isInputEnabled) { return; }

@@ -63,6 +63,7 @@ namespace UnityEngine.StandIn
         {
             if (b.awoken || b.destroyed || !b.gameObject.activeInHierarchy) return;
             b.awoken = true;
+            Version++;
             if (!(b is MonoBehaviour)) return;
             Call(b, "Awake", null, false);
             if (b.enabled && !b.destroyed) Call(b, "OnEnable", null, false);
@@ -177,13 +178,30 @@ namespace UnityEngine.StandIn
             return list;
         }
 
+        static readonly Dictionary<string, List<KeyValuePair<MonoBehaviour, MethodInfo>>> receivers = new Dictionary<string, List<KeyValuePair<MonoBehaviour, MethodInfo>>>();
+        static int receiversVersion = -1;
+
+        /// <summary>Calls a message on every enabled, started script that has it.</summary>
         static void Broadcast(string message)
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            if (receiversVersion != Version) { receivers.Clear(); receiversVersion = Version; }
+            List<KeyValuePair<MonoBehaviour, MethodInfo>> list;
+            if (!receivers.TryGetValue(message, out list))
             {
+                list = new List<KeyValuePair<MonoBehaviour, MethodInfo>>();
+                foreach (MonoBehaviour mb in Behaviours())
+                {
+                    MethodInfo m = FindMessage(mb.GetType(), message, 0);
+                    if (m != null) list.Add(new KeyValuePair<MonoBehaviour, MethodInfo>(mb, m));
+                }
+                receivers[message] = list;
+            }
+            foreach (KeyValuePair<MonoBehaviour, MethodInfo> r in list.ToArray())
+            {
+                MonoBehaviour mb = r.Key;
                 if (!mb.enabled || !mb.started || mb.destroyed || !mb.gameObject.activeInHierarchy) continue;
                 if (message == "OnGUI") Gui.BeginScript();
-                Call(mb, message, null, false);
+                Invoke(mb, r.Value, null);
             }
         }
 
@@ -216,14 +234,18 @@ namespace UnityEngine.StandIn
             MethodInfo m = FindMessage(c.GetType(), name, args == null ? 0 : args.Length);
             if (m == null) return false;
             int count = m.GetParameters().Length;
-            object[] pass = count == 0 ? null : args != null && args.Length == count ? args : new object[count];
+            Invoke(c, m, count == 0 ? null : args != null && args.Length == count ? args : new object[count]);
+            return true;
+        }
+
+        static void Invoke(Component c, MethodInfo m, object[] args)
+        {
             try
             {
-                object result = m.Invoke(c, pass);
+                object result = m.Invoke(c, args);
                 if (result is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)result);
             }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
-            return true;
         }
 
         public static void Report(Exception e)

@@ -50,6 +50,9 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         internal virtual Vector3 ClosestPoint(Vector3 p) { return transform.position; }
+        /// <summary>A sphere around the collider, for skipping it cheaply.</summary>
+        internal virtual Vector3 Centre { get { return transform.position; } }
+        internal virtual float Reach { get { return 0; } }
         internal virtual bool Raycast(Vector3 origin, Vector3 dir, float max, out float distance, out Vector3 normal)
         {
             distance = 0; normal = Vector3.up; return false;
@@ -63,6 +66,8 @@ namespace UnityEngine
         public float radius = 0.5f;
 
         internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+        internal override Vector3 Centre { get { return WorldCenter; } }
+        internal override float Reach { get { return WorldRadius; } }
         internal float WorldRadius
         {
             get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
@@ -94,6 +99,8 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
 
         Vector3 Half { get { return Vector3.Scale(size, transform.lossyScale) * 0.5f; } }
+        internal override Vector3 Centre { get { return transform.TransformPoint(center); } }
+        internal override float Reach { get { return Half.magnitude; } }
         Vector3 ToLocal(Vector3 p) { return Quaternion.Inverse(transform.rotation) * (p - transform.TransformPoint(center)); }
         Vector3 ToWorld(Vector3 p) { return transform.TransformPoint(center) + transform.rotation * p; }
 
@@ -194,9 +201,12 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float best = float.MaxValue;
-            foreach (Collider c in Colliders())
+            foreach (Collider c in AllColliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Vector3 toCentre = c.Centre - origin;
+                float along = Mathf.Clamp(Vector3.Dot(toCentre, dir), 0, max);
+                if ((toCentre - dir * along).sqrMagnitude > c.Reach * c.Reach) continue;
                 float t; Vector3 n;
                 if (c.Raycast(origin, dir, max, out t, out n) && t < best)
                 {
@@ -210,15 +220,17 @@ namespace UnityEngine
         static List<Collider> all;
         static int allVersion = -1;
 
-        static List<Collider> Colliders()
+        static List<Collider> AllColliders()
         {
             if (allVersion != Engine.Version)
             {
                 all = new List<Collider>(Array.ConvertAll(Object.FindObjectsOfType(typeof(Collider)), o => (Collider)o));
                 allVersion = Engine.Version;
             }
-            return all.FindAll(c => c.Live);
+            return all;
         }
+
+        static List<Collider> Colliders() { return AllColliders().FindAll(c => c.Live); }
 
         internal static void Step(float dt)
         {
@@ -253,7 +265,10 @@ namespace UnityEngine
                 foreach (Collider c in colliders)
                 {
                     if (c.gameObject == rb.gameObject) continue;
-                    Vector3 centre = ball.WorldCenter, closest = c.ClosestPoint(centre), normal;
+                    Vector3 centre = ball.WorldCenter;
+                    float apart = r + c.Reach;
+                    if ((c.Centre - centre).sqrMagnitude > apart * apart) continue;
+                    Vector3 closest = c.ClosestPoint(centre), normal;
                     float distance = (centre - closest).magnitude, depth;
                     if (distance >= r) continue;
                     if (c.isTrigger) { inside.Add(c); continue; }
