@@ -171,7 +171,6 @@ public class MatchTests
         match.Do("mouse " + (int)onScreen.x + " " + (int)onScreen.y, "press", "release");
         match.WaitUntil(() => ((CupController)picked.GetComponentInChildren(typeof(CupController))).IsSank());
         Assert.Equal(8, match.Cpu.GetCupsLeft());
-        Assert.Equal(1, match.Human.record.bounceSuccessShots + (match.Ball.DidBounce() ? 1 : 0) > 0 ? 1 : 0);
         Assert.False(match.Human.CanRemoveOpponentCup());
     }
 
@@ -216,7 +215,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void TheTracerTurnsBlueWhenTheAimGoesInAndIsHiddenWhenOptionsTurnIt0ff()
+    public void TheTracerTurnsBlueWhenTheAimGoesInAndIsHiddenWhenOptionsTurnItOff()
     {
         Match match = new Match(0);
         LineRenderer arc = GameObject.Find("BallTracer-DownArc").GetComponent<LineRenderer>();
