@@ -51,9 +51,13 @@ public class Match
 
     public Match(Play play) { Play = play; }
 
-    public Match(int level, string style = null) : this(new Play("Game"))
+    public Match(int level, string style = null) : this(new Play("Game"), level, style, "pick 0 AutoUpload Off", "click Continue") { }
+
+    /// <summary>Goes from the screen the commands lead to, the main menu, to a started match.</summary>
+    public Match(Play play, int level, string style, params string[] toTheMainMenu) : this(play)
     {
-        Do("pick 0 AutoUpload Off", "click Continue", "click SinglePlayer", "slide 0 " + level, "click Continue", "click Continue");
+        Do(toTheMainMenu);
+        Do("click SinglePlayer", "slide 0 " + level, "click Continue", "click Continue");
         if (style != null) Do("pick 0 " + style);
         Do("click Start");
     }

@@ -1330,7 +1330,7 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		
 		dataController.SetCurrentScore(winner.GetName(), System.Convert.ToInt32(rankScore));
 		dataController.SetScore(winner.GetName(), System.Convert.ToInt32(oldScore) + System.Convert.ToInt32(rankScore));
-		if (winner.IsHuman() && !winner.IsAcrossNetwork())
+		if (winner.IsHuman() && !winner.IsAcrossNetwork() && webControl)
 		{
 			SubmitHighScore(winner.GetName(), zipCode, rankScore.ToString(), (oldScore + rankScore).ToString(), alias);
 			AddGameInfo("Submitting Winner's Score" + (oldScore + rankScore).ToString(), false);
@@ -1346,7 +1346,7 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		
 		dataController.SetCurrentScore(loser.GetName(), System.Convert.ToInt32(rankScore));
 		dataController.SetScore(loser.GetName(), System.Convert.ToInt32(oldScore) + System.Convert.ToInt32(rankScore));
-		if (loser.IsHuman() && !loser.IsAcrossNetwork())
+		if (loser.IsHuman() && !loser.IsAcrossNetwork() && webControl)
 		{
 			SubmitHighScore(loser.GetName(), zipCode, rankScore.ToString(), (oldScore + rankScore).ToString(), alias);
 			AddGameInfo("Submitting Loser's Score" + (oldScore + rankScore).ToString(), false);
