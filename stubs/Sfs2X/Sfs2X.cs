@@ -94,9 +94,14 @@ namespace Sfs2X
             }
         }
 
-        /// <summary>Connects on a background thread; CONNECTION tells how it went.</summary>
+        /// <summary>Connects on a background thread; CONNECTION tells how it went. The address the
+        /// game names is not contacted: the server stand-in is where the settings SFS_HOST (default
+        /// 127.0.0.1) and SFS_PORT (default the game's port) say.</summary>
         public void Connect(string host, int port)
         {
+            host = Environment.GetEnvironmentVariable("SFS_HOST") ?? "127.0.0.1";
+            string setPort = Environment.GetEnvironmentVariable("SFS_PORT");
+            if (setPort != null) port = int.Parse(setPort);
             TcpClient client;
             lock (gate)
             {

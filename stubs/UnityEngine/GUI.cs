@@ -186,9 +186,13 @@ namespace UnityEngine.StandIn
             Push(position, scroll);
         }
 
+        /// <summary>A multi-line text prints its lines indented under the first; blank ones are left out.</summary>
         static string Text(string text)
         {
-            return (text ?? string.Empty).Replace("\r", string.Empty).TrimEnd('\n').Replace("\n", "\n  ");
+            string[] parts = (text ?? string.Empty).Replace("\r", string.Empty).Split('\n');
+            List<string> shown = new List<string>();
+            foreach (string part in parts) if (part.Trim().Length > 0 || shown.Count == 0) shown.Add(part);
+            return string.Join("\n  ", shown);
         }
 
         static bool Hovered(Rect r)
