@@ -246,6 +246,8 @@ namespace Host
                 if (menus[i] is ReceiveGameStates) stateReceivers.Add(menus[i].gameObject);
             }
             menuController.menus = menus;
+            ((MenuPlaying)menus[Array.IndexOf(menuStates, "Playing")]).qualityToStopDrawingAt = 1;
+            ((MenuGameInfo)menus[Array.IndexOf(menuStates, "GameInfo")]).qualityToStopDrawingAt = 1;
 
             // The match: the rules, its protocols and the two player prefabs.
             GameObject rulesObj = Make("GameRules", Vector3.zero);
