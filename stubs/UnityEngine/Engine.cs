@@ -248,7 +248,7 @@ namespace UnityEngine.StandIn
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
         }
 
-        public static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             Errors.Add(e);
             Output("error: " + e.GetType().Name + ": " + e.Message + " " + FirstFrame(e));

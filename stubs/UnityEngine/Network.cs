@@ -49,8 +49,6 @@ namespace UnityEngine
         public int port;
         public bool useNat;
         public bool passwordProtected;
-        public int connectedPlayers;
-        public int playerLimit;
     }
 
     public class NetworkView : Behaviour
@@ -120,7 +118,7 @@ namespace UnityEngine
         public static void RegisterHost(string gameTypeName, string gameName, string comment)
         {
             UnregisterHost();
-            mine = new HostData { gameName = gameName, comment = comment, ip = new[] { Network.player.ipAddress }, port = 27015, passwordProtected = Network.incomingPassword != string.Empty, connectedPlayers = 1, playerLimit = 2 };
+            mine = new HostData { gameName = gameName, comment = comment, ip = new[] { Network.player.ipAddress }, port = 27015, passwordProtected = Network.incomingPassword != string.Empty };
             hosts[mine] = gameTypeName;
         }
         public static void UnregisterHost() { if (mine != null) hosts.Remove(mine); mine = null; }

@@ -37,7 +37,6 @@ namespace UnityEngine
         }
         public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; pendingVelocity = Vector3.zero; }
         public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
     }
 
     public class Collider : Component
@@ -47,7 +46,6 @@ namespace UnityEngine
         /// <summary>How much of the speed into a surface comes back out of it (the stand-in's plain
         /// bounce; the higher of the two colliders counts).</summary>
         public float bounciness = 0.6f;
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         internal virtual Vector3 ClosestPoint(Vector3 p) { return transform.position; }
         /// <summary>A sphere around the collider, for skipping it cheaply.</summary>

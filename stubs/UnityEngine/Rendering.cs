@@ -87,7 +87,6 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float intensity = 1;
     }
 
     public class Font : Object { }
@@ -102,7 +101,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
         public bool loop;
         public bool isPlaying { get; private set; }
 
@@ -155,7 +153,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
         public Color backgroundColor = Color.black;
         public int cullingMask = -1;
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get { return Engine.FrameCount; } }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 
         internal static void BeginFrame(float unscaled)
@@ -76,7 +75,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Engine.Output("log: " + message); }
         public static void LogError(object message) { Engine.Output("log: " + message); }
-        public static void LogWarning(object message) { Engine.Output("log: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
