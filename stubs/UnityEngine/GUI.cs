@@ -215,7 +215,9 @@ namespace UnityEngine.StandIn
                 text = "[image " + content.image.name + " " + Math.Round(visible) + "x" + Math.Round(position.height) + "]";
             }
             if (!string.IsNullOrEmpty(content.tooltip) && Hovered(position)) GUI.tooltip = content.tooltip;
-            lines.Add(kind + ": " + Text(text) + (clickable && !GUI.enabled ? " (disabled)" : string.Empty));
+            Color tint = GUI.contentColor;
+            string colour = tint.r == 1 && tint.g == 1 && tint.b == 1 ? string.Empty : " (colour " + tint + ")";
+            lines.Add(kind + ": " + Text(text) + colour + (clickable && !GUI.enabled ? " (disabled)" : string.Empty));
             if (!clickable || !GUI.enabled || clickText == null || clickText != content.text) return false;
             if (clickSeen++ != clickIndex) return false;
             clickText = null;
