@@ -18,6 +18,7 @@ public class MatchTests
         Assert.Contains("label: You Win!", over);
         Assert.Contains("toolbar 0: [" + name + "] | Bella 0", over);
         Assert.Contains("Games Won: 1", over);
+        Assert.Contains("label: " + name + " with " + match.Human.GetCupsSank() + " cups sank, Bella 0 with " + match.Cpu.GetCupsSank() + " cups sank", match.Do("wait 1"));
         Assert.Equal("Bella 0", match.Rules.GetLoser().GetName());
         Assert.True(match.Cpu.HasHadRebuttle());
 
@@ -28,6 +29,8 @@ public class MatchTests
         Assert.Contains("toolbar 0: [" + name + "]", stats);
         Assert.Contains("Games Won: 1\n  Games Played: 1", stats);
         Assert.Contains("Total Successful Shots: 6", stats);
+        GameObject.Find("GameControl").GetComponent<DataController>().ReCalculateWins(name, 1, 0, 0, 0);
+        Assert.Contains("Games Won: 1\n  Games Played: 2", match.Do("click Back", "click My Stats"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -89,6 +92,14 @@ public class MatchTests
         Assert.Equal(2, match.Human.GetCupsSank());
         Assert.True(match.Human.IsTurn());
         Assert.False(match.Human.HasShotAll());
+    }
+
+    [Fact]
+    public void AShotAimedNearTheBottomLeftCornerIsThrown()
+    {
+        Match match = new Match(0);
+        match.Throw(new[] { 50, 80 });
+        Assert.True(match.Ball.IsThrown());
     }
 
     [Fact]

@@ -88,4 +88,41 @@ public class MenuTests
         Play play = MainMenu();
         Assert.Contains("box: No Stats Yet", play.Do("click Statistics & Scores", "click My Stats"));
     }
+
+    [Fact]
+    public void TwoPlayerGoesBackToPassAndPlayAfterOnlineWasPicked()
+    {
+        Play play = MainMenu();
+        GameObject.Find("MenuControl").GetComponent<MenuController>().SetMenu("2Player");
+        Assert.Contains("toolbar 0: [Pass 'N Play] | Online", play.Do("wait 1"));
+        Assert.Contains("toolbar 1: [Random] | Find | Join | Create", play.Do("pick 0 Online"));
+        string back = play.Do("pick 0 Pass 'N Play");
+        Assert.Contains("toolbar 0: [Pass 'N Play] | Online", back);
+        Assert.Contains("label: Player 2", back);
+    }
+
+    [Fact]
+    public void ConnectingToAListedGameKeepsTheNameTypedOnTheFindTab()
+    {
+        Play play = MainMenu();
+        MasterServer.RegisterHost(GameController.GetProductName(), "Table", string.Empty);
+        try
+        {
+            GameObject.Find("MenuControl").GetComponent<MenuController>().SetMenu("Online");
+            play.Do("wait 1", "pick 0 Find", "type 0 Zed", "wait 5");
+            play.Do("click Connect");
+            Assert.Equal("Zed", GameObject.Find("GameControl").GetComponent<DataController>().GetDefaultName("RightPlayer1"));
+        }
+        finally { MasterServer.UnregisterHost(); }
+    }
+
+    [Fact]
+    public void OnlinePlayIsOfferedOnlyWhileConnected()
+    {
+        Play play = MainMenu();
+        GameObject.Find("NetworkStatusChecker").GetComponent<NetworkStatusChecker>().NotifyNetworkChange(false);
+        string offline = play.Do("click Multiplayer");
+        Assert.Contains("button: Online (disabled)", offline);
+        Assert.Contains("label: Can not connect to internet. Online Play Disabled.", offline);
+    }
 }

@@ -68,6 +68,24 @@ public class SceneTests
     }
 
     [Fact]
+    public void APathFollowerMovedByARigidbodyReachesItsNodeAndOneWithoutANodeStaysPut()
+    {
+        Play play = new Play("Game");
+        GameObject blimp = GameObject.Find("Blimp");
+        blimp.AddComponent<Rigidbody>().useGravity = false;
+        PathFollower follower = blimp.GetComponent<PathFollower>();
+        PathNodeController node = follower.GetCurrentNode();
+        float away = Vector3.Distance(node.transform.position, blimp.transform.position);
+        play.Console.Run(1);
+        Assert.True(Vector3.Distance(node.transform.position, blimp.transform.position) < away);
+        for (float waited = 0; waited < 15 && follower.GetCurrentNode() == node; waited += 0.02f) play.Console.Run(0.02f);
+        Assert.NotEqual(node, follower.GetCurrentNode());
+        new GameObject("Idle").AddComponent<PathFollower>();
+        play.Console.Run(0.1f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void MoreGamesOpensTheStudiosPageThroughThePage()
     {
         Play play = new Play("Game");
@@ -87,7 +105,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void ALoadingScreenOfItsOwnLoadsItsLevelWhenItsWaitEnds()
+    public void ALoadingScreenOfItsOwnStartsEmptyAndLoadsItsLevelWhenItsWaitEnds()
     {
         Engine.RegisterScene("Loading", () =>
         {
@@ -95,12 +113,17 @@ public class SceneTests
             loading.levelToLoad = "Game";
             loading.waitTime = 3;
             loading.loadingScreen = loading.loadingEmpty = loading.loadingFull = new Texture2D[5];
-            loading.progressBar = new Rect[5];
+            loading.loadingFull[4] = new Texture2D { name = "Bar" };
             loading.guiSkin = new GUISkin();
         });
-        Play play = new Play("Loading");
+        Play play = new Play("Game");
+        play.Console.Run(5);
+        Time.timeScale = 1;
+        play.Console.Load("Loading");
         Assert.Equal("Loading", Application.loadedLevelName);
-        play.Console.Run(3);
+        Assert.Contains("box: [image Bar 307x88]", play.Screen);
+        play.Console.Run(2);
         Assert.Equal("Game", Application.loadedLevelName);
+        Assert.Empty(Engine.Errors);
     }
 }

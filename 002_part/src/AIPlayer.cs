@@ -230,7 +230,7 @@ public class AIPlayer : Player {
 			}
 		
 
-		if (CanRerack() && cupsLeft <= 3 && startingCups != 4 || (testLevelA >= 3 && !rerackedFour))
+		if (CanRerack() && cupsLeft <= 4 && startingCups != 4 || (testLevelA >= 3 && !rerackedFour))
 			if ((startingCups - cupsSank) == 4) {
 				powerArrayAI = GetPowerArrayAI(4);
 				Rerack(GetPositionArray(4), false);

@@ -77,7 +77,7 @@ public class BallController : MonoBehaviour, Resets
         rigidbody.angularVelocity = originalAngularVelocity;
         rigidbody.WakeUp();
         rigidbody.velocity = originalVelocity;
-        rigidbody.angularVelocity = originalVelocity;
+        rigidbody.angularVelocity = originalAngularVelocity;
         // Gravity stays off until Throw() or SetPhysics() turns it back on, so a reset ball hangs
         // in place.
         rigidbody.useGravity = false;

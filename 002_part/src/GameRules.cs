@@ -593,7 +593,7 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		useOscillation = useOsc;
 		bonusShots = bs;
 		
-		SetUseTracer(useTracer);
+		SetUseTracer(canUseTracer);
 
 		currentProtocol.MessageIgnoreCupsWithTag("RightSideCup");
 		currentProtocol.MessageChangeTexture("Table", myTable);
@@ -668,15 +668,18 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 			currentProtocol.MessageResetForTurn(player1.GetThrowPosition());
 			
 
-			if (!player1.IsAcrossNetwork())
+			if (isNetworkedGame)
 			{
-				gameCamera.SetViewer(player1);
-				gameCamera.Reset();
-			}
-			else
-			{
-				gameCamera.SetViewer(player2);
-				gameCamera.Reset();
+				if (!player1.IsAcrossNetwork())
+				{
+					gameCamera.SetViewer(player1);
+					gameCamera.Reset();
+				}
+				else
+				{
+					gameCamera.SetViewer(player2);
+					gameCamera.Reset();
+				}
 			}
 		}
 

@@ -219,8 +219,8 @@ public class HumanPlayer : Player
             if (!(ballPosition.x <= mousePosition.x - 40 || ballPosition.x >= mousePosition.x + 40 || ballPosition.y <= mousePosition.y - 40 || ballPosition.y >= mousePosition.y + 40))
             {
                 float opp = mousePosition.x - ballPosition.x;
-                float adj = mousePosition.y - mousePosition.y;
-                float hyp = Mathf.Sqrt((opp * opp) - (adj * adj));
+                float adj = mousePosition.y - ballPosition.y;
+                float hyp = Mathf.Sqrt((opp * opp) + (adj * adj));
                 ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 direction = ray.direction;
                 if (hyp < 40)

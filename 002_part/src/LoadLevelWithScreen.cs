@@ -25,7 +25,7 @@ public class LoadLevelWithScreen : MonoBehaviour
         new Rect[]
             {
                 new Rect(0, 200, 240, 40), new Rect(0, 270, 320, 50), new Rect(0, 340, 400, 60),
-                new Rect(0, 530, 600, 70)
+                new Rect(0, 530, 600, 70), new Rect(0, 680, 768, 88)
             };
 
     public string levelToLoad = "Next Level";
@@ -95,10 +95,10 @@ public class LoadLevelWithScreen : MonoBehaviour
         if (loadsHorizontally)
         {
             //determin how much percent is complete
-            scaleX = Time.time/waitTime;
+            scaleX = Time.timeSinceLevelLoad/waitTime;
             GUI.Box(new Rect(progressBar[resolutionIndex].x, progressBar[resolutionIndex].y, progressBar[resolutionIndex].width, progressBar[resolutionIndex].height), loadingEmpty[resolutionIndex], guiSkin.box);
-            // Clip width grows with Time.time/waitTime: with waitTime 4 at 1 s, a 240-wide bar
-            // shows 60 px of the full texture.
+            // Clip width grows with the time since this level loaded over waitTime: with waitTime 4
+            // at 1 s, a 240-wide bar shows 60 px of the full texture.
             GUI.BeginGroup(new Rect(progressBar[resolutionIndex].x, progressBar[resolutionIndex].y, progressBar[resolutionIndex].width*scaleX, progressBar[resolutionIndex].height));
             GUI.Box(new Rect(0, 0, progressBar[resolutionIndex].width, progressBar[resolutionIndex].height), loadingFull[resolutionIndex], guiSkin.box);
             GUI.EndGroup();
@@ -106,7 +106,7 @@ public class LoadLevelWithScreen : MonoBehaviour
         else
         {
             //determin how much percent is complete
-            scaleY = 1.0f - Time.time/waitTime;
+            scaleY = 1.0f - Time.timeSinceLevelLoad/waitTime;
             GUI.Box(new Rect(progressBar[resolutionIndex].x, progressBar[resolutionIndex].y, progressBar[resolutionIndex].width, progressBar[resolutionIndex].height), loadingFull[resolutionIndex], guiSkin.box);
             // The empty texture covers the full one from the top and shrinks; halfway through it
             // covers the top half.

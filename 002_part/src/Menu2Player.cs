@@ -13,7 +13,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         // Each layout table holds one Rect per resolution step, five entries indexed by
         // menuController.GetResolutionIndex(), so any added table needs five entries in the same
         // order.
-        typeOfTwoPlayerToolbar = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 45, 225, 6.25f), new UnityEngine.Rect(10, 60, 300, 35), new UnityEngine.Rect(12.5f, 75, 375, 43.75f), new UnityEngine.Rect(18.75f, 112.5f, 562.5f, 65.62f), new UnityEngine.Rect(24, 144, 720, 84), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
+        typeOfTwoPlayerToolbar = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 45, 225, 26.25f), new UnityEngine.Rect(10, 60, 300, 35), new UnityEngine.Rect(12.5f, 75, 375, 43.75f), new UnityEngine.Rect(18.75f, 112.5f, 562.5f, 65.62f), new UnityEngine.Rect(24, 144, 720, 84), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         findOrCreateMatchToolbar = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 120, 225, 26.25f), new UnityEngine.Rect(10, 160, 300, 35), new UnityEngine.Rect(12.5f, 200, 375, 50), new UnityEngine.Rect(18.75f, 300, 562.5f, 50), new UnityEngine.Rect(24, 384, 720, 84), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         findOrCreateIPLabel = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 150, 150, 18.75f), new UnityEngine.Rect(10, 200, 200, 25), new UnityEngine.Rect(12.5f, 250, 250, 31.25f), new UnityEngine.Rect(18.75f, 375, 375, 46.875f), new UnityEngine.Rect(24, 480, 480, 60), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         findOrCreateIPTextField = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(157.5f, 150, 75, 18.75f), new UnityEngine.Rect(210, 200, 100, 25), new UnityEngine.Rect(262.5f, 250, 125, 31.25f), new UnityEngine.Rect(393.75f, 375, 187.5f, 46.87f), new UnityEngine.Rect(504, 480, 240, 60), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
@@ -22,7 +22,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         networkStatusTitle = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 97.5f, 200, 15), new UnityEngine.Rect(10, 130, 300, 20), new UnityEngine.Rect(12.5f, 162.5f, 350, 25), new UnityEngine.Rect(18.75f, 243.75f, 550, 37.5f), new UnityEngine.Rect(24, 312, 700, 48), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         networkStatusDesc = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 75, 200, 37.5f), new UnityEngine.Rect(10, 100, 300, 50), new UnityEngine.Rect(12.5f, 125, 350, 62.5f), new UnityEngine.Rect(18.75f, 187.5f, 550, 93.75f), new UnityEngine.Rect(24, 240, 700, 120), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         serverLabel = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 150, 150, 18.75f), new UnityEngine.Rect(10, 200, 200, 25), new UnityEngine.Rect(12.5f, 250, 250, 31.25f), new UnityEngine.Rect(18.75f, 375, 375, 46.875f), new UnityEngine.Rect(24, 480, 480, 60), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
-        connectToServerButton = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(150, 150, 67.5f, 18.75f), new UnityEngine.Rect(200, 200, 90, 25), new UnityEngine.Rect(250, 250, 112.5f, 31.25f), new UnityEngine.Rect(375, 375, 168.75f, 46.875f), new UnityEngine.Rect(24, 480, 480, 60), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
+        connectToServerButton = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(150, 150, 67.5f, 18.75f), new UnityEngine.Rect(200, 200, 90, 25), new UnityEngine.Rect(250, 250, 112.5f, 31.25f), new UnityEngine.Rect(375, 375, 168.75f, 46.875f), new UnityEngine.Rect(480, 480, 216, 60), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         findMatchScrollPos = UnityEngine.Vector2.zero;
         findMatchScrollView = (new UnityScript.Lang.Array(new object[] { new UnityEngine.Rect(7.5f, 150, 225, 56.25f), new UnityEngine.Rect(10, 200, 300, 75), new UnityEngine.Rect(12.5f, 250, 375, 93.75f), new UnityEngine.Rect(18.75f, 375, 562.5f, 140.625f), new UnityEngine.Rect(24, 480, 720, 180), }).ToBuiltin(typeof(UnityEngine.Rect)) as UnityEngine.Rect[]);
         // The inner box is narrower than its scroll view by a margin, for example 300 - 17 = 283
@@ -116,10 +116,14 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                 }
                 correctedType = UnityEngine.GUI.Toolbar(Animations.SineInFromRight(toolbarType, animationFrame), correctedType, new string[] { "Pass 'N Play", "Online" }, menuData.guiSkin.customStyles[0]);
                 // A toolbar result of 1, the "Online" button, is stored as NETWORKED and not
-                // BLUETOOTH.
+                // BLUETOOTH; 0 is stored as it is.
                 if (correctedType == BLUETOOTH)
                 {
                     typeOfTwoPlayer = NETWORKED;
+                }
+                else
+                {
+                    typeOfTwoPlayer = correctedType;
                 }
             }
             else
@@ -366,10 +370,10 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                 // Only the first address in hostData.ip is shown.
                 UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), hostData.ip[0], menuData.guiSkin.label);
                 rect.x = rect.x + ip;
-                rect.width = (System.Single)(rect.width + port);
+                rect.width = (System.Single)(port);
                 UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), hostData.port.ToString(), menuData.guiSkin.label);
                 rect.x = rect.x + port;
-                rect.width = (System.Single)(rect.width + gameName);
+                rect.width = (System.Single)(gameName);
                 string name = hostData.gameName;
                 // Names longer than 9 characters are cut to 8 characters plus "...". A
                 // 10-character name shows as 11 characters, and a 9-character name is left as it
@@ -388,6 +392,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                 if (UnityEngine.GUI.Button(Animations.SineInFromRight(rect, animationFrame), "Connect", menuData.guiSkin.button))
                 {
                     serverName = hostData.gameName;
+                    dataController.SetDefaultName("RightPlayer1", defaultPlayer1Name);
                     // Any earlier password is cleared, so one typed for another host is never sent
                     // with this one.
                     serverPassword = string.Empty;

@@ -141,11 +141,12 @@ public class MenuConnecting : Menu, ReceiveNetworkStates
                 // Pauses a second so the "Connecting To" message can be read.
                 yield return new WaitForSeconds(1);
                 NetworkConnectionError error = Network.Connect(ip, remotePort, password);
-                // isConnecting stays true after Connect; OnFailedToConnect or a menu change resets
-                // it.
+                // isConnecting stays true after a started Connect; OnFailedToConnect or a menu
+                // change resets it. An error at once ends the attempt here.
                 connectionStatus = Utilities.TranslateError(error);
+                isConnecting = error == NetworkConnectionError.NoError;
                 GameRules gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules;
-                gameRules.SetIsNetworkedGame(true);
+                gameRules.SetIsNetworkedGame(isConnecting);
                 Debug.Log("Connecting to " + serverName + " - " + ip + ":" + remotePort);
             }
             else

@@ -9,7 +9,7 @@ public class MenuForfeited : Menu
 	/// same order as the screen sizes.
 	/// </summary>
 	private Rect[] reasonLabel = new Rect[] {
-		new Rect(7.5f, 45, 225, 6.25f),
+		new Rect(7.5f, 45, 225, 26.25f),
 		new Rect(10, 60, 300, 35),
 		new Rect(12.5f, 75, 375, 43.75f),
 		new Rect(18.75f, 112.5f, 562.5f, 65.62f),

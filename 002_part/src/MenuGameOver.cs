@@ -35,8 +35,7 @@ public class MenuGameOver : MenuStats
     public override void OnGUI()
     {
         base.OnGUI();
-        // winner and loser are only filled in OnEnable, after the info line is built, so the first
-        // activation draws nothing here until they are set.
+        // winner and loser are filled in OnEnable; without them nothing is drawn here.
         if (this.winner == null || this.loser == null)
         {
             return;
@@ -187,11 +186,16 @@ public class MenuGameOver : MenuStats
     public override void OnEnable()
     {
         base.OnEnable();
+        GameRules gameRules = null;
+        // GameRules is looked up on every activation so the winner and loser come from the match
+        // that just ended.
+        gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules);
+        this.winner = gameRules.GetWinner();
+        this.loser = gameRules.GetLoser();
         if (this.winner != null && this.loser != null)
         {
-            // The summary uses the winner and loser from the previous activation, because they are
-            // reassigned below. It reads, for example, "A with 6 cups sank, B with 3 cups sank".
-            // On the first activation they are null, so it shows "Game Over!" instead.
+            // The summary reads, for example, "A with 6 cups sank, B with 3 cups sank". Without a
+            // winner and loser it shows "Game Over!" instead.
             Menu.AddGameInfo(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.winner.GetName(), " with "), this.winner.GetCupsSank()), " cups sank, "), this.loser.GetName()), " with "), this.loser.GetCupsSank()), " cups sank"), true);
         }
         else
@@ -199,12 +203,6 @@ public class MenuGameOver : MenuStats
             Menu.AddGameInfo("Game Over!", true);
         }
         bool shouldAutoUploadHighScores = this.webController.GetAutoUpload();
-        GameRules gameRules = null;
-        // GameRules is looked up on every activation so the winner and loser come from the match
-        // that just ended.
-        gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules);
-        this.winner = gameRules.GetWinner();
-        this.loser = gameRules.GetLoser();
     }
 
     public override void OnDisable()

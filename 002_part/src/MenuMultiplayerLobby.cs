@@ -491,7 +491,7 @@ public class MenuMultiplayerLobby : Menu {
 				roomSelection = GUI.SelectionGrid(Animations.SineInFromRight(new Rect(labelRect.x, labelRect.y + labelRect.height, labelRect.width, ((System.Array)array2).Length * labelRect.height - 20), animationFrame), roomSelection, array2, 1, menuData.guiSkin.customStyles[6]);
 				// roomSelection is set back to -1 at the end of every draw, so a click sends a
 				// join only once. Clicking the room already active does nothing.
-				if (roomSelection >= 0 && array[roomSelection] != currentActiveRoom.Name) {
+				if (roomSelection >= 0 && array3[roomSelection] != currentActiveRoom.Name) {
 					// When joining a game, this client is marked as non-host and moves on to
 					// WaitingForPlayers before the join is confirmed.
 					if (showGames) {
@@ -1060,10 +1060,8 @@ public class MenuMultiplayerLobby : Menu {
 			// of the product name; names of six characters or fewer are dropped as well, so
 			// Substring(6) below always has text to return.
 			if (room.Name.Length > 6 && room.Name.Substring(0, 6) != GameController.GetProductName().Substring(GameController.GetProductName().Length - 6, 6) || room.Name.Length <= 6) {
-				// Substring(0, 6) throws when the name has fewer than six characters, so it is
-				// safe here only because the short-name case also reaches this line through the
-				// right-hand test.
-				Debug.Log(room.Name.Substring(0, 6) + " !=  " + GameController.GetProductName().Substring(GameController.GetProductName().Length - 6, 6));
+				// A name shorter than six characters is logged whole.
+				Debug.Log(room.Name.Substring(0, Math.Min(6, room.Name.Length)) + " !=  " + GameController.GetProductName().Substring(GameController.GetProductName().Length - 6, 6));
 				continue;
 			}
 			item = room.Name.Substring(6);

@@ -89,7 +89,7 @@ public class MenuMultiplayerNearby : Menu
         // choice and the typed name, so an earlier visit leaves nothing behind.
         GameRules gameRules = ((GameRules)((GameObject.Find("GameRules") as GameObject).GetComponent(typeof(GameRules))) as GameRules);
         gameRules.SetIsServer(true);
-        gameRules.SetProtocol("SingleDevice");
+        gameRules.SetProtocol("BlueTooth");
         AddGameInfo("Select How To Play.", true);
         useValues = true;
         findOrCreateServer = 0;

@@ -195,13 +195,10 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
                     // Only the first address is shown; HostData.ip can hold several.
                     GUI.Label(Animations.SineInFromRight(refr, animationFrame), d.ip[0], menuData.guiSkin.label);
                     refr.x = refr.x + ip_width;
-                    // From here the width accumulates instead of being reset, so the port and name
-                    // labels are wider than their columns. Each x step uses only that column's own
-                    // width.
-                    refr.width = refr.width + port_width;
+                    refr.width = port_width;
                     GUI.Label(Animations.SineInFromRight(refr, animationFrame), d.port.ToString(), menuData.guiSkin.label);
                     refr.x = refr.x + port_width;
-                    refr.width = refr.width + gameName_width;
+                    refr.width = gameName_width;
                     string gameStr = d.gameName;
                     // Names longer than 9 characters are cut to 8 plus "...", so "Billiards10"
                     // becomes "Billiard...". A name of exactly 9 characters is left whole.
@@ -223,6 +220,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
                         // The name is used to connect; the password is cleared so an earlier entry
                         // is not reused.
                         serverName = d.gameName;
+                        dataController.SetDefaultName("RightPlayer1", defaultPlayer1Name);
                         serverPassword = string.Empty;
                         if (!d.passwordProtected)
                             menuController.SetMenu("Connecting");

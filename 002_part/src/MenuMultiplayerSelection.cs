@@ -42,6 +42,10 @@ public class MenuMultiplayerSelection : Menu, ReceiveNetworkStates
 		menuData.guiSkin.label.font = menuData.labelFont[menuController.GetResolutionIndex()];
 		menuData.guiSkin.button.font = menuData.buttonFont[menuController.GetResolutionIndex()];
 		menuData.guiSkin.customStyles[1].font = menuData.smallDescriptionFont[menuController.GetResolutionIndex()];
+		if(animationFrame >= 1)
+		{
+			GUI.enabled = isConnectedToInternet;
+		}
 		// Choosing Online records two-player type 3 and a "Custom" game before switching to the
 		// Lobby, so the lobby can read them through GetValues.
 		if(GUI.Button(Animations.SineInFromLeft(slot2[menuController.GetResolutionIndex()], animationFrame), "Online", menuData.guiSkin.button))
@@ -54,14 +58,10 @@ public class MenuMultiplayerSelection : Menu, ReceiveNetworkStates
 		}
 		if(animationFrame >= 1)
 		{
-			GUI.enabled = isConnectedToInternet;
-		}
-		if(animationFrame >= 1)
-		{
 			GUI.enabled = true;
 		}
-		// The warning depends on the last state pushed through SetNetworkState. It stays false,
-		// and so shows, until the first report arrives.
+		// The warning, and the disabled Online button, depend on the last state pushed through
+		// SetNetworkState. It stays false, and so shows, until the first report arrives.
 		if(!isConnectedToInternet)
 		{
 			GUI.Label(Animations.SineInFromLeft(error[menuController.GetResolutionIndex()], animationFrame), "Can not connect to internet. Online Play Disabled.", menuData.guiSkin.label);

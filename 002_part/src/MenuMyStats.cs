@@ -37,6 +37,8 @@ public class MenuMyStats : MenuStats
 	}
 	public override void OnEnable () {
 		statsFor = 0;
+		// The text is rebuilt on the first draw, so stats from games played since show.
+		lastStatsFor = -1;
 		AddGameInfo("View your stats.", true);
 		// If GetNames returns null, falses keeps its previous value, or null on first open.
 		names = dataController.GetNames();

@@ -594,13 +594,13 @@ public class MenuPlaying:Menu, ReceiveQualityStates
         float seq1 = this.sendMessageTimer;
         float seq2 = this.sendMessageTime - this.sendMessageTimer;
 
-        // Set the GUI state in between the tween
-        if(this.sendMessageTimer < this.sendMessageTime && this.sendMessageTimer > 0)
-            GUI.enabled = false;
-
         // Don't display while the ball is in flight
         if(ball.IsThrown() && !ball.IsSank())
             return;
+
+        // Set the GUI state in between the tween
+        if(this.sendMessageTimer < this.sendMessageTime && this.sendMessageTimer > 0)
+            GUI.enabled = false;
 
         // Idle state: the chat is closed and the timer is full, so only the Talk button is
         // offered.
@@ -725,7 +725,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 		
 		// Draw Our Rerack Button
 		Player me = GetMe();
-		if(me.IsHuman()) {
+		if(me != null && me.IsHuman()) {
 			
 			// Update Bool Value
 			if(me.CanRerack() && me.IsTurn() && !me.IsAcrossNetwork()) {
@@ -798,7 +798,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 		}
 		
 		// Handle Normal Player Input!
-		if(playingPauseForfeit[menuController.GetResolutionIndex()].Contains(new Vector2(Input.mousePosition.x,Input.mousePosition.y)) && currentPlayer != null && currentPlayer.IsHuman() && currentPlayer.IsTurn() && !ball.IsThrown() && !currentPlayer.CanRemoveOpponentCup()) {
+		if(playingPauseForfeit[menuController.GetResolutionIndex()].Contains(new Vector2(Input.mousePosition.x,Screen.height-Input.mousePosition.y)) && currentPlayer != null && currentPlayer.IsHuman() && currentPlayer.IsTurn() && !ball.IsThrown() && !currentPlayer.CanRemoveOpponentCup()) {
 			HumanPlayer currentHumanPlayerPut = currentPlayer.GetComponent(typeof(HumanPlayer)) as HumanPlayer;
 			currentHumanPlayerPut.SetIsCursorOverInput(true);
 			currentHumanPlayerPut.PutBallAtLastPos();

@@ -69,7 +69,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 								new Rect( 10f, 95f, 300f, 35f),
 								new Rect( 12.5f, 118.75f, 375f, 43.75f ),
 								new Rect( 18.75f, 178.125f, 562.5f, 65.625f ),
-								new Rect( 24.0f, 190.0f, 720.0f, 84 ) };
+								new Rect( 24.0f, 228.0f, 720.0f, 84 ) };
 
 		// Seconds a hosted match waits for an opponent before giving up and tossing the coin
 		// again.

@@ -35,20 +35,19 @@ public class MenuStats : Menu
         {
             Rect backRect = statsStatsPagesScroll[menuController.GetResolutionIndex()];
 
-            // The scroll content width is 105 per name, but the toolbar inside it is 160 per name.
-            // With 3 names that gives content 315 wide and a toolbar 480 wide.
-            playerScrollPos = GUI.BeginScrollView(Animations.SineInFromTop(statsPlayerNamesScrollView[menuController.GetResolutionIndex()], animationFrame), playerScrollPos, new Rect(backRect.x, backRect.y, 105 * namesStats.Length, backRect.height));
+            // The scroll content and the toolbar inside it are 160 wide per name, so with 3 names
+            // both are 480 wide.
+            playerScrollPos = GUI.BeginScrollView(Animations.SineInFromTop(statsPlayerNamesScrollView[menuController.GetResolutionIndex()], animationFrame), playerScrollPos, new Rect(backRect.x, backRect.y, 160 * namesStats.Length, backRect.height));
             statsFor = GUI.Toolbar(Animations.SineInFromTop(new Rect(backRect.x, backRect.y, 160 * namesStats.Length, backRect.height), animationFrame), statsFor, namesStats, menuData.guiSkin.customStyles[0]);
         
             GUI.EndScrollView();
         
-            // The stats text is rebuilt only when the selected tab changes. OnEnable resets
-            // lastStatsFor to -1 so the first draw after enabling always rebuilds it.
+            // The stats text is rebuilt only when the selected tab changes. OnEnable selects the
+            // first tab and resets lastStatsFor to -1 so the first draw after enabling always
+            // rebuilds it.
             if (statsFor != lastStatsFor)
             {
                 lastStatsFor = statsFor;
-                // The statsFor index kept from an earlier, longer name list would go past the end
-                // of a shorter one.
                 statsText = GetStatsInfo(namesStats[statsFor], isAcrossNetwork[statsFor], extended);
             }
 
@@ -217,6 +216,7 @@ public class MenuStats : Menu
     {
         base.OnEnable();
         AddGameInfo("View Your Stats!", true);
+        statsFor = 0;
         lastStatsFor = -1;
     }
 

@@ -8,7 +8,7 @@ using System;
 [AddComponentMenu ("Scripts/Menus/SubClasses/WaitingForPlayers")]
 public class MenuWaitingForBlueTooth : Menu
 {
-    private Rect[] waitingForPlayers = new [] { new Rect (7.5f, 45f, 225, 6.25f), new Rect (10f, 60f, 300, 35), new Rect (12.5f, 75.0f, 375, 43.75f), new Rect (18.75f, 112.5f, 562.5f, 65.62f), new Rect (24f, 144f, 720f, 84) };
+    private Rect[] waitingForPlayers = new [] { new Rect (7.5f, 45f, 225, 26.25f), new Rect (10f, 60f, 300, 35), new Rect (12.5f, 75.0f, 375, 43.75f), new Rect (18.75f, 112.5f, 562.5f, 65.62f), new Rect (24f, 144f, 720f, 84) };
     private string errorMessage = "Waiting For Bluetooth.";
 
     private int numberOfPeriods;

@@ -28,7 +28,7 @@ public class PathFollower : MonoBehaviour
 
         // The start node is remembered before node advances to its successor.
         startNode = node;
-        node = node.nextNode;
+        if (node != null) node = node.nextNode;
 
         startPosition = transform.position;
         startRotation = transform.rotation;
@@ -63,15 +63,24 @@ public class PathFollower : MonoBehaviour
                     SetNextNode(node.nextNode);
             }
         }
-        else
+        else if (node != null && node.gameObject != null && Time.deltaTime > 0)
         {
             //send last frame
             Vector3 pos1 = Vector3.Lerp(startPosition, node.gameObject.transform.position, (time/distance)*speed);
             Vector3 pos2 = Vector3.Lerp(startPosition, node.gameObject.transform.position,
                                         (time + Time.deltaTime)/distance*speed);
 
-            //alternative to position setting... use this!
-            rigidbody.velocity = (pos1 - pos2);
+            //alternative to position setting... use this! (this frame's step, per second)
+            rigidbody.velocity = (pos2 - pos1)/Time.deltaTime;
+
+            time += Time.deltaTime;
+            if ((time/distance)*speed >= 1)
+                SetNextNode(node.nextNode);
+        }
+        else
+        {
+            // The path has ended, or time stands still.
+            rigidbody.velocity = Vector3.zero;
         }
     }
 

@@ -134,11 +134,11 @@ public class Predictor
 		List<Vector4> vectors = current; //declaritive..would have to copy:/ and it doenst change here so I think its fine
 
 		// Example: samples spanning 1.0 to 1.3 with predictions at 15 give a step of 0.02, so
-		// early at -20 puts s at 1.4 and late at 25 puts e at 1.8.
+		// early at -20 puts s at 0.6 and late at 25 puts e at 1.8.
 		float range = vectors[vectors.Count-1].w - vectors[0].w;
 		float divBy = range / predictions;
 
-		float s = vectors[0].w  - (early*divBy);
+		float s = vectors[0].w  + (early*divBy);
 
 
 		float e = vectors[vectors.Count-1].w  + (late*divBy);

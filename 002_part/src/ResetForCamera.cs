@@ -13,6 +13,8 @@ public class ResetForCamera : MonoBehaviour {
     Quaternion atStartOriginalRotation;
     
     Vector3 atStartOriginalScale;
+
+    bool hasStartPose;
     
 		
 	public virtual void  Awake (){
@@ -28,9 +30,12 @@ public class ResetForCamera : MonoBehaviour {
         // World rotation, not local, so Reset restores the orientation seen on screen even if the
         // parent was rotated.
         atStartOriginalRotation = transform.rotation;
+        hasStartPose = true;
 	}
 	
     public virtual void  Reset (){
+        // The editor also calls Reset when the component is added, before Awake has stored a pose.
+        if ( !hasStartPose ) return;
         transform.localScale = atStartOriginalScale;
     
         // Reset also re-shows this object and its parent, so anything hidden during play comes

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 using Sfs2X;
@@ -120,11 +121,12 @@ public class SmartFoxServer : Protocol
 			}
 			else
 			{
-				// Until a shared connection exists nothing is processed; once it does, firstRun is
-				// set so the next frame attaches listeners.
+				// Until a shared connection exists nothing is processed; once it does, the listeners
+				// are attached before the queued events are handed out.
 				smartFox = SmartFoxConnection.Connection;
 				if (smartFox != null)
 				{
+					AddEventListeners();
 					smartFox.ProcessEvents();
 					firstRun = true;
 					running = true;
@@ -184,30 +186,30 @@ public class SmartFoxServer : Protocol
 		// Local rules are always updated; only the network copy is throttled, and a skipped update
 		// is never resent, so the peer sees only sampled positions over UDP.
 		if(sendTimer > sendTime)
-			Send(PackData(new string[] { "PlayerReceive", isDone.ToString(), isThrown.ToString(), wasSwatted.ToString(), didBounce.ToString(), position.x.ToString(), position.y.ToString(), position.z.ToString()}), "Others", "UDP");
+			Send(PackData(new string[] { "PlayerReceive", isDone.ToString(), isThrown.ToString(), wasSwatted.ToString(), didBounce.ToString(), position.x.ToString(CultureInfo.InvariantCulture), position.y.ToString(CultureInfo.InvariantCulture), position.z.ToString(CultureInfo.InvariantCulture)}), "Others", "UDP");
 	}
 	public override void MessageUpdateBallPosition(Vector3 position, Quaternion rotation, Vector3 velocity, Vector3 angularVelocity, float time)
 	{
 		gameRules.UpdateBallPosition(position, rotation, velocity, angularVelocity, time);
 		if(sendTimer > sendTime)
-			Send(PackData(new string[] { "UpdateBallPosition", position.x.ToString(), position.y.ToString(), position.z.ToString(), rotation.x.ToString(), rotation.y.ToString(), rotation.z.ToString(), rotation.w.ToString(), velocity.x.ToString(), velocity.y.ToString(), velocity.z.ToString(), angularVelocity.x.ToString(), angularVelocity.y.ToString(), angularVelocity.z.ToString(), time.ToString() }), "Others", "UDP");
+			Send(PackData(new string[] { "UpdateBallPosition", position.x.ToString(CultureInfo.InvariantCulture), position.y.ToString(CultureInfo.InvariantCulture), position.z.ToString(CultureInfo.InvariantCulture), rotation.x.ToString(CultureInfo.InvariantCulture), rotation.y.ToString(CultureInfo.InvariantCulture), rotation.z.ToString(CultureInfo.InvariantCulture), rotation.w.ToString(CultureInfo.InvariantCulture), velocity.x.ToString(CultureInfo.InvariantCulture), velocity.y.ToString(CultureInfo.InvariantCulture), velocity.z.ToString(CultureInfo.InvariantCulture), angularVelocity.x.ToString(CultureInfo.InvariantCulture), angularVelocity.y.ToString(CultureInfo.InvariantCulture), angularVelocity.z.ToString(CultureInfo.InvariantCulture), time.ToString(CultureInfo.InvariantCulture) }), "Others", "UDP");
 	}
 	public override void MessageHolding(Vector3 position)
 	{
 		gameRules.Holding(position);
 		if(sendTimer > sendTime)
-			Send(PackData(new string[] { "Holding", position.x.ToString(), position.y.ToString(), position.z.ToString() }), "Others", "UDP");
+			Send(PackData(new string[] { "Holding", position.x.ToString(CultureInfo.InvariantCulture), position.y.ToString(CultureInfo.InvariantCulture), position.z.ToString(CultureInfo.InvariantCulture) }), "Others", "UDP");
 	}
 	public override void MessageThrowBall(string playerName, Vector3 force, Vector3 position, float time)
 	{
 		// ThrowBall and SwatBall are not applied locally here; with "All" the local rules receive
 		// them only when the server echoes them back, keeping both players on the same relayed
 		// copy.
-		Send(PackData(new string[] { "ThrowBall", playerName, force.x.ToString(), force.y.ToString(), force.z.ToString(), position.x.ToString(), position.y.ToString(), position.z.ToString(), time.ToString() }), "All", "TCP");
+		Send(PackData(new string[] { "ThrowBall", playerName, force.x.ToString(CultureInfo.InvariantCulture), force.y.ToString(CultureInfo.InvariantCulture), force.z.ToString(CultureInfo.InvariantCulture), position.x.ToString(CultureInfo.InvariantCulture), position.y.ToString(CultureInfo.InvariantCulture), position.z.ToString(CultureInfo.InvariantCulture), time.ToString(CultureInfo.InvariantCulture) }), "All", "TCP");
 	}
 	public override void MessageSwatBall(Vector3 force)
 	{
-		Send(PackData(new string[] { "SwatBall", force.x.ToString(), force.y.ToString(), force.z.ToString() }), "All", "TCP");
+		Send(PackData(new string[] { "SwatBall", force.x.ToString(CultureInfo.InvariantCulture), force.y.ToString(CultureInfo.InvariantCulture), force.z.ToString(CultureInfo.InvariantCulture) }), "All", "TCP");
 	}
 	public override void MessageSinkCup(string throwerName, string opponentName, string cupName, bool wasFromThrow)
 	{
@@ -313,7 +315,7 @@ public class SmartFoxServer : Protocol
 	public override void MessageResetForTurn(Vector3 position)
 	{
 		gameRules.ResetForTurn(position);
-		Send(PackData(new string[] {  "ResetForTurn", position.x.ToString(), position.y.ToString(), position.z.ToString() }),
+		Send(PackData(new string[] {  "ResetForTurn", position.x.ToString(CultureInfo.InvariantCulture), position.y.ToString(CultureInfo.InvariantCulture), position.z.ToString(CultureInfo.InvariantCulture) }),
 		     "Others", "TCP");
 	}
 	public override void MessageRerack(string target)
@@ -426,7 +428,7 @@ public class SmartFoxServer : Protocol
 	public override void MessageSetOpponentIsServer(bool @is, float t)
 	{
 		Send(PackData(new string[] {  "SetOpponentIsServer", @is.ToString(),
-			                              t.ToString() }),
+			                              t.ToString(CultureInfo.InvariantCulture) }),
 		     "Others", "TCP");
 	}
 	#endregion
@@ -496,15 +498,15 @@ public class SmartFoxServer : Protocol
 			if(ls[0] == "CreateOverTimeGame")
 				gameRules.CreateOverTimeGame(ls[1], ls[2]);
 			else if(ls[0] == "PlayerReceive")
-				gameRules.PlayerReceive(bool.Parse(ls[1]), bool.Parse(ls[2]), bool.Parse(ls[3]), bool.Parse(ls[4]), new Vector3(float.Parse(ls[5]), float.Parse(ls[6]), float.Parse(ls[7])));
+				gameRules.PlayerReceive(bool.Parse(ls[1]), bool.Parse(ls[2]), bool.Parse(ls[3]), bool.Parse(ls[4]), new Vector3(float.Parse(ls[5], CultureInfo.InvariantCulture), float.Parse(ls[6], CultureInfo.InvariantCulture), float.Parse(ls[7], CultureInfo.InvariantCulture)));
 			else if(ls[0] == "UpdateBallPosition")
-				gameRules.UpdateBallPosition(new Vector3(float.Parse(ls[1]), float.Parse(ls[2]), float.Parse(ls[3])), new Quaternion(float.Parse(ls[4]), float.Parse(ls[5]), float.Parse(ls[6]), float.Parse(ls[7])), new Vector3(float.Parse(ls[8]), float.Parse(ls[9]), float.Parse(ls[10])), new Vector3(float.Parse(ls[11]), float.Parse(ls[12]), float.Parse(ls[13])), float.Parse(ls[14]));
+				gameRules.UpdateBallPosition(new Vector3(float.Parse(ls[1], CultureInfo.InvariantCulture), float.Parse(ls[2], CultureInfo.InvariantCulture), float.Parse(ls[3], CultureInfo.InvariantCulture)), new Quaternion(float.Parse(ls[4], CultureInfo.InvariantCulture), float.Parse(ls[5], CultureInfo.InvariantCulture), float.Parse(ls[6], CultureInfo.InvariantCulture), float.Parse(ls[7], CultureInfo.InvariantCulture)), new Vector3(float.Parse(ls[8], CultureInfo.InvariantCulture), float.Parse(ls[9], CultureInfo.InvariantCulture), float.Parse(ls[10], CultureInfo.InvariantCulture)), new Vector3(float.Parse(ls[11], CultureInfo.InvariantCulture), float.Parse(ls[12], CultureInfo.InvariantCulture), float.Parse(ls[13], CultureInfo.InvariantCulture)), float.Parse(ls[14], CultureInfo.InvariantCulture));
 			else if(ls[0] == "Holding")
-				gameRules.Holding(new Vector3(float.Parse(ls[1]), float.Parse(ls[2]), float.Parse(ls[3])));
+				gameRules.Holding(new Vector3(float.Parse(ls[1], CultureInfo.InvariantCulture), float.Parse(ls[2], CultureInfo.InvariantCulture), float.Parse(ls[3], CultureInfo.InvariantCulture)));
 			else if(ls[0] == "ThrowBall")
-				gameRules.ThrowBall(ls[1], new Vector3(float.Parse(ls[2]), float.Parse(ls[3]), float.Parse(ls[4])), new Vector3(float.Parse(ls[5]), float.Parse(ls[6]), float.Parse(ls[7])), float.Parse(ls[8]));
+				gameRules.ThrowBall(ls[1], new Vector3(float.Parse(ls[2], CultureInfo.InvariantCulture), float.Parse(ls[3], CultureInfo.InvariantCulture), float.Parse(ls[4], CultureInfo.InvariantCulture)), new Vector3(float.Parse(ls[5], CultureInfo.InvariantCulture), float.Parse(ls[6], CultureInfo.InvariantCulture), float.Parse(ls[7], CultureInfo.InvariantCulture)), float.Parse(ls[8], CultureInfo.InvariantCulture));
 			else if(ls[0] == "SwatBall")
-				gameRules.SwatBall(new Vector3(float.Parse(ls[1]), float.Parse(ls[2]), float.Parse(ls[3])));
+				gameRules.SwatBall(new Vector3(float.Parse(ls[1], CultureInfo.InvariantCulture), float.Parse(ls[2], CultureInfo.InvariantCulture), float.Parse(ls[3], CultureInfo.InvariantCulture)));
 			else if(ls[0] == "SinkCup")
 				gameRules.SinkCup(ls[1], ls[2], ls[3], bool.Parse(ls[4]));
 			else if(ls[0] == "SetUpMatch")
@@ -526,7 +528,7 @@ public class SmartFoxServer : Protocol
 			else if(ls[0] == "IgnoreCupsWithTag")
 				gameRules.IgnoreCupsWithTag(ls[1]);
 			else if(ls[0] == "ResetForTurn")
-				gameRules.ResetForTurn(new Vector3(float.Parse(ls[1]), float.Parse(ls[2]), float.Parse(ls[3])));
+				gameRules.ResetForTurn(new Vector3(float.Parse(ls[1], CultureInfo.InvariantCulture), float.Parse(ls[2], CultureInfo.InvariantCulture), float.Parse(ls[3], CultureInfo.InvariantCulture)));
 			else if(ls[0] == "Rerack")
 				gameRules.Rerack(ls[1]);
 			else if(ls[0] == "SetState")
@@ -578,7 +580,7 @@ public class SmartFoxServer : Protocol
 				smartFox.Send( new JoinRoomRequest("The Lobby", null, smartFox.LastJoinedRoom.Id));
 			}
 			else if(ls[0] == "SetOpponentIsServer")
-				gameRules.SetOpponentIsServer(bool.Parse(ls[1]), float.Parse(ls[2]));
+				gameRules.SetOpponentIsServer(bool.Parse(ls[1]), float.Parse(ls[2], CultureInfo.InvariantCulture));
 			else if(ls[0] == "Forfeit")
 				gameRules.Forfeit();
 			else

@@ -150,10 +150,10 @@ public class WebController : MonoBehaviour
 				currentText.Push("Upload Failed!");
 		}
 		
-		// Without braces this condition governs the whole if/else below. With silentAutoUpload
-		// false it is always true, so every upload queues its status pair, and the first upload
-		// queues it twice.
-		if((!firstUpload && successUpload != lastSuccessUpload) || !silentAutoUpload)
+		// Without braces this condition governs the whole if/else below. The first upload has
+		// queued its status already; with silentAutoUpload false every later upload queues its
+		// status pair.
+		if(!firstUpload && (successUpload != lastSuccessUpload || !silentAutoUpload))
 		if(successUpload)
 		{
 			currentText.Push("Uploading Score...");
@@ -243,9 +243,9 @@ public class WebController : MonoBehaviour
 			}
 		}
 		Debug.Log(!firstDownload + "&&" + successDownload + "!=" + lastSuccessDownload + "   ||  " + !silentAutoDownload);
-		// Same unbraced pattern as the upload path; while silentAutoDownload is false this always
-		// queues a status pair.
-		if((!firstDownload && successDownload != lastSuccessDownload) || !silentAutoDownload)
+		// Same unbraced pattern as the upload path; while silentAutoDownload is false every
+		// download after the first queues a status pair.
+		if(!firstDownload && (successDownload != lastSuccessDownload || !silentAutoDownload))
 		if(successDownload)
 		{
 			currentText.Push("Downloading High Scores...");
@@ -365,12 +365,12 @@ public class WebController : MonoBehaviour
 	
 	public virtual float GetProgress()
 	{
-		// Before any request this reports 0. Afterwards it reads upload progress of the latest
-		// request, which for GET fetches may not track the download itself.
+		// Before any request this reports 0. Afterwards it reads the download progress of the
+		// latest request.
 		if(lastWWWused == null)
 			return 0;
 		else
-			return lastWWWused.uploadProgress;
+			return lastWWWused.progress;
 	}
 	
 }
