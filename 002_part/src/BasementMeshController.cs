@@ -32,14 +32,14 @@ public class BasementMeshController : MonoBehaviour {
 	}
 	
     public virtual void SetMesh (string useMesh){
-    	string use = null;
+    	string meshName = null;
     	
-	    // Any other input leaves use null, and the mesh load then has nothing to find.
-	    if ( useMesh.ToLower() == "all" ) use = "basementALL";
-	    if ( useMesh.ToLower() == "left" ) use = "basementLEFT";
-	    if ( useMesh.ToLower() == "right" ) use = "basementRIGHT";
+	    // Any other input leaves meshName null, and the mesh load then has nothing to find.
+	    if ( useMesh.ToLower() == "all" ) meshName = "basementALL";
+	    if ( useMesh.ToLower() == "left" ) meshName = "basementLEFT";
+	    if ( useMesh.ToLower() == "right" ) meshName = "basementRIGHT";
 	    
 	    MeshFilter filter = (MeshFilter) this.GetComponentInChildren(typeof(MeshFilter));
-        filter.mesh = (UnityEngine.Mesh) Resources.Load(use, typeof(Mesh));
+        filter.mesh = (UnityEngine.Mesh) Resources.Load(meshName, typeof(Mesh));
 	}
 }

@@ -28,8 +28,8 @@ public class CullingScript : MonoBehaviour {
     /// disabled low-quality mesh stays as it was.
     /// </summary>
     public virtual void SetRenderer (bool use){
-	    MeshQualityController mesh = (MeshQualityController) this.GetComponentInChildren(typeof(MeshQualityController));
-	    if ( mesh == null || mesh.CanEnableRenderer() ){
+	    MeshQualityController meshQuality = (MeshQualityController) this.GetComponentInChildren(typeof(MeshQualityController));
+	    if ( meshQuality == null || meshQuality.CanEnableRenderer() ){
             Renderer[] renderers = (Renderer[]) this.GetComponentsInChildren(typeof(Renderer));
             for ( int i = 0, len = renderers.Length; i < len; i++ ) {
                 renderers[i].enabled = use;

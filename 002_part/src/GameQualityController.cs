@@ -24,20 +24,19 @@ public class GameQualityController : MonoBehaviour {
 	/// <summary>
 	/// Saves the level at once so it survives a restart, then passes it to every listed object.
 	/// </summary>
-	public virtual void  SetQualities ( int q ){
-	    quality = q;
+	public virtual void  SetQualities ( int level ){
+	    quality = level;
 	    PlayerPrefs.SetInt ( "Quality", quality );
 	    
 	    int i = 0;
         ReceiveQualityStates receiver;
-        GameObject[] array = thingsThatChangeQuality;
-        for( int length = array.Length; (i < length); i++){
-            GameObject thing = array[i];
+        for( int length = thingsThatChangeQuality.Length; (i < length); i++){
+            GameObject thing = thingsThatChangeQuality[i];
             
             // Each listed object must carry a component taking quality states, or the call fails
             // with a null reference.
             receiver = (ReceiveQualityStates) thing.GetComponent(typeof(ReceiveQualityStates));
-            receiver.SetQuality ( q );
+            receiver.SetQuality ( level );
         }		    
 	}
 	

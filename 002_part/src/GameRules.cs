@@ -105,21 +105,21 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 
 		if (numberOfPlayers == 2 && rightPlayer1Obj != null  && leftPlayer1Obj != null )
 		{
-			string phraseForCalling=null;
+			string throwerName=null;
 
 			Player thrower=null;
 			Player opposingPlayer=null;
 
 			if (rightPlayer1.IsTurn())
 			{
-				phraseForCalling = rightPlayer1.GetName();
+				throwerName = rightPlayer1.GetName();
 				thrower = rightPlayer1;
 				opposingPlayer = leftPlayer1;
 			}
 		
 			if (leftPlayer1.IsTurn())
 			{
-				phraseForCalling = leftPlayer1.GetName();
+				throwerName = leftPlayer1.GetName();
 				thrower = leftPlayer1;
 				opposingPlayer = rightPlayer1;
 			}
@@ -303,7 +303,7 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 			}
 			else if (ball.IsDone() && !didNextTurn)
 			{
-				if (phraseForCalling != null)
+				if (throwerName != null)
 				{
 					if (!ball.DidBounce() && ball.IsLob())
 					{	
@@ -386,12 +386,11 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 
 	public virtual void HandleBallSink (Player thrower) 
 	{
-		GameObject cup = null;
 		CupController cupController = null;
 		GameObject owner = null;
 		Player ownerPlayer = null;
 		
-		cup = ball.GetLastCupSank();
+		GameObject cup = ball.GetLastCupSank();
 		if (cup != null)
 		{
 			cupController = cup.GetComponent(typeof(CupController)) as CupController;	
@@ -471,37 +470,37 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		}
 		else
 		{
-			string temp = string.Empty;
+			string aiName = string.Empty;
 			if (aiDifficulty < 10)
 			{
-				temp += " ";
+				aiName += " ";
 			}
-			temp += aiDifficulty + string.Empty;
+			aiName += aiDifficulty + string.Empty;
 			if (aiDifficulty == 0) {
-		        temp = "Bella" + temp;
+		        aiName = "Bella" + aiName;
 		    } else if (aiDifficulty == 1) {
-		        temp = "Sammy" + temp;
+		        aiName = "Sammy" + aiName;
 		    } else if (aiDifficulty == 2) {
-		        temp = "Emcee Hao" + temp;
+		        aiName = "Emcee Hao" + aiName;
 		    } else if (aiDifficulty == 3) {
-		        temp = "Seraphine" + temp;
+		        aiName = "Seraphine" + aiName;
 		    } else if (aiDifficulty == 4) {
-		        temp = "Kenny" + temp;
+		        aiName = "Kenny" + aiName;
 		    } else if (aiDifficulty == 5) {
-		        temp = "Jill" + temp;
+		        aiName = "Jill" + aiName;
 		    } else if (aiDifficulty == 6) {
-		        temp = "Jennie" + temp;
+		        aiName = "Jennie" + aiName;
 		    } else if (aiDifficulty == 7) {
-		        temp = "Rob" + temp;
+		        aiName = "Rob" + aiName;
 		    } else if (aiDifficulty == 8) {
-		        temp = "Josh" + temp;
+		        aiName = "Josh" + aiName;
 		    } else if (aiDifficulty == 9) {
-		        temp = "Sarah" + temp;
+		        aiName = "Sarah" + aiName;
 		    } else if (aiDifficulty == 10) {
-		        temp = "Corey" + temp;
+		        aiName = "Corey" + aiName;
 		    }
 			
-			player.SetName(temp);
+			player.SetName(aiName);
 		}
 		
 		player.SetIsHuman(isHuman);
@@ -517,10 +516,10 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 	}
 
 	[RPC]
-	public virtual void CreateOverTimeGame(string w, string l)
+	public virtual void CreateOverTimeGame(string winnerName, string loserName)
 	{
-		Player winner = GameObject.Find(w).GetComponent(typeof(Player)) as Player;
-		Player loser = GameObject.Find(l).GetComponent(typeof(Player)) as Player;
+		Player winner = GameObject.Find(winnerName).GetComponent(typeof(Player)) as Player;
+		Player loser = GameObject.Find(loserName).GetComponent(typeof(Player)) as Player;
 
 		
 		winner.record.overTimesPlayed += 1;
@@ -913,8 +912,7 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		bool playerIsHuman4
 		) 
 	{
-		Hashtable hash= null;
-		hash = new Hashtable();
+		Hashtable hash= new Hashtable();
 		hash["cupStyle"] = cupStyle;
 		hash["numberOfPlayers"] = numberOfPlayers;
 		hash["playerReracks1"] = playerReracks1;
@@ -1118,10 +1116,10 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 	}
 
 	[RPC]
-	public virtual void SetWinnerAndLoser (string w, string l)
+	public virtual void SetWinnerAndLoser (string winnerName, string loserName)
 	{
-		winner = GameObject.Find(w).GetComponent(typeof(Player)) as Player;
-		loser = GameObject.Find(l).GetComponent(typeof(Player)) as Player;	
+		winner = GameObject.Find(winnerName).GetComponent(typeof(Player)) as Player;
+		loser = GameObject.Find(loserName).GetComponent(typeof(Player)) as Player;	
 	}
 
 	public virtual void SetIsNetworkedGame(bool  @is) 
@@ -1265,12 +1263,12 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		)
 	{
 		WebController webController = (GameObject.Find("WebControl").GetComponent(typeof(WebController)) as WebController);
-		bool webControl = webController.GetAutoUpload();
+		bool autoUpload = webController.GetAutoUpload();
 
 		ProfileManager profile = (GameObject.Find("ProfileManager").GetComponent(typeof(ProfileManager)) as ProfileManager);
-		string email = profile.GetName();
-		string alias = profile.GetZipCode();
-		string zipCode = profile.GetEmail();
+		string profileName = profile.GetName();
+		string zipCode = profile.GetZipCode();
+		string email = profile.GetEmail();
 		float rankScore;
 		float oldScore;
 		
@@ -1333,9 +1331,9 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		
 		dataController.SetCurrentScore(winner.GetName(), System.Convert.ToInt32(rankScore));
 		dataController.SetScore(winner.GetName(), System.Convert.ToInt32(oldScore) + System.Convert.ToInt32(rankScore));
-		if (winner.IsHuman() && !winner.IsAcrossNetwork() && webControl)
+		if (winner.IsHuman() && !winner.IsAcrossNetwork() && autoUpload)
 		{
-			SubmitHighScore(winner.GetName(), zipCode, rankScore.ToString(), (oldScore + rankScore).ToString(), alias);
+			SubmitHighScore(winner.GetName(), email, rankScore.ToString(), (oldScore + rankScore).ToString(), zipCode);
 			AddGameInfo("Submitting Winner's Score" + (oldScore + rankScore).ToString(), false);
 		}
 		if (GameController.isOnKongregate)
@@ -1349,9 +1347,9 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		
 		dataController.SetCurrentScore(loser.GetName(), System.Convert.ToInt32(rankScore));
 		dataController.SetScore(loser.GetName(), System.Convert.ToInt32(oldScore) + System.Convert.ToInt32(rankScore));
-		if (loser.IsHuman() && !loser.IsAcrossNetwork() && webControl)
+		if (loser.IsHuman() && !loser.IsAcrossNetwork() && autoUpload)
 		{
-			SubmitHighScore(loser.GetName(), zipCode, rankScore.ToString(), (oldScore + rankScore).ToString(), alias);
+			SubmitHighScore(loser.GetName(), email, rankScore.ToString(), (oldScore + rankScore).ToString(), zipCode);
 			AddGameInfo("Submitting Loser's Score" + (oldScore + rankScore).ToString(), false);
 		}
 
@@ -1512,20 +1510,20 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 			Hashtable values = menuController.RetrieveValuesFromMenus();
 			currentProtocol.MessageSetPlayerNameAndScore("RightPlayer1", dataController.GetDefaultName("RightPlayer1"), 
 				dataController.GetScore(dataController.GetDefaultName("RightPlayer1")));
-			currentProtocol.MessageSetUpMatch((int)System.Int32.Parse(values["cupStyle"].ToString()),
-						(int)System.Int32.Parse(values["numberOfPlayers"].ToString()),
-						(int)System.Int32.Parse(values["playerReracks1"].ToString()),
-						(int)System.Int32.Parse(values["playerReracks2"].ToString()),
-						(int)System.Int32.Parse(values["playerReracks3"].ToString()),
-						(int)System.Int32.Parse(values["playerReracks4"].ToString()),
-						(int)System.Int32.Parse(values["playerAIDifficulty1"].ToString()),
-						(int)System.Int32.Parse(values["playerAIDifficulty2"].ToString()),
-						(int)System.Int32.Parse(values["playerAIDifficulty3"].ToString()),
-						(int)System.Int32.Parse(values["playerAIDifficulty4"].ToString()),
-						(bool)System.Boolean.Parse(values["playerIsHuman1"].ToString()),
-						(bool)System.Boolean.Parse(values["playerIsHuman2"].ToString()),
-						(bool)System.Boolean.Parse(values["playerIsHuman3"].ToString()),
-						(bool)System.Boolean.Parse(values["playerIsHuman4"].ToString())
+			currentProtocol.MessageSetUpMatch(System.Int32.Parse(values["cupStyle"].ToString()),
+						System.Int32.Parse(values["numberOfPlayers"].ToString()),
+						System.Int32.Parse(values["playerReracks1"].ToString()),
+						System.Int32.Parse(values["playerReracks2"].ToString()),
+						System.Int32.Parse(values["playerReracks3"].ToString()),
+						System.Int32.Parse(values["playerReracks4"].ToString()),
+						System.Int32.Parse(values["playerAIDifficulty1"].ToString()),
+						System.Int32.Parse(values["playerAIDifficulty2"].ToString()),
+						System.Int32.Parse(values["playerAIDifficulty3"].ToString()),
+						System.Int32.Parse(values["playerAIDifficulty4"].ToString()),
+						System.Boolean.Parse(values["playerIsHuman1"].ToString()),
+						System.Boolean.Parse(values["playerIsHuman2"].ToString()),
+						System.Boolean.Parse(values["playerIsHuman3"].ToString()),
+						System.Boolean.Parse(values["playerIsHuman4"].ToString())
 				);
 			
 		}
@@ -1564,15 +1562,14 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 		}
 	}
 
-	public virtual void SetProtocol(string tname)
+	public virtual void SetProtocol(string protocolName)
 	{
 		int i = 0;
-		GameObject[] tprotocols= protocols;
-		for (i = 0; i < tprotocols.Length; i++)
+		for (i = 0; i < protocols.Length; i++)
 		{
-			if (tprotocols[i].name == tname)
+			if (protocols[i].name == protocolName)
 			{
-				currentProtocol = tprotocols[i].GetComponent(typeof(Protocol)) as Protocol;
+				currentProtocol = protocols[i].GetComponent(typeof(Protocol)) as Protocol;
 				return;
 			}
 		}
@@ -1649,11 +1646,9 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 
 	public virtual void SelectTable (string tableToLoad) 
 	{
-		Texture2D myTextureToChange = null;
-		Texture2D textureToLoad = null;
 		MeshRenderer tableMeshRenderer = GameObject.Find("BasementMeshController").GetComponent(typeof(MeshRenderer)) as MeshRenderer;
-		myTextureToChange = tableMeshRenderer.material.mainTexture as Texture2D;
-		textureToLoad = Resources.Load(tableToLoad) as Texture2D;
+		Texture2D myTextureToChange = tableMeshRenderer.material.mainTexture as Texture2D;
+		Texture2D textureToLoad = Resources.Load(tableToLoad) as Texture2D;
 		
 		if (textureToLoad != null && myTextureToChange != null)
 		{

@@ -13,8 +13,7 @@ public class RenderWhilePlaying : MonoBehaviour, ReceiveGameStates {
 	    bool use = false;
 
 	    for (int i = 0, len = statesToRender.Length; i < len; ++i) {
-	        string str = statesToRender[i];
-	        if ( str == currentState  ) use = true;
+	        if ( statesToRender[i] == currentState  ) use = true;
 	    }
 	    
 	    Renderer[] renderers = (Renderer[]) this.GetComponentsInChildren(typeof(Renderer));
