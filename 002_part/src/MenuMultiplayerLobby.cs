@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 using Sfs2X;
 using Sfs2X.Protocol;
 using Sfs2X.Core;
@@ -441,20 +440,16 @@ public class MenuMultiplayerLobby : Menu {
 		Rect scrollRect = usersScrollBox[menuController.GetResolutionIndex()];
 		GUI.Box(Animations.SineInFromRight(usersTitle[menuController.GetResolutionIndex()], animationFrame), "Users", menuData.guiSkin.customStyles[4]);
 		// The content height leaves space for two extra rows of 25 beyond the users; row 0 is left
-		// empty because num starts at 1.
+		// empty because row starts at 1.
 		userScrollPosition = GUI.BeginScrollView(Animations.SineInFromRight(usersScrollView[menuController.GetResolutionIndex()], animationFrame), userScrollPosition, new Rect(scrollRect.x, scrollRect.y, scrollRect.width, (currentActiveRoom.UserList.Count + 2) * 25));
 		List<User> userList = currentActiveRoom.UserList;
-		int num = 1;
+		int row = 1;
 		scrollRect = usersLabel[menuController.GetResolutionIndex()];
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(userList);
-		while (enumerator.MoveNext()) {
-			object current = enumerator.Current;
-			User user = current as User;
-			UnityRuntimeServices.Update(enumerator, current);
-			if (!RuntimeServices.EqualityOperator(user, null)) {
-				GUI.Box(Animations.SineInFromRight(new Rect(scrollRect.x, scrollRect.y + scrollRect.height * num, scrollRect.width, scrollRect.height), animationFrame), user.Name, menuData.guiSkin.box);
+		foreach (User user in userList) {
+			if (user != null) {
+				GUI.Box(Animations.SineInFromRight(new Rect(scrollRect.x, scrollRect.y + scrollRect.height * row, scrollRect.width, scrollRect.height), animationFrame), user.Name, menuData.guiSkin.box);
 			}
-			num++;
+			row++;
 		}
 		GUI.EndScrollView();
 		if (GUI.RepeatButton(Animations.SineInFromRight(usersPageUp[menuController.GetResolutionIndex()], animationFrame), "^", menuData.guiSkin.button)) {
@@ -467,31 +462,31 @@ public class MenuMultiplayerLobby : Menu {
 
 	public virtual void DrawRoomsList(bool showGames) {
 		Rect	labelRect	= usersScrollBox[menuController.GetResolutionIndex()];
-		string[] array = null;
-		string[] array2 = null;
-		string[] array3 = null;
+		string[] roomNameStrings = null;
+		string[] roomFullStrings = null;
+		string[] serverRoomStrings = null;
 		GUI.Box(Animations.SineInFromRight(roomsBox[menuController.GetResolutionIndex()], animationFrame), "Rooms / Games", menuData.guiSkin.customStyles[4]);
 		if (showGames) {
-			array = gameRoomNameStrings;
-			array2 = gameRoomFullStrings;
-			array3 = gameServerRoomStrings;
+			roomNameStrings = gameRoomNameStrings;
+			roomFullStrings = gameRoomFullStrings;
+			serverRoomStrings = gameServerRoomStrings;
 		} else {
-			array = chatRoomNameStrings;
-			array2 = chatRoomFullStrings;
-			array3 = chatServerRoomStrings;
+			roomNameStrings = chatRoomNameStrings;
+			roomFullStrings = chatRoomFullStrings;
+			serverRoomStrings = chatServerRoomStrings;
 		}
 		labelRect = roomsLabel[menuController.GetResolutionIndex()];
 		// The content height is sized for one more row than the entries, which makes room for the
 		// "Games In Session" header.
-		gameScrollPosition = GUI.BeginScrollView(Animations.SineInFromRight(roomsScrollView[menuController.GetResolutionIndex()], animationFrame), gameScrollPosition, new Rect(labelRect.x, labelRect.y, labelRect.width, (((System.Array)array2).Length + 1) * labelRect.height));
+		gameScrollPosition = GUI.BeginScrollView(Animations.SineInFromRight(roomsScrollView[menuController.GetResolutionIndex()], animationFrame), gameScrollPosition, new Rect(labelRect.x, labelRect.y, labelRect.width, (roomFullStrings.Length + 1) * labelRect.height));
 		menuData.guiSkin.customStyles[6].font = menuData.labelFont[menuController.GetResolutionIndex()];
 		if (smartFox.RoomList.Count > 0) {
-			if (((System.Array)array2).Length >= 1) {
+			if (roomFullStrings.Length >= 1) {
 				GUI.Label(Animations.SineInFromRight(labelRect, animationFrame), gamesInSession + " Games In Session", menuData.guiSkin.label);
-				roomSelection = GUI.SelectionGrid(Animations.SineInFromRight(new Rect(labelRect.x, labelRect.y + labelRect.height, labelRect.width, ((System.Array)array2).Length * labelRect.height - 20), animationFrame), roomSelection, array2, 1, menuData.guiSkin.customStyles[6]);
+				roomSelection = GUI.SelectionGrid(Animations.SineInFromRight(new Rect(labelRect.x, labelRect.y + labelRect.height, labelRect.width, roomFullStrings.Length * labelRect.height - 20), animationFrame), roomSelection, roomFullStrings, 1, menuData.guiSkin.customStyles[6]);
 				// roomSelection is set back to -1 at the end of every draw, so a click sends a
 				// join only once. Clicking the room already active does nothing.
-				if (roomSelection >= 0 && array3[roomSelection] != currentActiveRoom.Name) {
+				if (roomSelection >= 0 && serverRoomStrings[roomSelection] != currentActiveRoom.Name) {
 					// When joining a game, this client is marked as non-host and moves on to
 					// WaitingForPlayers before the join is confirmed.
 					if (showGames) {
@@ -500,10 +495,10 @@ public class MenuMultiplayerLobby : Menu {
 						useValues = true;
 						isServer = false;
 					}
-					if (!RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null)) {
-						smartFox.Send(new JoinRoomRequest(array3[roomSelection], null, smartFox.LastJoinedRoom.Id));
+					if (smartFox.LastJoinedRoom != null) {
+						smartFox.Send(new JoinRoomRequest(serverRoomStrings[roomSelection], null, smartFox.LastJoinedRoom.Id));
 					} else {
-						smartFox.Send(new JoinRoomRequest(array3[roomSelection], null));
+						smartFox.Send(new JoinRoomRequest(serverRoomStrings[roomSelection], null));
 					}
 				}
 			} else if (showGames) {
@@ -527,7 +522,7 @@ public class MenuMultiplayerLobby : Menu {
 	}
 
 	public virtual void DrawChatBox() {
-		if (!RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null)) {
+		if (smartFox.LastJoinedRoom != null) {
 			if (smartFox.LastJoinedRoom.IsGame) {
 				GUI.Box(Animations.SineInFromRight(chatBoxTitle[menuController.GetResolutionIndex()], animationFrame), "Game Over Chat", menuData.guiSkin.customStyles[4]);
 			} else {
@@ -564,7 +559,7 @@ public class MenuMultiplayerLobby : Menu {
 			if (newMessage.Contains("\n")) {
 				// Only the last character is removed, on the assumption that the newline is at the
 				// end of the text.
-				newMessage = newMessage.Substring(0, UnityScript.Lang.Extensions.get_length(newMessage) - 1);
+				newMessage = newMessage.Substring(0, newMessage.Length - 1);
 			}
 			// Sending is rate-limited. Update takes one from the counter every
 			// currentSentMessagesTime seconds, so a user can send about 4 messages in a burst and
@@ -589,7 +584,7 @@ public class MenuMultiplayerLobby : Menu {
 		menuData.guiSkin.textField.font = menuData.smallButtonFont[menuController.GetResolutionIndex()];
 		// The client is created lazily here. It reuses the shared connection if one exists, so the
 		// rest of OnGUI waits until the next frame.
-		if (RuntimeServices.EqualityOperator(smartFox, null)) {
+		if (smartFox == null) {
 			if (SmartFoxConnection.IsInitialized) {
 				smartFox = SmartFoxConnection.Connection;
 			} else {
@@ -682,9 +677,9 @@ public class MenuMultiplayerLobby : Menu {
 				smartFox.Send(new LoginRequest(profileManager.GetName() + joinAttemptString, string.Empty, zone));
 			} else if (isJoining) {
 				loginErrorMessage = "Joining Room.";
-			} else if (!RuntimeServices.EqualityOperator(currentActiveRoom, null)) {
+			} else if (currentActiveRoom != null) {
 				// Users and chat are drawn disabled while connected without a joined room.
-				if (RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null) && isConnected) {
+				if (smartFox.LastJoinedRoom == null && isConnected) {
 					GUI.enabled = false;
 				}
 				if (drawUsers) {
@@ -701,7 +696,7 @@ public class MenuMultiplayerLobby : Menu {
 				if (drawLobbies) {
 					DrawRoomsList(false);
 				}
-				if (RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null) && isConnected) {
+				if (smartFox.LastJoinedRoom == null && isConnected) {
 					GUI.enabled = false;
 				}
 				if (drawChat) {
@@ -718,7 +713,7 @@ public class MenuMultiplayerLobby : Menu {
 					menuController.SetMenu("SelectTable");
 				}
 			}
-			if (RuntimeServices.EqualityOperator(currentActiveRoom, null)) {
+			if (currentActiveRoom == null) {
 				GUI.Label(Animations.SineInFromRight(statusLabel[menuController.GetResolutionIndex()], animationFrame), loginErrorMessage + commaString, menuData.guiSkin.label);
 			}
 		}
@@ -761,7 +756,7 @@ public class MenuMultiplayerLobby : Menu {
 		// flag is cleared and "Retrying" is shown.
 		if (refreshRoomsTimer > refreshRoomsTime) {
 			refreshRoomsTimer = 0;
-			if (!RuntimeServices.EqualityOperator(smartFox, null) && !hasHadError) {
+			if (smartFox != null && !hasHadError) {
 				SetupRoomList();
 			} else {
 				hasHadError = false;
@@ -789,7 +784,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// </summary>
 	public virtual void FixedUpdate() {
 		if (running) {
-			if (!RuntimeServices.EqualityOperator(smartFox, null)) {
+			if (smartFox != null) {
 				if (firstRun) {
 					firstRun = false;
 				} else {
@@ -798,7 +793,7 @@ public class MenuMultiplayerLobby : Menu {
 			} else {
 				running = false;
 			}
-		} else if (!RuntimeServices.EqualityOperator(smartFox, null)) {
+		} else if (smartFox != null) {
 			running = true;
 			smartFox.ProcessEvents();
 		}
@@ -812,10 +807,10 @@ public class MenuMultiplayerLobby : Menu {
 		bool success = false;
 		string errorMessage = string.Empty;
 		if (!RuntimeServices.EqualityOperator(evt.Params["success"], null)) {
-			success = bool.Parse(((object)evt.Params["success"]).ToString());
+			success = bool.Parse(evt.Params["success"].ToString());
 		}
 		if (!RuntimeServices.EqualityOperator(evt.Params["errorMessage"], null)) {
-			errorMessage = ((object)evt.Params["errorMessage"]).ToString();
+			errorMessage = evt.Params["errorMessage"].ToString();
 		}
 		if (success) {
 			isConnected = true;
@@ -830,7 +825,7 @@ public class MenuMultiplayerLobby : Menu {
 	/// </summary>
 	public virtual void OnConnectionLost(BaseEvent evt) {
 		if (!isLoggingOut) {
-			GameController gameController = (GameController)((GameObject.Find("GameControl").GetComponent(typeof(GameController)) as GameController));
+			GameController gameController = (GameObject.Find("GameControl").GetComponent(typeof(GameController)) as GameController);
 			if (canDisconnect) {
 				gameController.SetGameState("Disconnected");
 				isAttemptingToLogIn = false;
@@ -847,19 +842,19 @@ public class MenuMultiplayerLobby : Menu {
 	/// PrepareLobby runs from OnUdpInit.
 	/// </summary>
 	public virtual void OnLogin(BaseEvent evt) {
-		if (RuntimeServices.EqualityOperator(evt, null) || RuntimeServices.EqualityOperator(evt.Params, null) || RuntimeServices.EqualityOperator(smartFox, null) || RuntimeServices.EqualityOperator(serverPort, null) || serverName == null) {
+		if (evt == null || evt.Params == null || smartFox == null || RuntimeServices.EqualityOperator(serverPort, null) || serverName == null) {
 			return;
 		}
 		bool success = true;
 		if (evt.Params.ContainsKey("success") && !RuntimeServices.EqualityOperator(evt.Params["success"], null)) {
-			success = bool.Parse(((object)evt.Params["success"]).ToString());
+			success = bool.Parse(evt.Params["success"].ToString());
 		}
 		if (!success) {
 			isAttemptingToConnect = false;
 			isAttemptingToLogIn = false;
 			if (evt.Params.ContainsKey("errorMessage")) {
 				if (!RuntimeServices.EqualityOperator(evt.Params["errorMessage"], null)) {
-					loginErrorMessage = ((object)evt.Params["errorMessage"]).ToString();
+					loginErrorMessage = evt.Params["errorMessage"].ToString();
 				}
 			}
 		} else {
@@ -872,8 +867,8 @@ public class MenuMultiplayerLobby : Menu {
 	/// key, the lobby opens.
 	/// </summary>
 	public virtual void OnUdpInit(BaseEvent evt) {
-		if (evt.Params.ContainsKey("success") && !bool.Parse(((object)evt.Params["success"]).ToString())) {
-			loginErrorMessage = ((object)evt.Params["errorMessage"]).ToString();
+		if (evt.Params.ContainsKey("success") && !bool.Parse(evt.Params["success"].ToString())) {
+			loginErrorMessage = evt.Params["errorMessage"].ToString();
 		} else {
 			PrepareLobby();
 		}
@@ -907,12 +902,11 @@ public class MenuMultiplayerLobby : Menu {
 	}
 
 	public virtual void OnDebugMessage(BaseEvent evt) {
-		string message = ((object)evt.Params["message"]).ToString();
+		string message = evt.Params["message"].ToString();
 	}
 
 	public virtual void OnJoinRoomError(BaseEvent evt) {
-		string errorMessage = ((object)evt.Params["errorMessage"]).ToString();
-		loginErrorMessage = errorMessage;
+		loginErrorMessage = evt.Params["errorMessage"].ToString();
 		Debug.Log(loginErrorMessage);
 		hasHadError = true;
 	}
@@ -937,14 +931,13 @@ public class MenuMultiplayerLobby : Menu {
 
 	public virtual void CreateNewMatch(int id) {
 		sfsProtocol.SetCurrentRoom(id);
-		MenuController menuController = (MenuController)((GameObject.Find("MenuControl").GetComponent(typeof(MenuController)) as MenuController));
+		MenuController menuController = (GameObject.Find("MenuControl").GetComponent(typeof(MenuController)) as MenuController);
 		menuController.SetUpMatch(false, false);
 		menuController.SetMenu("Playing");
 	}
 
 	public virtual void OnCreateRoomError(BaseEvent evt) {
-		string errorMessage = ((object)evt.Params["errorMessage"]).ToString();
-		loginErrorMessage = errorMessage;
+		loginErrorMessage = evt.Params["errorMessage"].ToString();
 		Debug.Log(loginErrorMessage);
 		hasHadError = true;
 	}
@@ -967,12 +960,12 @@ public class MenuMultiplayerLobby : Menu {
 	}
 
 	public virtual void OnUserCountChange(BaseEvent evt) {
-		if (RuntimeServices.EqualityOperator(evt, null) || RuntimeServices.EqualityOperator(evt.Params, null) || !evt.Params.ContainsKey("room") || RuntimeServices.EqualityOperator(evt.Params["room"], null) || RuntimeServices.EqualityOperator(smartFox, null)) {
+		if (evt == null || evt.Params == null || !evt.Params.ContainsKey("room") || RuntimeServices.EqualityOperator(evt.Params["room"], null) || smartFox == null) {
 			return;
 		}
 		Debug.Log("OnUserCountChange");
 		Room room = evt.Params["room"] as Room;
-		if (RuntimeServices.EqualityOperator(room, null)) {
+		if (room == null) {
 			return;
 		}
 		if (room.IsGame) {
@@ -985,19 +978,19 @@ public class MenuMultiplayerLobby : Menu {
 	}
 
 	public virtual void OnPublicMessage(BaseEvent evt) {
-		string message = ((object)evt.Params["message"]).ToString();
+		string message = evt.Params["message"].ToString();
 		User user = evt.Params["sender"] as User;
 		AddMessage(user.Name + ": " + message + "\n");
 	}
 
 	public virtual void OnPrivateMessage(BaseEvent evt) {
-		string message = ((object)evt.Params["message"]).ToString();
+		string message = evt.Params["message"].ToString();
 		User user = evt.Params["sender"] as User;
 		AddMessage("[PRIVATE MESSAGE] " + user.Name + ": " + message + "\n");
 	}
 
 	public virtual void OnAdminMessage(BaseEvent evt) {
-		string message = ((object)evt.Params["message"]).ToString();
+		string message = evt.Params["message"].ToString();
 		User user = evt.Params["sender"] as User;
 		AddMessage("[ADMIN MESSAGE] " + user.Name + ": " + message + "\n");
 	}
@@ -1027,7 +1020,7 @@ public class MenuMultiplayerLobby : Menu {
 	public virtual void OnLoginError(BaseEvent evt) {
 		isAttemptingToLogIn = false;
 		hasHadError = true;
-		loginErrorMessage = ((object)evt.Params["errorMessage"]).ToString();
+		loginErrorMessage = evt.Params["errorMessage"].ToString();
 		Debug.Log(loginErrorMessage);
 		joinAttempts++;
 		joinAttemptString = " (" + joinAttempts + ")";
@@ -1041,21 +1034,16 @@ public class MenuMultiplayerLobby : Menu {
 	}
 
 	private void SetupRoomList() {
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
-		List<string> list3 = new List<string>();
-		List<string> list4 = new List<string>();
-		List<string> list5 = new List<string>();
-		List<string> list6 = new List<string>();
-		List<float> list7 = new List<float>();
+		List<string> gameRoomNameList = new List<string>();
+		List<string> gameRoomFullList = new List<string>();
+		List<string> gameServerRoomList = new List<string>();
+		List<string> chatRoomNameList = new List<string>();
+		List<string> chatServerRoomList = new List<string>();
+		List<string> chatRoomFullList = new List<string>();
+		List<float> chatRoomCapacityList = new List<float>();
 		List<Room> roomList = smartFox.RoomManager.GetRoomList();
 		gamesInSession = 0;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(roomList);
-		while (enumerator.MoveNext()) {
-			object current = enumerator.Current;
-			Room room = current as Room;
-			UnityRuntimeServices.Update(enumerator, current);
-			string item = null;
+		foreach (Room room in roomList) {
 			// Rooms are filtered by a six-character prefix that must equal the last six characters
 			// of the product name; names of six characters or fewer are dropped as well, so
 			// Substring(6) below always has text to return.
@@ -1064,21 +1052,21 @@ public class MenuMultiplayerLobby : Menu {
 				Debug.Log(room.Name.Substring(0, Math.Min(6, room.Name.Length)) + " !=  " + GameController.GetProductName().Substring(GameController.GetProductName().Length - 6, 6));
 				continue;
 			}
-			item = room.Name.Substring(6);
+			string visibleName = room.Name.Substring(6);
 			if (!room.IsGame) {
 				if (room.UserCount >= room.MaxUsers) {
-					list5.Add(room.Name);
-					list4.Add(item);
-					list6.Add(item + " (FULL)");
+					chatServerRoomList.Add(room.Name);
+					chatRoomNameList.Add(visibleName);
+					chatRoomFullList.Add(visibleName + " (FULL)");
 					// A full lobby records a capacity of 1 so that JoinOrCreateLobby never picks
 					// it.
-					list7.Add(1);
+					chatRoomCapacityList.Add(1);
 				} else {
-					list5.Add(room.Name);
-					list4.Add(item);
-					list6.Add(item + " (" + room.UserCount + "/" + room.MaxUsers + ")");
+					chatServerRoomList.Add(room.Name);
+					chatRoomNameList.Add(visibleName);
+					chatRoomFullList.Add(visibleName + " (" + room.UserCount + "/" + room.MaxUsers + ")");
 					// Capacity is the fill ratio; for example 30 users out of 50 gives 0.6.
-					list7.Add((float)room.UserCount / room.MaxUsers);
+					chatRoomCapacityList.Add((float)room.UserCount / room.MaxUsers);
 				}
 			} else if (room.IsGame) {
 				// Full game rooms are only counted toward gamesInSession and never listed, so they
@@ -1087,31 +1075,31 @@ public class MenuMultiplayerLobby : Menu {
 					gamesInSession++;
 					continue;
 				}
-				list3.Add(room.Name);
+				gameServerRoomList.Add(room.Name);
 				// Game names of six characters or more lose their last five characters for
 				// display; for example "Table12345" becomes "Table". Shorter names are shown
 				// whole.
-				if (item.Length >= 6) {
-					item = item.Substring(0, item.Length - 5);
-					list.Add(item);
-					list2.Add(item);
+				if (visibleName.Length >= 6) {
+					visibleName = visibleName.Substring(0, visibleName.Length - 5);
+					gameRoomNameList.Add(visibleName);
+					gameRoomFullList.Add(visibleName);
 				} else {
-					list.Add(item);
-					list2.Add(item);
+					gameRoomNameList.Add(visibleName);
+					gameRoomFullList.Add(visibleName);
 				}
 			}
 		}
-		gameRoomNameStrings = list.ToArray();
-		gameRoomFullStrings = list2.ToArray();
-		gameServerRoomStrings = list3.ToArray();
-		chatRoomNameStrings = list4.ToArray();
-		chatRoomFullStrings = list6.ToArray();
-		chatServerRoomStrings = list5.ToArray();
-		chatRoomCapacities = list7.ToArray();
+		gameRoomNameStrings = gameRoomNameList.ToArray();
+		gameRoomFullStrings = gameRoomFullList.ToArray();
+		gameServerRoomStrings = gameServerRoomList.ToArray();
+		chatRoomNameStrings = chatRoomNameList.ToArray();
+		chatRoomFullStrings = chatRoomFullList.ToArray();
+		chatServerRoomStrings = chatServerRoomList.ToArray();
+		chatRoomCapacities = chatRoomCapacityList.ToArray();
 		// While no room has been joined, every refresh also tries to join or create a lobby;
 		// currentAttempts grows each time and JoinOrCreateLobby resets it to zero when it creates
 		// one.
-		if (RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null) || RuntimeServices.EqualityOperator(currentActiveRoom, null)) {
+		if (smartFox.LastJoinedRoom == null || currentActiveRoom == null) {
 			currentAttempts++;
 			JoinOrCreateLobby();
 		}
@@ -1123,19 +1111,19 @@ public class MenuMultiplayerLobby : Menu {
 	/// example prefix + "Room " + 2.
 	/// </summary>
 	public virtual void JoinOrCreateLobby() {
-		bool flag = false;
-		for (int i = 0; i < ((System.Array)chatServerRoomStrings).Length; i++) {
+		bool joinedLobby = false;
+		for (int i = 0; i < chatServerRoomStrings.Length; i++) {
 			// The threshold leaves room for users who are already joining; a lobby at 38 of 50
 			// (0.76) is skipped.
 			if (!(chatRoomCapacities[i] >= 0.75f)) {
 				currentJoinAttemptName = chatRoomNameStrings[i];
 				loginErrorMessage = "Joining " + currentJoinAttemptName;
 				smartFox.Send(new JoinRoomRequest(chatServerRoomStrings[i], null));
-				flag = true;
+				joinedLobby = true;
 				break;
 			}
 		}
-		if (!flag) {
+		if (!joinedLobby) {
 			// The counter goes up before the name is built, so after Reset sets it to 1 the first
 			// created lobby gets the number 2.
 			joinLobbyAttempts++;
@@ -1149,7 +1137,7 @@ public class MenuMultiplayerLobby : Menu {
 			// Substring(6) removes the version prefix, which is always six characters long, so
 			// only the visible lobby name is shown.
 			loginErrorMessage = "Attempting To Create " + currentJoinAttemptName.Substring(6);
-			if (!RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null)) {
+			if (smartFox.LastJoinedRoom != null) {
 				// Passing the last joined room as the room to leave means the user moves into the
 				// new lobby without staying in two rooms.
 				smartFox.Send(new CreateRoomRequest(roomSettings, true, smartFox.LastJoinedRoom));
@@ -1164,15 +1152,15 @@ public class MenuMultiplayerLobby : Menu {
 		Hashtable hashtable = new Hashtable();
 		// The keys are numbered from 1, for example "playerAIDifficulty1" to
 		// "playerAIDifficulty4".
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)playerAIDifficulty); i++) {
+		for (int i = 0; i < playerAIDifficulty.Length; i++) {
 			hashtable.Add("playerAIDifficulty" + (i + 1), playerAIDifficulty[i]);
 		}
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)playerIsHuman); i++) {
+		for (int i = 0; i < playerIsHuman.Length; i++) {
 			hashtable.Add("playerIsHuman" + (i + 1), playerIsHuman[i]);
 		}
 		// The loop bound is the playerIsHuman length, so there are four "playerReracks" entries,
 		// each set to 2.
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)playerIsHuman); i++) {
+		for (int i = 0; i < playerIsHuman.Length; i++) {
 			hashtable.Add("playerReracks" + (i + 1), 2);
 		}
 		hashtable.Add("numberOfPlayers", 2);
@@ -1199,11 +1187,11 @@ public class MenuMultiplayerLobby : Menu {
 			return;
 		}
 		canReset = false;
-		if (!RuntimeServices.EqualityOperator(currentActiveRoom, null) && !RuntimeServices.EqualityOperator(smartFox, null) && !RuntimeServices.EqualityOperator(smartFox.LastJoinedRoom, null)) {
+		if (currentActiveRoom != null && smartFox != null && smartFox.LastJoinedRoom != null) {
 			JoinOrCreateLobby();
 			canReset = true;
 		} else {
-			if (!RuntimeServices.EqualityOperator(smartFox, null)) {
+			if (smartFox != null) {
 				smartFox.RemoveAllEventListeners();
 				hasEventListeners = false;
 				smartFox.Disconnect();

@@ -57,7 +57,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 	
 	private bool notifiedRebuttle = false;
 	private bool notifiedOverTime = false;
-	private System.Object isOldSchool;
+	private bool isOldSchool;
 
     private Rect[] playingRerack = new Rect[] { new Rect(0, 0, 75, 37.5f), 
         new Rect(0, 55, 100, 90),new Rect(0, 15, 130, 130), new Rect(0, 80, 160, 150),
@@ -315,7 +315,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 					
 					// Show our power bar!
 					if(usePowerBar) {
-						if(!(bool)isOldSchool) {
+						if(!isOldSchool) {
 							// The bar shows only while the left button is held and some charge has
 							// built up.
 							if(Input.GetMouseButton(0) && currentPlayer.GetCharge() != 0) {
@@ -325,7 +325,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 					}
 				}
 				
-				if(useTracer && !(bool)isOldSchool && player.IsTurn() && !player.IsAcrossNetwork()) {
+				if(useTracer && !isOldSchool && player.IsTurn() && !player.IsAcrossNetwork()) {
 					// We are angling, set the color of the tracer if it is over a scoring hole!
 					if(!ball.IsThrown() && !player.CanRemoveOpponentCup() && !(player.GetRemoveOpponentCupTimer() > 0)) {
 						FadeBall(transparencyWhenThrowingNotOverCup);
@@ -416,9 +416,8 @@ public class MenuPlaying:Menu, ReceiveQualityStates
         // Truly fade the ball!
         if(transparency < 0.95f && canTurnTracerOn) {
             this.ball.GetRenderer().material.shader = Shader.Find("Transparent/Diffuse");
-            float newTransparency = transparency;
             Color newColor = ball.GetRenderer().material.color;
-            ball.GetRenderer().material.color = newColor = new Color(newColor.r, newColor.g, newColor.b, newTransparency);
+            ball.GetRenderer().material.color = newColor = new Color(newColor.r, newColor.g, newColor.b, transparency);
         }else { //Reset The Ball To Be Fully Shaded!
             ball.GetRenderer().material.shader = Shader.Find("Diffuse");
         }
@@ -457,15 +456,15 @@ public class MenuPlaying:Menu, ReceiveQualityStates
     	int numPoints = 40;
     	float timeDistance = 0.1f;
 		
-		// Get The Yaw So We Can See If We Are Threatening One Cup
-		float yaw = 0;
+		// Get The Force Scale, And See If We Are Threatening One Cup
+		float forceScale = 0;
 		bool isOverCup = false;
 		
 		pointB.x = origin.x;
 		pointB.y = origin.y;
 		pointB.z = origin.z;
 		
-		yaw = 0.0198f;
+		forceScale = 0.0198f;
 
 		// Do We Set Up Transparency To Trace Opponent Holes
 		// Our Special Transparent Effect When We Are Looking Into One Cup
@@ -481,9 +480,9 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 		
 		// The launch force is scaled by a fixed factor times the ball's mass before it is used as
 		// a per-second velocity. The predicted path therefore depends on the rigidbody mass.
-		force.x *= (yaw*ballObj.rigidbody.mass);
-		force.y *= (yaw*ballObj.rigidbody.mass);
-		force.z *= (yaw*ballObj.rigidbody.mass);
+		force.x *= (forceScale*ballObj.rigidbody.mass);
+		force.y *= (forceScale*ballObj.rigidbody.mass);
+		force.z *= (forceScale*ballObj.rigidbody.mass);
         // Initialize Our Raytracing Variables
 		bool isSunkBeer = false;
 		bool isSunkCup = false;
@@ -589,10 +588,10 @@ public class MenuPlaying:Menu, ReceiveQualityStates
         // Remember the GUI state, it is disabled (non-clickable) during tweening!
         bool oldGUIEnabled = GUI.enabled;
 
-        // seq1 counts down as the chat opens, and seq2 grows. They drive the outgoing Talk button
+        // talkButtonTime counts down as the chat opens, and sendControlsTime grows. They drive the outgoing Talk button
         // and the incoming field and Send button.
-        float seq1 = this.sendMessageTimer;
-        float seq2 = this.sendMessageTime - this.sendMessageTimer;
+        float talkButtonTime = this.sendMessageTimer;
+        float sendControlsTime = this.sendMessageTime - this.sendMessageTimer;
 
         // Don't display while the ball is in flight
         if(ball.IsThrown() && !ball.IsSank())
@@ -626,9 +625,9 @@ public class MenuPlaying:Menu, ReceiveQualityStates
             
             // Display The Send Message UI Intransition!		
 			menuController.BeginGroup();
-            GUI.Button(Animations.SineInFromRight(this.playingSendMessageButton[menuController.GetResolutionIndex()], seq1), new GUIContent("<-Talk","mouseOver"), this.menuData.guiSkin.button);
-            GUI.TextField(Animations.SineInFromRight(this.playingSendMessageTextField[menuController.GetResolutionIndex()], seq2), this.sendText, this.menuData.guiSkin.textField);
-            GUI.Button(Animations.SineInFromRight(this.playingSendMessageArrowButton[menuController.GetResolutionIndex()], seq2), new GUIContent("Send->","mouseOver"), this.menuData.guiSkin.button);
+            GUI.Button(Animations.SineInFromRight(this.playingSendMessageButton[menuController.GetResolutionIndex()], talkButtonTime), new GUIContent("<-Talk","mouseOver"), this.menuData.guiSkin.button);
+            GUI.TextField(Animations.SineInFromRight(this.playingSendMessageTextField[menuController.GetResolutionIndex()], sendControlsTime), this.sendText, this.menuData.guiSkin.textField);
+            GUI.Button(Animations.SineInFromRight(this.playingSendMessageArrowButton[menuController.GetResolutionIndex()], sendControlsTime), new GUIContent("Send->","mouseOver"), this.menuData.guiSkin.button);
             menuController.EndGroup();
         }else if(this.isSendingMessage == false && this.sendMessageTimer > 0 && this.sendMessageTimer < this.sendMessageTime) {
     
@@ -640,9 +639,9 @@ public class MenuPlaying:Menu, ReceiveQualityStates
             
             // Display The Send Message UI Intransition!
 			menuController.BeginGroup();
-            GUI.Button(Animations.SineInFromRight(this.playingSendMessageButton[menuController.GetResolutionIndex()], seq1), new GUIContent("<-Talk","mouseOver"), this.menuData.guiSkin.button);
-            GUI.TextField(Animations.SineInFromRight(this.playingSendMessageTextField[menuController.GetResolutionIndex()], seq2), this.sendText,50, this.menuData.guiSkin.textField);
-            GUI.Button(Animations.SineInFromRight(this.playingSendMessageArrowButton[menuController.GetResolutionIndex()], seq2), new GUIContent("Send->","mouseOver"), this.menuData.guiSkin.button);
+            GUI.Button(Animations.SineInFromRight(this.playingSendMessageButton[menuController.GetResolutionIndex()], talkButtonTime), new GUIContent("<-Talk","mouseOver"), this.menuData.guiSkin.button);
+            GUI.TextField(Animations.SineInFromRight(this.playingSendMessageTextField[menuController.GetResolutionIndex()], sendControlsTime), this.sendText,50, this.menuData.guiSkin.textField);
+            GUI.Button(Animations.SineInFromRight(this.playingSendMessageArrowButton[menuController.GetResolutionIndex()], sendControlsTime), new GUIContent("Send->","mouseOver"), this.menuData.guiSkin.button);
 			menuController.EndGroup();
         }else if(this.isSendingMessage == true && this.sendMessageTimer <= 0){
         
@@ -773,7 +772,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 					gameController.IgnoreInput(0.75f);
 					// Tell The Server!
 					if(hasForfeited == false) {
-						(gameRules.GetCurrentProtocol() as Protocol).MessageForfeit();
+						gameRules.GetCurrentProtocol().MessageForfeit();
 						hasForfeited = true;
 					}else { // Go Back!
 						// Go Back To Main Menu!
@@ -817,7 +816,7 @@ public class MenuPlaying:Menu, ReceiveQualityStates
 		if (GUI.Button (rect, new GUIContent("Rerack","mouseOver"), this.menuData.guiSkin.button)) { // Down here
 			gameController.IgnoreInput(0.75f);
 			// Tell The Server We Need To Rerack!
-			(gameRules.GetCurrentProtocol() as Protocol).MessageRerack(player.gameObject.name);
+			gameRules.GetCurrentProtocol().MessageRerack(player.gameObject.name);
 			
 			player.SetIsCursorOverInput(true);
 		}else {
