@@ -84,13 +84,10 @@ public class AIPlayer : Player {
 		for (int pass = 0; pass < cups.Length; pass++) {
 			for(int counter = 0; counter < cups.Length; counter++) {
 			string value = cups[pass].name;
-			int leftLength = value.Length;
 			string value2 = cups[counter].name;
-			int rightLength = value2.Length;
 				int result = string.Compare(value2, value);
 				if (result < 0 && (pass < counter)) {
-					GameObject temp = null;
-					temp = cups[pass];
+					GameObject temp = cups[pass];
 					cups[pass] = cups[counter];
 					cups[counter] = temp;
 				}
@@ -98,29 +95,27 @@ public class AIPlayer : Player {
 		}
 		// Counts the cups still standing that come before the removed cup in name order, giving
 		// its slot within each band.
-		int numSankBefore = 0;
+		int numStandingBefore = 0;
 		for (int index = 0; index < cups.Length; index++) {
-			CupController cont = null;
-			GameObject cup = null;
-			cup = cups[index];
-			cont = cup.GetComponentInChildren(typeof(CupController)) as CupController;
+			GameObject cup = cups[index];
+			CupController cont = cup.GetComponentInChildren(typeof(CupController)) as CupController;
 			if (!cont.IsSank()) 
-					numSankBefore += 1;
+					numStandingBefore += 1;
 			else if (cup.name == cupRemoveObj.name)
 					break;
 		}
 		// The table holds three bands of n+1 entries each (n = cups left), laid out as the power
 		// array: medium band, then high band, then low band. With 6 cups, 3 left, index 1 removes
 		// 9+1, 4+1 and 1.
-		int test1 = ((startingCups - cupsSank) + 1) * 2 + numSankBefore;
-		int test2 = (startingCups - cupsSank) + 1 + numSankBefore;
-		int test3 = numSankBefore;
+		int thirdBandIndex = ((startingCups - cupsSank) + 1) * 2 + numStandingBefore;
+		int secondBandIndex = (startingCups - cupsSank) + 1 + numStandingBefore;
+		int firstBandIndex = numStandingBefore;
 		
 		// Removal goes from the highest index down so earlier removals do not shift the later
 		// targets.
-		powerArrayAI.RemoveAt(test1);
-		powerArrayAI.RemoveAt(test2);
-		powerArrayAI.RemoveAt(test3);
+		powerArrayAI.RemoveAt(thirdBandIndex);
+		powerArrayAI.RemoveAt(secondBandIndex);
+		powerArrayAI.RemoveAt(firstBandIndex);
 	}
 	
 	public override void Update () {
@@ -200,19 +195,19 @@ public class AIPlayer : Player {
 		if (canRemoveOpponentCup && testLevelB < 0)
 			RemoveOpponentCupAI();
 		
-		int rand = Random.Range(0, startingCups - cupsSank);
-		int rand2 = Random.Range(0, 10);
-		lastShotAI = rand;
+		int aimIndex = Random.Range(0, startingCups - cupsSank);
+		int bandRoll = Random.Range(0, 10);
+		lastShotAI = aimIndex;
 		lastCupsSankAI = cupsSank;
 		
 		if (testLevelA >= 0 && testLevelB >= 0) { //for testing
-			rand = 0;
+			aimIndex = 0;
 			if (testLevelB == 1)
-				rand2 = 0;
+				bandRoll = 0;
 			if (testLevelB == 2)
-				rand2 = 5;
+				bandRoll = 5;
 			if (testLevelB == 3)
-				rand2 = 9;
+				bandRoll = 9;
 		}
 		
 		// Each rerack rebuilds the aim table for the new formation so its indices match the cups
@@ -253,16 +248,15 @@ public class AIPlayer : Player {
 		if (!isMyTurn)
 			yield break;
 		
-		// rand picks the cup slot and rand2 picks the band. Values 0..4 take the first band, 5..8
+		// aimIndex picks the cup slot and bandRoll picks the band. Values 0..4 take the first band, 5..8
 		// the second and 9 the third. The minus-one and minus-two terms make these indices differ
 		// from the exact band offsets.
-		int temp = rand;
-		if (rand2 <= 4)
-			rand = ((startingCups - cupsSank) + 1) * 0 + rand;
-		else if (rand2 >= 5 && rand2 <= 8)
-			rand = ((startingCups - cupsSank) + 1) * 1 + rand - 1;
+		if (bandRoll <= 4)
+			aimIndex = ((startingCups - cupsSank) + 1) * 0 + aimIndex;
+		else if (bandRoll >= 5 && bandRoll <= 8)
+			aimIndex = ((startingCups - cupsSank) + 1) * 1 + aimIndex - 1;
 		else {
-			rand = ((startingCups - cupsSank) + 1) * 2 + rand - 2;
+			aimIndex = ((startingCups - cupsSank) + 1) * 2 + aimIndex - 2;
 			Vector3 vec = simpleBall.GetPosition();
 			// Shots from the third band start the ball 5 units higher.
 			vec.y = vec.y + 5;
@@ -275,14 +269,14 @@ public class AIPlayer : Player {
 				(totalCupsSank < 8 && startingCups == 3) ||
 				(totalCupsSank < 15 && startingCups == 6) ||
 				(!isOnLeftSideOfTable))
-				rand = ((startingCups - cupsSank) + 1) * 1 + rand - 1;
-			else rand = ((startingCups - cupsSank) + 1) * 2 + rand - 2;
+				aimIndex = ((startingCups - cupsSank) + 1) * 1 + aimIndex - 1;
+			else aimIndex = ((startingCups - cupsSank) + 1) * 2 + aimIndex - 2;
 		
 		// Out-of-range indices skip the throw for this turn, and canThrow stays false.
-		if (rand < 0 || rand >= powerArrayAI.Count || powerArrayAI.Count == 0)
+		if (aimIndex < 0 || aimIndex >= powerArrayAI.Count || powerArrayAI.Count == 0)
 			yield break;
 		
-		throwPower = powerArrayAI[rand];
+		throwPower = powerArrayAI[aimIndex];
 		// The table is built for the left side of the table. The right side mirrors it along z.
 		if (!isOnLeftSideOfTable)
 			throwPower.z = -throwPower.z;
@@ -443,38 +437,31 @@ public class AIPlayer : Player {
 		if (canRemoveOpponentCup) {
 			GameObject[] oppCups = null;
 			if (isOnLeftSideOfTable)
-				oppCups = (GameObject.FindGameObjectsWithTag("RightSideCup") as GameObject[]);
+				oppCups = GameObject.FindGameObjectsWithTag("RightSideCup");
 			else
-				oppCups = (GameObject.FindGameObjectsWithTag("LeftSideCup") as GameObject[]);
+				oppCups = GameObject.FindGameObjectsWithTag("LeftSideCup");
 		
 			// Same name ordering as RemoveFromPowerArrayAI, so the last cup standing in name order
 			// is the one removed.
 			for (int pass = 0; pass < oppCups.Length; pass++) {
 				for(int counter = 0; counter < oppCups.Length; counter++) {
 				string value = oppCups[pass].name;
-				int leftLength = value.Length;
 				string value2 = oppCups[counter].name;
-				int rightLength = value2.Length;
 					int result = string.Compare(value2, value);
 					if (result < 0 && (pass < counter)) {
-						GameObject temp = null;
-						temp = oppCups[pass];
+						GameObject temp = oppCups[pass];
 						oppCups[pass] = oppCups[counter];
 						oppCups[counter] = temp;
 					}
 				}
 			}
-			for (int indy = (oppCups.Length - 1); indy >=0 ; indy--) {
-				CupController cont = null;
-				GameObject cup = null;
-				cup = oppCups[indy];
-				cont = cup.GetComponentInChildren(typeof(CupController)) as CupController;
+			for (int index = (oppCups.Length - 1); index >=0 ; index--) {
+				GameObject cup = oppCups[index];
+				CupController cont = cup.GetComponentInChildren(typeof(CupController)) as CupController;
 				if (!cont.IsSank()) {
-					GameObject realOwner = null;
-					Player realPlayer = null;
 					cont.Sink();
-					realOwner = cont.GetOwnerObj();
-					realPlayer = realOwner.GetComponent(typeof(Player)) as Player;
+					GameObject realOwner = cont.GetOwnerObj();
+					Player realPlayer = realOwner.GetComponent(typeof(Player)) as Player;
 					realPlayer.LostCup();
 					SankCup(false);
 					// The aim table is updated right away, so it stays in step with the cups left.

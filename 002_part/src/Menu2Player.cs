@@ -99,7 +99,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         menuData.guiSkin.textField.font = menuData.smallButtonFont[menuController.GetResolutionIndex()];
         menuData.guiSkin.customStyles[0].font = menuData.smallButtonFont[menuController.GetResolutionIndex()];
         var noNetwork = false;
-        var toolbarType = typeOfTwoPlayerToolbar[menuController.GetResolutionIndex()];
+        var toolbarRect = typeOfTwoPlayerToolbar[menuController.GetResolutionIndex()];
         var correctedType = typeOfTwoPlayer;
         if (isConnectedToInternet && wasNotifiedNetwork && !(noNetwork))
         {
@@ -109,12 +109,12 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                 // outside the toolbar's range 0..1. The value is mapped down to BLUETOOTH = 1 for
                 // display and mapped back up after the toolbar returns. At index 1 the width
                 // becomes 300 / 6 = 50.
-                toolbarType.width = toolbarType.width / 6.0f;
+                toolbarRect.width = toolbarRect.width / 6.0f;
                 if (correctedType == NETWORKED)
                 {
                     correctedType = BLUETOOTH;
                 }
-                correctedType = UnityEngine.GUI.Toolbar(Animations.SineInFromRight(toolbarType, animationFrame), correctedType, new string[] { "Pass 'N Play", "Online" }, menuData.guiSkin.customStyles[0]);
+                correctedType = UnityEngine.GUI.Toolbar(Animations.SineInFromRight(toolbarRect, animationFrame), correctedType, new string[] { "Pass 'N Play", "Online" }, menuData.guiSkin.customStyles[0]);
                 // A toolbar result of 1, the "Online" button, is stored as NETWORKED and not
                 // BLUETOOTH; 0 is stored as it is.
                 if (correctedType == BLUETOOTH)
@@ -138,8 +138,8 @@ public class Menu2Player : Menu, ReceiveNetworkStates
             // Offline there is only the single "Pass 'N Play" button, so the mode is reset to 0
             // (PASSANDPLAY) each frame before the toolbar draws. The toolbar can only return 0.
             typeOfTwoPlayer = 0;
-            toolbarType.width = toolbarType.width / 3.0f;
-            typeOfTwoPlayer = UnityEngine.GUI.Toolbar(Animations.SineInFromRight(toolbarType, animationFrame), typeOfTwoPlayer, new string[] { "Pass 'N Play" }, menuData.guiSkin.customStyles[0]);
+            toolbarRect.width = toolbarRect.width / 3.0f;
+            typeOfTwoPlayer = UnityEngine.GUI.Toolbar(Animations.SineInFromRight(toolbarRect, animationFrame), typeOfTwoPlayer, new string[] { "Pass 'N Play" }, menuData.guiSkin.customStyles[0]);
         }
         else if (!(wasNotifiedNetwork))
         {
@@ -306,10 +306,10 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         var length = 0;
         // PollHostList returns whatever the last RequestHostList has delivered so far. Null is
         // handled below as an error.
-        data = UnityEngine.MasterServer.PollHostList();
-        if (!(data == null))
+        hostList = UnityEngine.MasterServer.PollHostList();
+        if (!(hostList == null))
         {
-            length = (data.Length);
+            length = hostList.Length;
         }
         else
         {
@@ -326,26 +326,26 @@ public class Menu2Player : Menu, ReceiveNetworkStates
             UnityEngine.MasterServer.ClearHostList();
             requestTimer = requestTime;
         }
-        if (!(data == null))
+        if (!(hostList == null))
         {
-            UnityEngine.GUI.Box(Animations.SineInFromRight(serverLabel[menuController.GetResolutionIndex()], animationFrame), (data.Length) + " Servers Found", menuData.guiSkin.label);
+            UnityEngine.GUI.Box(Animations.SineInFromRight(serverLabel[menuController.GetResolutionIndex()], animationFrame), hostList.Length + " Servers Found", menuData.guiSkin.label);
             // spot ends up at 2, so the first host row sits two label heights below the "Servers
             // Found" line. At index 1 that is y = 200 + 25 * 2 = 250.
             var spot = 1;
-            spot = System.Convert.ToInt32(spot + 1);
-            foreach (UnityEngine.HostData hostData in data)
+            spot = spot + 1;
+            foreach (UnityEngine.HostData hostData in hostList)
             {
                 rect = serverLabel[menuController.GetResolutionIndex()];
                 rect.y = rect.y + rect.height * spot;
                 // The columns are drawn left to right, and each one advances rect.x by its column
                 // width.
-                float password = passwordField[menuController.GetResolutionIndex()].width;
-                float nat = natField[menuController.GetResolutionIndex()].width;
-                float ip = ipField[menuController.GetResolutionIndex()].width;
-                float port = portField[menuController.GetResolutionIndex()].width;
-                float gameName = gameNameField[menuController.GetResolutionIndex()].width;
-                float button = buttonField[menuController.GetResolutionIndex()].width;
-                rect.width = (System.Single)(password);
+                float passwordWidth = passwordField[menuController.GetResolutionIndex()].width;
+                float natWidth = natField[menuController.GetResolutionIndex()].width;
+                float ipWidth = ipField[menuController.GetResolutionIndex()].width;
+                float portWidth = portField[menuController.GetResolutionIndex()].width;
+                float gameNameWidth = gameNameField[menuController.GetResolutionIndex()].width;
+                float buttonWidth = buttonField[menuController.GetResolutionIndex()].width;
+                rect.width = passwordWidth;
                 // The placeholder strings keep an empty cell in place when the flag is off.
                 if (hostData.passwordProtected)
                 {
@@ -355,8 +355,8 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                 {
                     UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), "    ", menuData.guiSkin.label);
                 }
-                rect.x = rect.x + password;
-                rect.width = (System.Single)(nat);
+                rect.x = rect.x + passwordWidth;
+                rect.width = natWidth;
                 if (hostData.useNat)
                 {
                     UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), "NAT", menuData.guiSkin.label);
@@ -365,15 +365,15 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                 {
                     UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), "   ", menuData.guiSkin.label);
                 }
-                rect.x = rect.x + nat;
-                rect.width = (System.Single)(ip);
+                rect.x = rect.x + natWidth;
+                rect.width = ipWidth;
                 // Only the first address in hostData.ip is shown.
                 UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), hostData.ip[0], menuData.guiSkin.label);
-                rect.x = rect.x + ip;
-                rect.width = (System.Single)(port);
+                rect.x = rect.x + ipWidth;
+                rect.width = portWidth;
                 UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), hostData.port.ToString(), menuData.guiSkin.label);
-                rect.x = rect.x + port;
-                rect.width = (System.Single)(gameName);
+                rect.x = rect.x + portWidth;
+                rect.width = gameNameWidth;
                 string name = hostData.gameName;
                 // Names longer than 9 characters are cut to 8 characters plus "...". A
                 // 10-character name shows as 11 characters, and a 9-character name is left as it
@@ -384,11 +384,11 @@ public class Menu2Player : Menu, ReceiveNetworkStates
                     name = name + "...";
                 }
                 UnityEngine.GUI.Label(Animations.SineInFromRight(rect, animationFrame), name, menuData.guiSkin.label);
-                rect.x = rect.x + gameName;
-                rect.width = (System.Single)(button);
+                rect.x = rect.x + gameNameWidth;
+                rect.width = buttonWidth;
                 // The row counter advances before the button is handled, so the next host's row
                 // moves down one line even if this row's click changes the menu.
-                spot = System.Convert.ToInt32(spot + 1);
+                spot = spot + 1;
                 if (UnityEngine.GUI.Button(Animations.SineInFromRight(rect, animationFrame), "Connect", menuData.guiSkin.button))
                 {
                     serverName = hostData.gameName;
@@ -462,8 +462,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         base.GetValues();
         // A new table is built on every call. Hashtable.Add throws on duplicate keys, so no key
         // below may repeat.
-        System.Collections.Hashtable moveForward = null;
-        moveForward = new System.Collections.Hashtable();
+        System.Collections.Hashtable moveForward = new System.Collections.Hashtable();
         moveForward.Add("typeOfTwoPlayer", typeOfTwoPlayer);
         moveForward.Add("findOrCreateServer", findOrCreateServer);
         moveForward.Add("serverName", serverName);
@@ -471,21 +470,21 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         var i = 0;
         // Keys are numbered from 1, giving playerAIDifficulty1..4, playerIsHuman1..4 and
         // playerReracks1..4 for the four slots. Only slots 1 and 2 are human.
-        for (i = 0; i < playerAIDifficulty.Length; i = System.Convert.ToInt32(i + 1))
+        for (i = 0; i < playerAIDifficulty.Length; i = i + 1)
         {
-            moveForward.Add("playerAIDifficulty" + System.Convert.ToInt32(i + 1), playerAIDifficulty[i]);
+            moveForward.Add("playerAIDifficulty" + (i + 1), playerAIDifficulty[i]);
         }
 
-        for (i = 0; i < playerIsHuman.Length; i = System.Convert.ToInt32(i + 1))
+        for (i = 0; i < playerIsHuman.Length; i = i + 1)
         {
-            moveForward.Add("playerIsHuman" + System.Convert.ToInt32(i + 1), playerIsHuman[i]);
+            moveForward.Add("playerIsHuman" + (i + 1), playerIsHuman[i]);
         }
 
         // Every slot gets 2 reracks. The loop is sized by playerIsHuman, so it yields the same
         // four keys.
-        for (i = 0; i < playerIsHuman.Length; i = System.Convert.ToInt32(i + 1))
+        for (i = 0; i < playerIsHuman.Length; i = i + 1)
         {
-            moveForward.Add("playerReracks" + System.Convert.ToInt32(i + 1), 2);
+            moveForward.Add("playerReracks" + (i + 1), 2);
         }
 
         moveForward.Add("numberOfPlayers", 2);
@@ -508,7 +507,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
         // wasNotifiedNetwork to false and shows the popup again, whatever the state.
         if (numberOfNetworkNotifications < 2)
         {
-            numberOfNetworkNotifications = System.Convert.ToInt32(numberOfNetworkNotifications + 1);
+            numberOfNetworkNotifications = numberOfNetworkNotifications + 1;
         }
         if (numberOfNetworkNotifications >= 2)
         {
@@ -573,7 +572,7 @@ public class Menu2Player : Menu, ReceiveNetworkStates
 
     private UnityEngine.Rect[] buttonField;
 
-    private UnityEngine.HostData[] data;
+    private UnityEngine.HostData[] hostList;
 
     private int lastTypeOfTwoPlayer;
 

@@ -125,12 +125,12 @@ public class Player : MonoBehaviour
     /// </summary>
     public virtual bool CanRemoveOpponentCup()
     {
-        bool doesCount = canRemoveOpponentCup;
-        if (doesCount)
+        bool canRemove = canRemoveOpponentCup;
+        if (canRemove)
         {
-            doesCount = cupsSank < startingCups;
+            canRemove = cupsSank < startingCups;
         }
-        return doesCount;
+        return canRemove;
     }
 
     public virtual float GetBloodAlcoholContent()
@@ -289,8 +289,7 @@ public class Player : MonoBehaviour
         int i = 0;
         foreach (var item in cupsArray)
         {
-            CupController ctrl = null;
-            ctrl = item.GetComponentInChildren(typeof(CupController)) as CupController;
+            CupController ctrl = item.GetComponentInChildren(typeof(CupController)) as CupController;
             // Cups are taken in the order FindGameObjectsWithTag returns them. The first numCups
             // are reset, and the rest are sunk.
             if (i < numCups)
@@ -377,8 +376,7 @@ public class Player : MonoBehaviour
         }
         foreach (var item in cupsArray)
         {
-            CupController ctrl = null;
-            ctrl = item.GetComponentInChildren(typeof(CupController)) as CupController;
+            CupController ctrl = item.GetComponentInChildren(typeof(CupController)) as CupController;
             // Sunk cups are skipped and take no slot. The number of standing cups must not exceed
             // the number of positions, or positions[index] throws.
             if (!ctrl.IsSank())
@@ -426,14 +424,14 @@ public class Player : MonoBehaviour
     {
         if (isMyTurn && !simpleBall.IsThrown())
         {
-            (gameRules.GetCurrentProtocol() as Protocol).MessageHolding(simpleBall.GetPosition());
+            gameRules.GetCurrentProtocol().MessageHolding(simpleBall.GetPosition());
         }
     }
 
-    public virtual void SendThrowBall(Vector3 vec)
+    public virtual void SendThrowBall(Vector3 force)
     {
         simpleBall.SetIsThrown(true);
-        (gameRules.GetCurrentProtocol() as Protocol).MessageThrowBall(gameObject.name, vec, simpleBall.GetPosition(), Time.timeSinceLevelLoad);
+        gameRules.GetCurrentProtocol().MessageThrowBall(gameObject.name, force, simpleBall.GetPosition(), Time.timeSinceLevelLoad);
 
 
         // Marks the rules as processing a throw until it resolves.
@@ -441,9 +439,9 @@ public class Player : MonoBehaviour
 
     }
 
-    public virtual void SendSwatBall(Vector3 vec)
+    public virtual void SendSwatBall(Vector3 force)
     {
-        (gameRules.GetCurrentProtocol() as Protocol).MessageSwatBall(vec);
+        gameRules.GetCurrentProtocol().MessageSwatBall(force);
     }
 
     public virtual bool HasBonus()
@@ -494,10 +492,10 @@ public class Player : MonoBehaviour
         {
             return false;
         }
-        int otherNumber = startingCups - cupsSank;
+        int cupsStanding = startingCups - cupsSank;
         // The remaining count must match a formation not yet used this game, and must differ from
         // the starting count. Starting with 10 and sinking 4 leaves 6, which qualifies once.
-        return (otherNumber == 10 && !rerackedTen && startingCups != 10) || (otherNumber == 6 && !rerackedSix && startingCups != 6) || (otherNumber == 4 && !rerackedFour && startingCups != 4) || (otherNumber == 3 && !rerackedThree && startingCups != 3) || (otherNumber == 2 && !rerackedTwo && startingCups != 2);
+        return (cupsStanding == 10 && !rerackedTen && startingCups != 10) || (cupsStanding == 6 && !rerackedSix && startingCups != 6) || (cupsStanding == 4 && !rerackedFour && startingCups != 4) || (cupsStanding == 3 && !rerackedThree && startingCups != 3) || (cupsStanding == 2 && !rerackedTwo && startingCups != 2);
     }
 
     public virtual bool IgnoreInput()
@@ -538,8 +536,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public virtual List<Vector3> GetPositionArray(int cups)
     {
-        List<Vector3> positions = null;
-        positions = new List<Vector3>();
+        List<Vector3> positions = new List<Vector3>();
         if (cups == 10)
         {
             positions.Add(new Vector3(0, 1.6f, 10.2f));
@@ -637,9 +634,9 @@ public class Player : MonoBehaviour
         SendSwatBall(pow);
     }
 
-    public virtual void SetIsAcrossNetwork(bool i)
+    public virtual void SetIsAcrossNetwork(bool acrossNetwork)
     {
-        isAcrossNetwork = i;
+        isAcrossNetwork = acrossNetwork;
     }
 
     public virtual bool IsAcrossNetwork()

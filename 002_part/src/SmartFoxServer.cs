@@ -436,16 +436,16 @@ public class SmartFoxServer : Protocol
 	{
 		// Only the "msg" string of the extension response is used; the command name is read but
 		// not checked.
-		string    cmd = (string) evt.Params["cmd"].ToString();
+		string    cmd = evt.Params["cmd"].ToString();
 		ISFSObject params_ = evt.Params["params"] as SFSObject;
 		if (params_ == null)
 			return;
 		
-		string s = params_.GetUtfString("msg");
-		if (s == null)
+		string message = params_.GetUtfString("msg");
+		if (message == null)
 			return;
 		
-		CallFromPackedData(s);
+		CallFromPackedData(message);
 	}
 	public virtual void Send(string message)
 	{
@@ -482,17 +482,17 @@ public class SmartFoxServer : Protocol
 			message += s + delimiter;
 		return message;
 	}
-	public virtual void CallFromPackedData(string @string)
+	public virtual void CallFromPackedData(string packedData)
 	{
 		// Incoming messages are ignored outside a game room, matching the guard on the sending
 		// side.
-		if (@string == null || smartFox == null || smartFox.LastJoinedRoom == null || !smartFox.LastJoinedRoom.IsGame)
+		if (packedData == null || smartFox == null || smartFox.LastJoinedRoom == null || !smartFox.LastJoinedRoom.IsGame)
 			return;
 		
 		// The packed string ends with the delimiter, so the split leaves one trailing empty
 		// element; indices start at 1 for arguments after the command name in ls[0]. Example:
 		// "Holding;1;2;3;" splits into five parts, with ls[4] empty.
-		string[] ls = Regex.Split(@string, delimiter);
+		string[] ls = Regex.Split(packedData, delimiter);
 		try
 		{
 			if(ls[0] == "CreateOverTimeGame")
@@ -584,7 +584,7 @@ public class SmartFoxServer : Protocol
 			else if(ls[0] == "Forfeit")
 				gameRules.Forfeit();
 			else
-				Debug.Log ("ERROR:" + @string + "  [" + ls[0] + "]");
+				Debug.Log ("ERROR:" + packedData + "  [" + ls[0] + "]");
 		}
 		catch (Exception e)
 		{
@@ -592,7 +592,7 @@ public class SmartFoxServer : Protocol
 			// the game rules is rethrown to the caller.
 			if (!(e is IndexOutOfRangeException || e is FormatException || e is OverflowException))
 				throw;
-			Debug.Log ("ERROR:" + @string + "  [" + ls[0] + "]");
+			Debug.Log ("ERROR:" + packedData + "  [" + ls[0] + "]");
 		}
 	}
 	public override bool UsesMoreThanOneDevice()
@@ -663,7 +663,7 @@ public class SmartFoxServer : Protocol
 	public virtual void OnCreateRoomError(BaseEvent evt)
 	{
 		errorMessage = "Could Not Create Server.";
-		string error = (string)evt.Params["errorMessage"].ToString();
+		string error = evt.Params["errorMessage"].ToString();
 		Debug.Log ("Room creation error; the following error occurred: " + error);
 	}
 	public override string GetCreateServerError()
