@@ -24,7 +24,7 @@ public class BallController : MonoBehaviour, Resets
         // The facing captured here is forced back onto the transform for every render in
         // OnPreRender, so the ball always draws with its spawn orientation whatever physics does
         // to it.
-        renderPosition = transform.forward;
+        renderForward = transform.forward;
         swappedTurns = false;
         collided = false;
         dontGoThroughThings = GetComponent(typeof(DontGoThroughThings)) as DontGoThroughThings;
@@ -86,7 +86,7 @@ public class BallController : MonoBehaviour, Resets
         // Disabling the component stops Update, so the stuck and alive timers cannot run between
         // turns.
         enabled = false;
-        ((Behaviour)dontGoThroughThings).enabled = false;
+        dontGoThroughThings.enabled = false;
 
         current.Clear();
         history.Clear();
@@ -174,13 +174,13 @@ public class BallController : MonoBehaviour, Resets
     {
         // The real facing is saved so OnPostRender can put it back after the fixed render facing
         // has been drawn.
-        realPosition = transform.forward;
-        transform.forward = renderPosition;
+        realForward = transform.forward;
+        transform.forward = renderForward;
     }
 
     public virtual void OnPostRender ()
     {
-        transform.forward = realPosition;
+        transform.forward = realForward;
     }
 
     public virtual void DebugWeightedLerp()
@@ -294,7 +294,7 @@ public class BallController : MonoBehaviour, Resets
         // The tunnelling guard is reset before being enabled so it starts from the new throw
         // position.
         dontGoThroughThings.Reset();
-        ((Behaviour)dontGoThroughThings).enabled = true;
+        dontGoThroughThings.enabled = true;
         enabled = true;
 
         // Forward force at or below 650 classifies the shot as a lob; anything above it is a
@@ -414,8 +414,8 @@ public class BallController : MonoBehaviour, Resets
     private float secondsStuck;
     private float secondsAlive;
     private Vector3 resetPosition;
-    private Vector3 renderPosition;
-    private Vector3 realPosition;
+    private Vector3 renderForward;
+    private Vector3 realForward;
     private bool collided;
     private bool swappedTurns;
     private int tableBounces;

@@ -119,16 +119,13 @@ public class HumanPlayer : Player
                 {
                     if (hit.collider != null && hit.collider.gameObject.name == "CupWall" || hit.collider.gameObject.name == "Beer")
                     {
-                        CupController closest = null;
-                        GameObject cupClicked = null;
-
-                        cupClicked = hit.collider.gameObject.transform.parent.gameObject;
-                        closest = cupClicked.GetComponentInChildren(typeof(CupController)) as CupController;
+                        GameObject cupClicked = hit.collider.gameObject.transform.parent.gameObject;
+                        CupController cupController = cupClicked.GetComponentInChildren(typeof(CupController)) as CupController;
                         // Only a standing cup on the opponent's side of the table can be picked.
-                        if (!closest.IsSank() && isOnLeftSideOfTable && cupClicked.tag == "RightSideCup")
+                        if (!cupController.IsSank() && isOnLeftSideOfTable && cupClicked.tag == "RightSideCup")
                         {
-                            owner = closest.GetOwnerObj();
-                            (gameRules.GetCurrentProtocol() as Protocol).MessageSinkCup(gameObject.name, owner.name, cupClicked.name, false);
+                            owner = cupController.GetOwnerObj();
+                            gameRules.GetCurrentProtocol().MessageSinkCup(gameObject.name, owner.name, cupClicked.name, false);
                             canRemoveOpponentCup = false;
                             // Input is ignored a quarter second longer than the removal timer, so
                             // the closing click cannot fall through into a throw.
@@ -136,10 +133,10 @@ public class HumanPlayer : Player
                             gameController.IgnoreInput(2.25f);
                             
                         }
-                        else if (!closest.IsSank() && !isOnLeftSideOfTable && cupClicked.tag == "LeftSideCup")
+                        else if (!cupController.IsSank() && !isOnLeftSideOfTable && cupClicked.tag == "LeftSideCup")
                         {
-                            owner = closest.GetOwnerObj();
-                            (gameRules.GetCurrentProtocol() as Protocol).MessageSinkCup(gameObject.name, owner.name, cupClicked.name, false);
+                            owner = cupController.GetOwnerObj();
+                            gameRules.GetCurrentProtocol().MessageSinkCup(gameObject.name, owner.name, cupClicked.name, false);
                             canRemoveOpponentCup = false;
                             removeOpponentCupTimer = 2.0f;
                             gameController.IgnoreInput(2.25f);
@@ -372,8 +369,7 @@ public class HumanPlayer : Player
     /// </summary>
     public virtual void SetUseOscillation(bool use)
     {
-        bool tf = true;
-        if (use == tf) { startPower = 550; }
+        if (use) { startPower = 550; }
         if (!use) { startPower = 650; }
         useOscillation = use;
     }

@@ -1,7 +1,5 @@
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable, AddComponentMenu("Scripts/Menus/SubClasses/MenuMultiplayerOnline")]
 public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
@@ -11,7 +9,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         base.Awake();
         // Cached here so OnGUI and the Connect buttons can set the protocol without a lookup each
         // frame; Awake runs before OnEnable, which does its own lookup.
-        gameRules = ((GameRules)((GameObject)GameObject.Find("GameRules")).GetComponent(typeof(GameRules)));
+        gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)));
         numberOfNetworkNotifications = 0;
         useValues = false;
         // Starts true; SetNetworkState clears it once two notifications have arrived, or on the
@@ -24,7 +22,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         // Title and password start empty, so Join or Create with no typing sends empty strings
         // through GetValues.
         serverPassword = string.Empty;
-        findOrCreateServer = 0;
+        findOrCreateServer = RANDOMMATCH;
         // The online player's name is stored under the right-hand slot; the left-hand name is only
         // read so Continue can write it back unchanged.
         defaultPlayer1Name = dataController.GetDefaultName("RightPlayer1");
@@ -135,13 +133,12 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
     {
         GUI.Label(Animations.SineInFromRight(generic1PlayerNameDesc[menuController.GetResolutionIndex()], animationFrame), "My Name", menuData.guiSkin.label);
         defaultPlayer1Name = GUI.TextField(Animations.SineInFromRight(generic1PlayerName[menuController.GetResolutionIndex()], animationFrame), defaultPlayer1Name, 25, menuData.guiSkin.textField);
-        int matchAmount;
-        matchAmount = 0;
+        int matchAmount = 0;
         // PollHostList returns the most recent list; it may be empty until a request sent from
         // Update has been answered.
-        data = MasterServer.PollHostList();
-        if (!RuntimeServices.EqualityOperator(data, null))
-            matchAmount = Extensions.get_length(data);
+        hostList = MasterServer.PollHostList();
+        if (hostList != null)
+            matchAmount = hostList.Length;
         else
             matchAmount = 0;
         Rect findMatchBox = this.findMatchBox[menuController.GetResolutionIndex()];
@@ -155,77 +152,77 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
             MasterServer.ClearHostList();
             requestTimer = requestTime;
         }
-        if (!RuntimeServices.EqualityOperator(data, null))
+        if (hostList != null)
         {
             // Row 1 holds the count line; host rows start at i = 2 because of the increment below
             // it.
-            GUI.Box(Animations.SineInFromRight(serverLabel[menuController.GetResolutionIndex()], animationFrame), RuntimeServices.op_Addition(Extensions.get_length(data), " Servers Found"), menuData.guiSkin.label);
+            GUI.Box(Animations.SineInFromRight(serverLabel[menuController.GetResolutionIndex()], animationFrame), hostList.Length + " Servers Found", menuData.guiSkin.label);
             var i = 1;
             i = checked(i+1);
-            HostData[] hosts = data;
+            HostData[] hosts = hostList;
             int index = 0;
             while (index < hosts.Length)
             {
-                HostData d = hosts[index];
+                HostData host = hosts[index];
                 index++;
                 {
-                    Rect refr = this.serverLabel[menuController.GetResolutionIndex()];
+                    Rect rowRect = this.serverLabel[menuController.GetResolutionIndex()];
                     // Each row sits i row-heights below the header, raised 20 pixels. For i = 2
                     // and height 60, y grows by 100.
-                    refr.y = refr.y + refr.height * i - 20;
+                    rowRect.y = rowRect.y + rowRect.height * i - 20;
                     float pass_width = passwordField[menuController.GetResolutionIndex()].width;
                     float nat_width = natField[menuController.GetResolutionIndex()].width;
                     float ip_width = ipField[menuController.GetResolutionIndex()].width;
                     float port_width = portField[menuController.GetResolutionIndex()].width;
                     float gameName_width = gameNameField[menuController.GetResolutionIndex()].width;
                     float button_width = buttonField[menuController.GetResolutionIndex()].width;
-                    refr.width = pass_width;
-                    if (d.passwordProtected)
-                        GUI.Label(Animations.SineInFromRight(refr, animationFrame), "PASS", menuData.guiSkin.label);
+                    rowRect.width = pass_width;
+                    if (host.passwordProtected)
+                        GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), "PASS", menuData.guiSkin.label);
                     else
-                        GUI.Label(Animations.SineInFromRight(refr, animationFrame), "    ", menuData.guiSkin.label);
-                    refr.x = refr.x + pass_width;
-                    refr.width = nat_width;
-                    if (d.useNat)
-                        GUI.Label(Animations.SineInFromRight(refr, animationFrame), "NAT", menuData.guiSkin.label);
+                        GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), "    ", menuData.guiSkin.label);
+                    rowRect.x = rowRect.x + pass_width;
+                    rowRect.width = nat_width;
+                    if (host.useNat)
+                        GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), "NAT", menuData.guiSkin.label);
                     else
-                        GUI.Label(Animations.SineInFromRight(refr, animationFrame), "   ", menuData.guiSkin.label);
-                    refr.x = refr.x + nat_width;
-                    refr.width = ip_width;
+                        GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), "   ", menuData.guiSkin.label);
+                    rowRect.x = rowRect.x + nat_width;
+                    rowRect.width = ip_width;
                     // Only the first address is shown; HostData.ip can hold several.
-                    GUI.Label(Animations.SineInFromRight(refr, animationFrame), d.ip[0], menuData.guiSkin.label);
-                    refr.x = refr.x + ip_width;
-                    refr.width = port_width;
-                    GUI.Label(Animations.SineInFromRight(refr, animationFrame), d.port.ToString(), menuData.guiSkin.label);
-                    refr.x = refr.x + port_width;
-                    refr.width = gameName_width;
-                    string gameStr = d.gameName;
+                    GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), host.ip[0], menuData.guiSkin.label);
+                    rowRect.x = rowRect.x + ip_width;
+                    rowRect.width = port_width;
+                    GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), host.port.ToString(), menuData.guiSkin.label);
+                    rowRect.x = rowRect.x + port_width;
+                    rowRect.width = gameName_width;
+                    string gameStr = host.gameName;
                     // Names longer than 9 characters are cut to 8 plus "...", so "Billiards10"
                     // becomes "Billiard...". A name of exactly 9 characters is left whole.
                     if (gameStr.Length > 9)
                     {
                         gameStr = gameStr.Substring(0, 8);
-                        gameStr = RuntimeServices.op_Addition(gameStr, "...");
+                        gameStr = gameStr + "...";
                     }
-                    GUI.Label(Animations.SineInFromRight(refr, animationFrame), gameStr, menuData.guiSkin.label);
-                    refr.x = refr.x + (gameName_width - 25);
-                    refr.width = button_width + 13;
-                    refr.height = 45;
+                    GUI.Label(Animations.SineInFromRight(rowRect, animationFrame), gameStr, menuData.guiSkin.label);
+                    rowRect.x = rowRect.x + (gameName_width - 25);
+                    rowRect.width = button_width + 13;
+                    rowRect.height = 45;
                     // Advancing i here places the next host one row lower.
                     i = checked(i+1);
-                    refr.y = refr.y - 10;
-                    if (GUI.Button(Animations.SineInFromRight(refr, animationFrame), "Connect", menuData.guiSkin.button))
+                    rowRect.y = rowRect.y - 10;
+                    if (GUI.Button(Animations.SineInFromRight(rowRect, animationFrame), "Connect", menuData.guiSkin.button))
                     {
                         gameRules.SetProtocol("Networked");
                         // The name is used to connect; the password is cleared so an earlier entry
                         // is not reused.
-                        serverName = d.gameName;
+                        serverName = host.gameName;
                         dataController.SetDefaultName("RightPlayer1", defaultPlayer1Name);
                         serverPassword = string.Empty;
-                        if (!d.passwordProtected)
+                        if (!host.passwordProtected)
                             menuController.SetMenu("Connecting");
                         else
-                            findOrCreateServer = 2;
+                            findOrCreateServer = JOINMATCH;
                     }
                 }
             }
@@ -262,7 +259,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
 
     public override void OnEnable()
     {
-        var gameRules = (GameRules)((GameObject)GameObject.Find("GameRules")).GetComponent(typeof(GameRules));
+        var gameRules = (GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules));
         // Entering this menu always makes this side the server and resets the protocol to
         // single-device. A network choice only takes effect when Continue or Connect sets
         // "Networked".
@@ -272,7 +269,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         useValues = true;
         // The tab resets to Random each time the menu is shown; the names are reloaded from saved
         // defaults.
-        findOrCreateServer = 0;
+        findOrCreateServer = RANDOMMATCH;
         defaultPlayer1Name = dataController.GetDefaultName("RightPlayer1");
         defaultPlayer2Name = dataController.GetDefaultName("LeftPlayer1");
     }
@@ -287,28 +284,26 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         // reading side. Player keys are numbered from 1, giving playerIsHuman1 through
         // playerIsHuman4.
         base.GetValues();
-        Hashtable values;
-        values = null;
-        values = new Hashtable();
+        Hashtable values = new Hashtable();
         // 2 marks the online mode; the pass-and-play menu sends -2.
         values.Add("typeOfTwoPlayer", 2);
         values.Add("findOrCreateServer", findOrCreateServer);
         values.Add("serverName", serverName);
         values.Add("serverPassword", serverPassword);
         int i;
-        for (i = 0; i < Extensions.get_length(playerAIDifficulty); i = checked(i+1))
+        for (i = 0; i < playerAIDifficulty.Length; i = checked(i+1))
         {
-            values.Add(RuntimeServices.op_Addition("playerAIDifficulty", checked(i+1).ToString()), playerAIDifficulty[i]);
+            values.Add("playerAIDifficulty" + checked(i+1).ToString(), playerAIDifficulty[i]);
         }
-        for (i = 0; i < Extensions.get_length(playerIsHuman); i = checked(i+1))
+        for (i = 0; i < playerIsHuman.Length; i = checked(i+1))
         {
-            values.Add(RuntimeServices.op_Addition("playerIsHuman", checked(i+1).ToString()), playerIsHuman[i]);
+            values.Add("playerIsHuman" + checked(i+1).ToString(), playerIsHuman[i]);
         }
         // The reracks loop is bounded by playerIsHuman's length, so there is one entry per player
         // slot.
-        for (i = 0; i < Extensions.get_length(playerIsHuman); i = checked(i+1))
+        for (i = 0; i < playerIsHuman.Length; i = checked(i+1))
         {
-            values.Add(RuntimeServices.op_Addition("playerReracks", checked(i+1).ToString()), 2);
+            values.Add("playerReracks" + checked(i+1).ToString(), 2);
         }
         values.Add("numberOfPlayers", 2);
         return values;
@@ -336,7 +331,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         isConnectedToInternet = on;
         // Losing the connection while this menu is showing sends the user back to the Multiplayer
         // menu.
-        if (!on && ((Behaviour)this).enabled)
+        if (!on && enabled)
             menuController.SetMenu("Multiplayer");
     }
 
@@ -388,7 +383,7 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
 
     private Rect[] buttonField;
 
-    private HostData[] data;
+    private HostData[] hostList;
 
     private string serverName;
 
@@ -429,29 +424,29 @@ public class MenuMultiplayerOnline : Menu, ReceiveNetworkStates
         lastMousePos = Vector2.zero;
         // There are four player slots, but only the first two are human and numberOfPlayers is 2.
         // The later slots just fill the indexed keys.
-        playerAIDifficulty = (int[])new Array(new object[]{ 0, 0, 0, 0 }).ToBuiltin(typeof(int));
-        playerIsHuman = (bool[])new Array(new object[]{ true, true, false, false }).ToBuiltin(typeof(bool));
+        playerAIDifficulty = new int[]{ 0, 0, 0, 0 };
+        playerIsHuman = new bool[]{ true, true, false, false };
         // Each layout array has five entries, one per resolution index from GetResolutionIndex, so
         // any added resolution needs an entry in every array.
-        findOrCreateMatchToolbar = (Rect[])new Array(new object[]{ new Rect(7.5f, 120f, 225f, 26.25f), new Rect(10f, 120f, 300f, 35f), new Rect(0f, 65f, 375f, 50f), new Rect(18.75f, 90f, 562.5f, 50f), new Rect(5, 170, 640, 50) }).ToBuiltin(typeof(Rect));
-        findOrCreateIPLabel = (Rect[])new Array(new object[]{ new Rect(7.5f, 150f, 150f, 18.75f), new Rect(10f, 200f, 200f, 25f), new Rect(12.5f, 250f, 250f, 31.25f), new Rect(18.75f, 375f, 375f, 46.875f), new Rect(24, 350, 480, 60) }).ToBuiltin(typeof(Rect));
-        findOrCreateIPTextField = (Rect[])new Array(new object[]{ new Rect(157.5f, 150f, 75f, 18.75f), new Rect(210f, 200f, 100f, 25f), new Rect(262.5f, 250f, 125f, 31.25f), new Rect(393.75f, 375f, 187.5f, 46.87f), new Rect(180, 350, 300, 30) }).ToBuiltin(typeof(Rect));
-        findOrCreatePasswordLabel = (Rect[])new Array(new object[]{ new Rect(7.5f, 180f, 150f, 18.75f), new Rect(10f, 240f, 200f, 25f), new Rect(12.5f, 300f, 250f, 31.25f), new Rect(18.75f, 450f, 375f, 46.87f), new Rect(24, 400, 480, 60) }).ToBuiltin(typeof(Rect));
-        findOrCreatePasswordTextField = (Rect[])new Array(new object[]{ new Rect(157.5f, 180f, 75f, 18.75f), new Rect(210f, 240f, 100f, 25f), new Rect(262.5f, 300f, 125f, 31.25f), new Rect(393.75f, 450f, 187.5f, 46.87f), new Rect(180, 400, 300, 30) }).ToBuiltin(typeof(Rect));
-        serverLabel = (Rect[])new Array(new object[]{ new Rect(7.5f, 150f, 150f, 18.75f), new Rect(10f, 160f, 200f, 25f), new Rect(16f, 240f, 250f, 31.25f), new Rect(18.75f, 375f, 375f, 46.875f), new Rect(35, 315, 480, 60) }).ToBuiltin(typeof(Rect));
-        connectToServerButton = (Rect[])new Array(new object[]{ new Rect(150f, 150f, 67.5f, 18.75f), new Rect(200f, 160f, 100f, 35f), new Rect(255f, 240f, 112.5f, 50f), new Rect(375f, 375f, 168.75f, 46.875f), new Rect(570, 300, 120, 50) }).ToBuiltin(typeof(Rect));
+        findOrCreateMatchToolbar = new Rect[]{ new Rect(7.5f, 120f, 225f, 26.25f), new Rect(10f, 120f, 300f, 35f), new Rect(0f, 65f, 375f, 50f), new Rect(18.75f, 90f, 562.5f, 50f), new Rect(5, 170, 640, 50) };
+        findOrCreateIPLabel = new Rect[]{ new Rect(7.5f, 150f, 150f, 18.75f), new Rect(10f, 200f, 200f, 25f), new Rect(12.5f, 250f, 250f, 31.25f), new Rect(18.75f, 375f, 375f, 46.875f), new Rect(24, 350, 480, 60) };
+        findOrCreateIPTextField = new Rect[]{ new Rect(157.5f, 150f, 75f, 18.75f), new Rect(210f, 200f, 100f, 25f), new Rect(262.5f, 250f, 125f, 31.25f), new Rect(393.75f, 375f, 187.5f, 46.87f), new Rect(180, 350, 300, 30) };
+        findOrCreatePasswordLabel = new Rect[]{ new Rect(7.5f, 180f, 150f, 18.75f), new Rect(10f, 240f, 200f, 25f), new Rect(12.5f, 300f, 250f, 31.25f), new Rect(18.75f, 450f, 375f, 46.87f), new Rect(24, 400, 480, 60) };
+        findOrCreatePasswordTextField = new Rect[]{ new Rect(157.5f, 180f, 75f, 18.75f), new Rect(210f, 240f, 100f, 25f), new Rect(262.5f, 300f, 125f, 31.25f), new Rect(393.75f, 450f, 187.5f, 46.87f), new Rect(180, 400, 300, 30) };
+        serverLabel = new Rect[]{ new Rect(7.5f, 150f, 150f, 18.75f), new Rect(10f, 160f, 200f, 25f), new Rect(16f, 240f, 250f, 31.25f), new Rect(18.75f, 375f, 375f, 46.875f), new Rect(35, 315, 480, 60) };
+        connectToServerButton = new Rect[]{ new Rect(150f, 150f, 67.5f, 18.75f), new Rect(200f, 160f, 100f, 35f), new Rect(255f, 240f, 112.5f, 50f), new Rect(375f, 375f, 168.75f, 46.875f), new Rect(570, 300, 120, 50) };
         findMatchScrollPos = Vector2.zero;
-        findMatchScrollView = (Rect[])new Array(new object[]{ new Rect(7.5f, 150f, 225f, 56.25f), new Rect(10f, 160f, 300f, 125f), new Rect(12.5f, 170f, 375f, 200f), new Rect(18.75f, 225f, 560f, 300f), new Rect(24, 330, 710, 310) }).ToBuiltin(typeof(Rect));
+        findMatchScrollView = new Rect[]{ new Rect(7.5f, 150f, 225f, 56.25f), new Rect(10f, 160f, 300f, 125f), new Rect(12.5f, 170f, 375f, 200f), new Rect(18.75f, 225f, 560f, 300f), new Rect(24, 330, 710, 310) };
         // The 4000 heights give the scroll content a tall fixed base before the per-host rows are
         // added.
-        findMatchBox = (Rect[])new Array(new object[]{ new Rect(7.5f, 150f, 213.75f, 56.25f), new Rect(10f, 160f, 283f, 125f), new Rect(12.5f, 250f, 356.25f, 4000f), new Rect(18.75f, 375f, 534.375f, 4000f), new Rect(24, 310, 670, 4000) }).ToBuiltin(typeof(Rect));
+        findMatchBox = new Rect[]{ new Rect(7.5f, 150f, 213.75f, 56.25f), new Rect(10f, 160f, 283f, 125f), new Rect(12.5f, 250f, 356.25f, 4000f), new Rect(18.75f, 375f, 534.375f, 4000f), new Rect(24, 310, 670, 4000) };
         // Only the widths of these column Rects are read; x, y and height are ignored.
-        passwordField = (Rect[])new Array(new object[]{ new Rect(0f, 0f, 24f, 0f), new Rect(0f, 0f, 32f, 0f), new Rect(0f, 0f, 40f, 0f), new Rect(0f, 0f, 60f, 0f), new Rect(0f, 0f, 76.8f, 0f) }).ToBuiltin(typeof(Rect));
-        natField = (Rect[])new Array(new object[]{ new Rect(0f, 0f, 18f, 0f), new Rect(0f, 0f, 24f, 0f), new Rect(0f, 0f, 30f, 0f), new Rect(0f, 0f, 45f, 0f), new Rect(0f, 0f, 57.6f, 0f) }).ToBuiltin(typeof(Rect));
-        ipField = (Rect[])new Array(new object[]{ new Rect(0f, 0f, 55.8f, 0f), new Rect(0f, 0f, 74.4f, 0f), new Rect(0f, 0f, 93f, 0f), new Rect(0f, 0f, 139.5f, 0f), new Rect(0f, 0f, 178.56f, 0f) }).ToBuiltin(typeof(Rect));
-        portField = (Rect[])new Array(new object[]{ new Rect(0f, 0f, 24f, 0f), new Rect(0f, 0f, 32f, 0f), new Rect(0f, 0f, 40f, 0f), new Rect(0f, 0f, 60f, 0f), new Rect(0f, 0f, 76.8f, 0f) }).ToBuiltin(typeof(Rect));
-        gameNameField = (Rect[])new Array(new object[]{ new Rect(0f, 0f, 39f, 0f), new Rect(0f, 0f, 52f, 0f), new Rect(0f, 0f, 65f, 0f), new Rect(0f, 0f, 97.5f, 0f), new Rect(0f, 0f, 124.8f, 0f) }).ToBuiltin(typeof(Rect));
-        buttonField = (Rect[])new Array(new object[]{ new Rect(0f, 0f, 60f, 0f), new Rect(0f, 0f, 80f, 0f), new Rect(0f, 0f, 120f, 20f), new Rect(0f, 0f, 150f, 0f), new Rect(0f, 0f, 170f, 0f) }).ToBuiltin(typeof(Rect));
+        passwordField = new Rect[]{ new Rect(0f, 0f, 24f, 0f), new Rect(0f, 0f, 32f, 0f), new Rect(0f, 0f, 40f, 0f), new Rect(0f, 0f, 60f, 0f), new Rect(0f, 0f, 76.8f, 0f) };
+        natField = new Rect[]{ new Rect(0f, 0f, 18f, 0f), new Rect(0f, 0f, 24f, 0f), new Rect(0f, 0f, 30f, 0f), new Rect(0f, 0f, 45f, 0f), new Rect(0f, 0f, 57.6f, 0f) };
+        ipField = new Rect[]{ new Rect(0f, 0f, 55.8f, 0f), new Rect(0f, 0f, 74.4f, 0f), new Rect(0f, 0f, 93f, 0f), new Rect(0f, 0f, 139.5f, 0f), new Rect(0f, 0f, 178.56f, 0f) };
+        portField = new Rect[]{ new Rect(0f, 0f, 24f, 0f), new Rect(0f, 0f, 32f, 0f), new Rect(0f, 0f, 40f, 0f), new Rect(0f, 0f, 60f, 0f), new Rect(0f, 0f, 76.8f, 0f) };
+        gameNameField = new Rect[]{ new Rect(0f, 0f, 39f, 0f), new Rect(0f, 0f, 52f, 0f), new Rect(0f, 0f, 65f, 0f), new Rect(0f, 0f, 97.5f, 0f), new Rect(0f, 0f, 124.8f, 0f) };
+        buttonField = new Rect[]{ new Rect(0f, 0f, 60f, 0f), new Rect(0f, 0f, 80f, 0f), new Rect(0f, 0f, 120f, 20f), new Rect(0f, 0f, 150f, 0f), new Rect(0f, 0f, 170f, 0f) };
         BLUETOOTH = 1;
         NETWORKED = 2;
         // RANDOMMATCH and PASSANDPLAY are never assigned and stay 0; FINDMATCH through CREATEMATCH

@@ -318,7 +318,7 @@ public class Networked : Protocol
 	/// </summary>
 	public override void CreateServer(string serverName, string password) 
 	{
-		NetworkConnectionError networkError = new NetworkConnectionError();
+		NetworkConnectionError networkError;
 		// The password must be set before InitializeServer, because joining clients are checked
 		// against it as soon as the server starts.
 		Network.incomingPassword = password; 

@@ -268,9 +268,7 @@ public class WebController : MonoBehaviour
 		
 		currentText.Push("Downloading Message From Developers...");
 		
-		WWW website = null;
-		
-		website = new WWW(messageFromDeveloperURL);
+		WWW website = new WWW(messageFromDeveloperURL);
 	
 		lastWWWused = website;
 		yield return website;
@@ -308,10 +306,8 @@ public class WebController : MonoBehaviour
 		
 		currentText.Push("Downloading Version Info...");
 		
-		WWW website = null;
-		
 		// The file name is appended directly, so baseVersionURL must end with a path separator.
-		website = new WWW(baseVersionURL + "flashVersion.txt");
+		WWW website = new WWW(baseVersionURL + "flashVersion.txt");
 	
 		
 		lastWWWused = website;
