@@ -156,8 +156,8 @@ public class GameController : MonoBehaviour
     public virtual void SetSceneForSplash()
     {
         //spawn setup
-        GameObject[] spawns = GameObject.FindGameObjectsWithTag("LeftSideCup");
-        GameObject[] rspawns = GameObject.FindGameObjectsWithTag("RightSideCup");
+        GameObject[] leftSpawns = GameObject.FindGameObjectsWithTag("LeftSideCup");
+        GameObject[] rightSpawns = GameObject.FindGameObjectsWithTag("RightSideCup");
         GameObject ballObject = GameObject.Find("Ball");
 
         //go trough each, find beer object and clear objects   
@@ -173,18 +173,18 @@ public class GameController : MonoBehaviour
 
         //go through right now (this is only on new splash, so get this happening and then fix bugs in bed with this as an init
         //go through left spawns
-        for (int i = 0; i < spawns.Length; i++)
+        for (int i = 0; i < leftSpawns.Length; i++)
         {
             // Each tagged spawn is replaced by its child named "Beer", which must exist.
-            spawns[i] = GameObject.Find(spawns[i].name + "/Beer");
-            cameraAdj = spawns[i].GetComponent(typeof(ResetForCamera)) as ResetForCamera;
+            leftSpawns[i] = GameObject.Find(leftSpawns[i].name + "/Beer");
+            cameraAdj = leftSpawns[i].GetComponent(typeof(ResetForCamera)) as ResetForCamera;
         }
 
         //go through right spawns
-        for (int i = 0; i < rspawns.Length; i++)
+        for (int i = 0; i < rightSpawns.Length; i++)
         {
-            rspawns[i] = GameObject.Find(rspawns[i].name + "/Beer");
-            cameraAdj = rspawns[i].GetComponent(typeof(ResetForCamera)) as ResetForCamera;
+            rightSpawns[i] = GameObject.Find(rightSpawns[i].name + "/Beer");
+            cameraAdj = rightSpawns[i].GetComponent(typeof(ResetForCamera)) as ResetForCamera;
         }
 
         //sometimes this is copied.. be sure to delete them

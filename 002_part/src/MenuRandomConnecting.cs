@@ -112,7 +112,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 				attemptingServer = false;
 				MasterServer.UnregisterHost();
 
-				( gameRules.GetCurrentProtocol() as Protocol ).MessageDisconnect();
+				gameRules.GetCurrentProtocol().MessageDisconnect();
 
 				// After unregistering and disconnecting, the client-or-server choice starts over.
 				StartCoroutine( RandomlyPickClientOrServer() );
@@ -166,7 +166,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 			if ( GUI.Button( Animations.SineInFromLeft( genericBack[ menuController.GetResolutionIndex() ], animationFrame ), "Cancel", menuData.guiSkin.button ) )
 			{
 				MasterServer.UnregisterHost();
-				( gameRules.GetCurrentProtocol() as Protocol ).MessageDisconnect();
+				gameRules.GetCurrentProtocol().MessageDisconnect();
 				gameRules.SetIsServer( false );
 
 				StopAllCoroutines();
@@ -338,7 +338,7 @@ public class MenuRandomConnecting : Menu, ReceiveNetworkStates
 			// alone.
 			if ( enabled )
 			{
-				( gameRules.GetCurrentProtocol() as Protocol ).MessageDisconnect();
+				gameRules.GetCurrentProtocol().MessageDisconnect();
 				menuController.SetMenu( "Multiplayer" );
 			}
 		}

@@ -69,13 +69,11 @@ public class MenuWaitingForPlayers : Menu, ReceiveNetworkStates {
 
 				if ( !createdServer && gameRules.IsServer() ) {
 						
-					Hashtable values = new Hashtable();
+					Hashtable values = menuController.RetrieveValuesFromMenus();
 					
-					values = menuController.RetrieveValuesFromMenus();
-					
-					if ( ((gameRules.GetCurrentProtocol() as Protocol).GetName()) == "Networked") {
+					if ( gameRules.GetCurrentProtocol().GetName() == "Networked") {
 						
-						(gameRules.GetCurrentProtocol() as Protocol).CreateServer(values["serverName"] as string, values["serverPassword"] as string);
+						gameRules.GetCurrentProtocol().CreateServer(values["serverName"] as string, values["serverPassword"] as string);
 						
 						// Set right after the call so later ticks do not create a second server.
 						// OnEnable and OnFailedToConnectToMasterServer clear it again to allow a
@@ -88,26 +86,26 @@ public class MenuWaitingForPlayers : Menu, ReceiveNetworkStates {
 						
 						// Five separate digits 0-9, so the code is always five characters and may
 						// start with zero, for example "04719".
-						string cupStyleCode = Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString();
+						string randomDigits = Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString() + Random.Range(0, 10).ToString();
 						
 						// Equals is used because the hashtable holds the cup style as a boxed
 						// object. A cupStyle outside 0-2, or missing, leaves the name without a
 						// prefix or code.
 						if ( Equals(values["cupStyle"], 0) ) {
 							
-							serverNameString = "[10/6] " + serverNameString + cupStyleCode;
+							serverNameString = "[10/6] " + serverNameString + randomDigits;
 							
 						} else if ( Equals(values["cupStyle"], 1) ) {
 							
-							serverNameString = "[10/3] " + serverNameString + cupStyleCode;
+							serverNameString = "[10/3] " + serverNameString + randomDigits;
 							
 						} else if ( Equals(values["cupStyle"], 2) ) {
 							
-							serverNameString = "[6/3] " + serverNameString + cupStyleCode;
+							serverNameString = "[6/3] " + serverNameString + randomDigits;
 							
 						}
 						
-						(gameRules.GetCurrentProtocol() as Protocol).CreateServer(serverNameString, values["serverPassword"] as string);
+						gameRules.GetCurrentProtocol().CreateServer(serverNameString, values["serverPassword"] as string);
 						
 						createdServer = true;
 						
@@ -118,7 +116,7 @@ public class MenuWaitingForPlayers : Menu, ReceiveNetworkStates {
 					
 				// Refreshed on every tick, even when this client is not the server, so the label
 				// follows the protocol's current create-server error text.
-				errorMessage = (gameRules.GetCurrentProtocol() as Protocol).GetCreateServerError();
+				errorMessage = gameRules.GetCurrentProtocol().GetCreateServerError();
 				
 				numberOfPeriods = 0;
 				periods = string.Empty;
@@ -182,19 +180,19 @@ public class MenuWaitingForPlayers : Menu, ReceiveNetworkStates {
 				
 				// Each protocol backs out to a different menu. The networked flag is only cleared
 				// for "Networked", and any other protocol name does nothing on Cancel.
-				if ( (gameRules.GetCurrentProtocol() as Protocol).GetName() == "Networked" ) {
+				if ( gameRules.GetCurrentProtocol().GetName() == "Networked" ) {
 				
 					gameRules.SetIsNetworkedGame(false);
 				
-					(gameRules.GetCurrentProtocol() as Protocol).MessageDisconnect();
+					gameRules.GetCurrentProtocol().MessageDisconnect();
 				
 					menuController.SetMenu("Online");
 				
 				}
 				
-				if ( (gameRules.GetCurrentProtocol() as Protocol).GetName() == "SmartFoxServer" ) {
+				if ( gameRules.GetCurrentProtocol().GetName() == "SmartFoxServer" ) {
 				
-					(gameRules.GetCurrentProtocol() as Protocol).MessageDisconnect();
+					gameRules.GetCurrentProtocol().MessageDisconnect();
 				
 					menuController.SetMenu("Lobby");
 				
@@ -253,7 +251,7 @@ public class MenuWaitingForPlayers : Menu, ReceiveNetworkStates {
 		// in every case so OnGUI can react later.
 		if ( isOn == false && enabled ) {
 		
-			(gameRules.GetCurrentProtocol() as Protocol).MessageDisconnect();
+			gameRules.GetCurrentProtocol().MessageDisconnect();
 		
 			menuController.SetMenu("Multiplayer");
 	

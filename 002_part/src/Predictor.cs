@@ -103,10 +103,7 @@ public class Predictor
 		if (current.Count >= maxCurrent) //we have enough to predict
 		{
 
-			Vector3 op;
-
-			op = new Vector3();
-			op = PredictPositionAtTime(timeCheck, current);
+			Vector3 predicted = PredictPositionAtTime(timeCheck, current);
 			
 			if (debug) {DebugPredictions();} //draws the points and the connecting lines where the prediction went
 			
@@ -118,7 +115,7 @@ public class Predictor
 				history.RemoveAt(0);
 			 }
 			
-			return op;
+			return predicted;
 		} else if (current.Count > 0){ //if we have one packet just send it
 			// The w of the Vector4 is dropped by the implicit conversion to Vector3.
 			return current[current.Count-1];
@@ -167,8 +164,7 @@ public class Predictor
 			
 			yield return new WaitForSeconds(wait);
 
-			List<Vector4> vectors = null;
-			vectors = new List<Vector4>();
+			List<Vector4> vectors = new List<Vector4>();
 
 			if (type == 1)
 			{ //test vectors
@@ -218,17 +214,13 @@ public class Predictor
 	 }
 	 
 	 //returns a massaged array by neville's algorith with time as "x"
-		public virtual Vector3 PredictPositionAtTime ( float time,   List<Vector4>vectorsCopy  )
+		public virtual Vector3 PredictPositionAtTime ( float time,   List<Vector4>samples  )
 		 {
-			List<Vector4>  vectors= null;
 			// Works on a copy so the sort below does not reorder the caller's list.
-			vectors = CopyList(vectorsCopy);
-			List<Vector2> x = null;
-			x = new List<Vector2> ();
-			List<Vector2> y = null;
-			y = new List<Vector2> ();
-			List<Vector2> z = null;
-			z =  new List<Vector2>();
+			List<Vector4>  vectors= CopyList(samples);
+			List<Vector2> x = new List<Vector2> ();
+			List<Vector2> y = new List<Vector2> ();
+			List<Vector2> z =  new List<Vector2>();
 			// Puts the sample nearest in time first; Neville's result is the same for any point
 			// order, so this only affects rounding.
 			vectors = SortByCloseness(time, vectors);
@@ -255,7 +247,6 @@ public class Predictor
 			// A single point gives a constant polynomial, so its y is the answer.
 			if (j == 0) {return v[i].y;}
 			float Q; //geting rid of this would be faster but wouldnt help debugging.
-			Q = 0;
 			Q = (( x - v[i].x ) * P(i +1, j -1, x, v) + ( v[i+ j].x - x)*P(i, j -1, x, v)) / (v[i + j].x - v[i].x);
 			return Q;
 
@@ -264,20 +255,18 @@ public class Predictor
 		
 
 		public virtual List<Vector4>  CopyList (List<Vector4> inArray ){
-			List<Vector4> v2 =  null;
-			v2 = new List<Vector4>();
+			List<Vector4> copy = new List<Vector4>();
 			for (int i = 0; i < inArray.Count; i++) {
-				v2.Add( new Vector4( inArray[i].x ,  inArray[i].y, inArray[i].z, inArray[i].w ));
+				copy.Add( new Vector4( inArray[i].x ,  inArray[i].y, inArray[i].z, inArray[i].w ));
 			}
-			return v2;
+			return copy;
 		}
 		public virtual List<Vector2> CopyList( List<Vector2> inArray ){
-			List<Vector2> v2 = null;
-			v2 = new List<Vector2>();
+			List<Vector2> copy = new List<Vector2>();
 			for (int i = 0; i < inArray.Count; i++) {
-				v2.Add( new Vector2( inArray[i].x ,  inArray[i].y ));
+				copy.Add( new Vector2( inArray[i].x ,  inArray[i].y ));
 			}
-			return v2;
+			return copy;
 		}
 		
 		//sorts the vector (and its time corespondings) needed for neville's algorithm
@@ -315,8 +304,7 @@ public class Predictor
 					//compare the index of i to the index of j in reference to xTest
 					//by (swap if: is xTest - vi = abs(xTest - vj) AND i is less than j i.e. dont switch with ourselves
 					if (Mathf.Abs(xTest - inArray[i].x) > Mathf.Abs(xTest - inArray[j].x) && i < j){
-						Vector2 tempVect;
-						tempVect = inArray[i];
+						Vector2 tempVect = inArray[i];
 						inArray[i] = inArray[j];
 						inArray[j] = tempVect;
 					}
