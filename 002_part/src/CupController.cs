@@ -49,8 +49,8 @@ public class CupController : MonoBehaviour
 			this.transform.parent.rotation = originalRotation;
 		}
 		
-		var MQC = (CupMeshQualityController)this.transform.parent.GetComponent(typeof(CupMeshQualityController));
-		MQC.UpdateMesh(false);
+		var meshQualityController = (CupMeshQualityController)this.transform.parent.GetComponent(typeof(CupMeshQualityController));
+		meshQualityController.UpdateMesh(false);
 		
 		isSank = false;
 		doneSinking = false;
@@ -73,19 +73,17 @@ public class CupController : MonoBehaviour
 		// where it started.
 		originalLocalPosition = this.transform.localPosition;
 		
-		var oldPos = this.transform.localPosition;
-	
-		var p = (Player)ownerObj.GetComponent(typeof(Player));
+		var owner = (Player)ownerObj.GetComponent(typeof(Player));
 		
 		// At or above 0.08 the cup is always stacked; below it, stacking and tossing each have a
 		// one-in-two chance.
-		if (p.GetBloodAlcoholContent() >= 0.08f)
+		if (owner.GetBloodAlcoholContent() >= 0.08f)
 		{
 			Stack(UnityEngine.Random.Range(0, 5));
 		}
 		
 		var r = 0;
-		if (p.GetBloodAlcoholContent() < 0.08f)
+		if (owner.GetBloodAlcoholContent() < 0.08f)
 		{
 			r = UnityEngine.Random.Range(0, 2);
 			
@@ -95,12 +93,12 @@ public class CupController : MonoBehaviour
 			} 
 			else 
 			{
-				Toss(p.GetCupsLeft());
+				Toss(owner.GetCupsLeft());
 			}
 		}
         
-		var MQC = (CupMeshQualityController)this.transform.parent.GetComponent(typeof(CupMeshQualityController));
-		MQC.UpdateMesh(true);
+		var meshQualityController = (CupMeshQualityController)this.transform.parent.GetComponent(typeof(CupMeshQualityController));
+		meshQualityController.UpdateMesh(true);
 				
 		doneSinking = true;
 		this.enabled= false;
@@ -125,8 +123,8 @@ public class CupController : MonoBehaviour
 	
 	public virtual void  Stack(int cupRow)
 	{
-		var p = (Player)ownerObj.GetComponent(typeof(Player));
-		var cupsStackedInRow = p.GetNumOfCupsStackedAt(cupRow);
+		var owner = (Player)ownerObj.GetComponent(typeof(Player));
+		var cupsStackedInRow = owner.GetNumOfCupsStackedAt(cupRow);
 		
 		var cupPosition = new Vector3();
 		
@@ -157,7 +155,7 @@ public class CupController : MonoBehaviour
 		cupPosition = new Vector3(leftSideX, leftSideY, leftSideZ);
 		
 		this.transform.parent.position = cupPosition;
-		p.StackCupAt(cupRow);
+		owner.StackCupAt(cupRow);
 	}
 	
 	public virtual void  SetOwner(GameObject owner)

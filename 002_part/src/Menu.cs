@@ -116,7 +116,7 @@ public class Menu : MonoBehaviour
     public static void AddGameInfo(string message, bool immediate)
     {
         GameRules gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules;
-        Protocol currentProtocol = gameRules.GetCurrentProtocol() as Protocol;
+        Protocol currentProtocol = gameRules.GetCurrentProtocol();
         currentProtocol.MessageAddGameInfo(message, immediate);
     }
     public static string GetNextMessage()
@@ -175,7 +175,6 @@ public class Menu : MonoBehaviour
     /// </summary>
     public virtual void SetEnabled(bool use)
     {
-        bool k = true;
         if (!use)
             StopAllCoroutines();
         if (lastSetEnabled == use)
@@ -183,7 +182,7 @@ public class Menu : MonoBehaviour
         // Resets the clock so the first frame after a change does not add the time spent hidden.
         lastRealtimeSinceStartup = Time.realtimeSinceStartup;
         isAnimatingIn = use;
-        if (use == k)
+        if (use)
         {
             enabled = true;
             animateTimer = 0;

@@ -170,7 +170,7 @@ public class MenuConnecting : Menu, ReceiveNetworkStates
     public virtual IEnumerator OnFailedToConnect(NetworkConnectionError error)
     {
         connectionStatus = Utilities.TranslateError(error);
-        Protocol currentprotocol = gameRules.GetCurrentProtocol() as Protocol;
+        Protocol currentprotocol = gameRules.GetCurrentProtocol();
         currentprotocol.MessageDisconnect();
         yield return new WaitForSeconds(4);
         connectionStatus = "";
@@ -183,10 +183,9 @@ public class MenuConnecting : Menu, ReceiveNetworkStates
         gameRules.SetIsServer(false);
         gameRules.SetProtocol("Networked");
 
-        Hashtable values = new Hashtable();
         // The title and password come from the earlier menus and the search starts as soon as this
         // screen opens.
-        values = menuController.RetrieveValuesFromMenus();
+        Hashtable values = menuController.RetrieveValuesFromMenus();
         gameTitle = values["serverName"] as String;
         gamePassword = values["serverPassword"] as String;
         StartCoroutine(ConnectToServer(gameTitle, gamePassword));
@@ -197,7 +196,7 @@ public class MenuConnecting : Menu, ReceiveNetworkStates
         // Only the active menu reacts, so hidden menus don't all jump to Multiplayer.
         if (!isOn && enabled)
         {
-            Protocol currentprotocol = gameRules.GetCurrentProtocol() as Protocol;
+            Protocol currentprotocol = gameRules.GetCurrentProtocol();
             currentprotocol.MessageDisconnect();
             menuController.SetMenu("Multiplayer");
         }

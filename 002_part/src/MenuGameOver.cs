@@ -24,7 +24,7 @@ public class MenuGameOver : MenuStats
     public override void Awake()
     {
         base.Awake();
-        this.webController = ((WebController)GameObject.Find("WebControl").GetComponent(typeof(WebController)) as WebController);
+        this.webController = GameObject.Find("WebControl").GetComponent(typeof(WebController)) as WebController;
     }
 
     public override void Start()
@@ -40,7 +40,6 @@ public class MenuGameOver : MenuStats
         {
             return;
         }
-        GameObject[] holderArray = null;
         this.menuController.BeginGroup();
         Hashtable values;
         // The title depends on who is human. Human beats computer reads "You Win!", human beats
@@ -59,7 +58,7 @@ public class MenuGameOver : MenuStats
             else
             {
                 this.menuData.guiSkin.label.font = this.menuData.titleFont[this.menuController.GetResolutionIndex()];
-                GUI.Label(Animations.SineInFromBottom(this.genericTitle[this.menuController.GetResolutionIndex()], this.animationFrame), RuntimeServices.op_Addition(this.winner.GetName(), " Wins!"), this.menuData.guiSkin.label);
+                GUI.Label(Animations.SineInFromBottom(this.genericTitle[this.menuController.GetResolutionIndex()], this.animationFrame), this.winner.GetName() + " Wins!", this.menuData.guiSkin.label);
                 this.menuData.guiSkin.button.font = this.menuData.buttonFont[this.menuController.GetResolutionIndex()];
                 this.menuData.guiSkin.label.font = this.menuData.labelFont[this.menuController.GetResolutionIndex()];
             }
@@ -146,10 +145,9 @@ public class MenuGameOver : MenuStats
             this.menuController.SetMenu("Splash");
             // Fireworks are stopped here as well as in OnDisable. Emission is turned off and the
             // live particles cleared, so none stay on the splash screen.
-            holderArray = GameObject.FindGameObjectsWithTag("Firework");
+            GameObject[] fireworks = GameObject.FindGameObjectsWithTag("Firework");
             {
                 int index = 0;
-                GameObject[] fireworks = holderArray;
                 for (; index < fireworks.Length; index = checked(index + 1))
                 {
                     fireworks[index].particleEmitter.emit = false;
@@ -168,14 +166,14 @@ public class MenuGameOver : MenuStats
     /// </summary>
     public virtual void CleanUp()
     {
-        Player leftPlayer = ((Player)GameObject.Find("LeftPlayer1").GetComponent(typeof(Player)) as Player);
+        Player leftPlayer = GameObject.Find("LeftPlayer1").GetComponent(typeof(Player)) as Player;
         if (leftPlayer.IsAcrossNetwork())
         {
             this.dataController.DeleteProfile(leftPlayer.GetName());
         }
         // A delay of 0 destroys the object at the end of the current frame.
         UnityEngine.Object.Destroy(leftPlayer.gameObject, 0);
-        Player rightPlayer = ((Player)GameObject.Find("RightPlayer1").GetComponent(typeof(Player)) as Player);
+        Player rightPlayer = GameObject.Find("RightPlayer1").GetComponent(typeof(Player)) as Player;
         if (rightPlayer.IsAcrossNetwork())
         {
             this.dataController.DeleteProfile(rightPlayer.GetName());
@@ -186,17 +184,16 @@ public class MenuGameOver : MenuStats
     public override void OnEnable()
     {
         base.OnEnable();
-        GameRules gameRules = null;
         // GameRules is looked up on every activation so the winner and loser come from the match
         // that just ended.
-        gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules);
+        GameRules gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules;
         this.winner = gameRules.GetWinner();
         this.loser = gameRules.GetLoser();
         if (this.winner != null && this.loser != null)
         {
             // The summary reads, for example, "A with 6 cups sank, B with 3 cups sank". Without a
             // winner and loser it shows "Game Over!" instead.
-            Menu.AddGameInfo(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.winner.GetName(), " with "), this.winner.GetCupsSank()), " cups sank, "), this.loser.GetName()), " with "), this.loser.GetCupsSank()), " cups sank"), true);
+            Menu.AddGameInfo(this.winner.GetName() + " with " + this.winner.GetCupsSank() + " cups sank, " + this.loser.GetName() + " with " + this.loser.GetCupsSank() + " cups sank", true);
         }
         else
         {
@@ -207,10 +204,9 @@ public class MenuGameOver : MenuStats
 
     public override void OnDisable()
     {
-        GameObject[] holderArray = GameObject.FindGameObjectsWithTag("Firework");
+        GameObject[] fireworks = GameObject.FindGameObjectsWithTag("Firework");
         {
             int index = 0;
-            GameObject[] fireworks = holderArray;
             for (; index < fireworks.Length; index = checked(index + 1))
             {
                 fireworks[index].particleEmitter.emit = false;

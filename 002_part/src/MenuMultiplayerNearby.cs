@@ -28,7 +28,7 @@ public class MenuMultiplayerNearby : Menu
     public override void Awake()
     {
         base.Awake();
-        this.gameRules = ((GameRules)((GameObject.Find("GameRules") as GameObject).GetComponent(typeof(GameRules))) as GameRules);
+        this.gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules;
         useValues = false;
     }
 
@@ -64,7 +64,7 @@ public class MenuMultiplayerNearby : Menu
         if (GUI.Button(Animations.SineInFromRight(findMatch[menuController.GetResolutionIndex()], animationFrame), "Find Match", menuData.guiSkin.button))
         {
             useValues = true;
-            GameRules gameRules = ((GameRules)((GameObject.Find("GameRules") as GameObject).GetComponent(typeof(GameRules))) as GameRules);
+            GameRules gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules;
             // OnEnable set this flag to true on entry. Finding a match is the one path that clears
             // it, before the waiting screen opens.
             gameRules.SetIsServer(false);
@@ -87,7 +87,7 @@ public class MenuMultiplayerNearby : Menu
     {
         // Runs each time the screen is shown. It resets the server flag, the protocol, the match
         // choice and the typed name, so an earlier visit leaves nothing behind.
-        GameRules gameRules = ((GameRules)((GameObject.Find("GameRules") as GameObject).GetComponent(typeof(GameRules))) as GameRules);
+        GameRules gameRules = GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules;
         gameRules.SetIsServer(true);
         gameRules.SetProtocol("BlueTooth");
         AddGameInfo("Select How To Play.", true);
@@ -107,8 +107,7 @@ public class MenuMultiplayerNearby : Menu
     public override Hashtable GetValues()
     {
         base.GetValues();
-        Hashtable values = null;
-        values = new Hashtable();
+        Hashtable values = new Hashtable();
         values.Add("typeOfTwoPlayer", 1);
         values.Add("findOrCreateServer", findOrCreateServer);
         int i = 0;

@@ -61,7 +61,7 @@ public class MenuOnlineScores : Menu
 	}
 	public override void OnGUI () {
 		base.OnGUI ();
-		var temp = new Array();
+		var pageLabels = new Array();
 		var counter = 0;
 		string currentScores = null;
 		menuController.BeginGroup();
@@ -103,9 +103,9 @@ public class MenuOnlineScores : Menu
 		    // elements it gives "1-250", "251-500", "501-750". The last label always ends at a
 		    // full multiple of 250.
 		    for (var i = 0; i < highScores.GetLength(0)-1; i = i+entriesPerPage) {
-		       temp.Push((i+1) + "-" + (i+entriesPerPage));
+		       pageLabels.Push((i+1) + "-" + (i+entriesPerPage));
 		    }
-		    string[] showPages = (string[])temp.ToBuiltin(typeof(string));
+		    string[] showPages = (string[])pageLabels.ToBuiltin(typeof(string));
 			Rect pagesScrollRect = onlineScoresPagesScroll[menuController.GetResolutionIndex()];
 			
 			counter = 0;
@@ -157,12 +157,12 @@ public class MenuOnlineScores : Menu
 			// A new result set always starts on the first page.
 			highScoresPage = 0;
 			// Indexed by withinTime from the toolbar, 0 to 3. "All Time" sends an empty period.
-			var option = new string[] {string.Empty, "year", "month", "day"};
+			var periods = new string[] {string.Empty, "year", "month", "day"};
 			if(highScoresType == 1) {
-				StartCoroutine(webController.RetrieveHighScores(option[withinTime], zipCode, 250));
+				StartCoroutine(webController.RetrieveHighScores(periods[withinTime], zipCode, 250));
 			} else {
 				// World scores send an empty zip code, whatever is typed in the field.
-				StartCoroutine(webController.RetrieveHighScores(option[withinTime], string.Empty, 250));
+				StartCoroutine(webController.RetrieveHighScores(periods[withinTime], string.Empty, 250));
 			}
 
 		}

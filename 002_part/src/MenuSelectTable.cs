@@ -73,7 +73,7 @@ public class MenuSelectTable : Menu
 	{
 		base.OnGUI();
 
-		Camera tempCamera = null;
+		Camera mainCamera = null;
 	
 		menuController.BeginGroup();
 
@@ -116,9 +116,9 @@ public class MenuSelectTable : Menu
 			menuController.PlayClick();
 			menuController.SetMenu( "GameStyle" );
 
-			tempCamera = GameObject.Find( "Main Camera" ).GetComponent( typeof( Camera ) ) as Camera;
+			mainCamera = GameObject.Find( "Main Camera" ).GetComponent( typeof( Camera ) ) as Camera;
 			// Restores the camera colour that OnEnable replaced with black.
-			tempCamera.backgroundColor = originalColor;
+			mainCamera.backgroundColor = originalColor;
 		}
 
 		//Back Arrow
@@ -146,8 +146,8 @@ public class MenuSelectTable : Menu
 				menuController.SetMenu( "1Player" );
 			menuController.PlayClick();
 
-			tempCamera = GameObject.Find( "Main Camera" ).GetComponent( typeof( Camera ) ) as Camera;
-			tempCamera.backgroundColor = originalColor;
+			mainCamera = GameObject.Find( "Main Camera" ).GetComponent( typeof( Camera ) ) as Camera;
+			mainCamera.backgroundColor = originalColor;
 		}
 	
 		menuController.EndGroup();		
@@ -171,11 +171,11 @@ public class MenuSelectTable : Menu
 			currentTable = 0;
 		}
 
-		Camera tempCamera = GameObject.Find( "Main Camera" ).GetComponent( typeof( Camera ) ) as Camera;
+		Camera mainCamera = GameObject.Find( "Main Camera" ).GetComponent( typeof( Camera ) ) as Camera;
 		// Keeps the camera's current colour so both exits can restore it after the black preview
 		// background.
-		originalColor = tempCamera.backgroundColor;
-		tempCamera.backgroundColor = backgroundColor;
+		originalColor = mainCamera.backgroundColor;
+		mainCamera.backgroundColor = backgroundColor;
 	}
 
 	public override void Flush()

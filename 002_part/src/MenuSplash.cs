@@ -13,7 +13,7 @@ public class MenuSplash : Menu
 	Rect[] mainMenuImage;
 	Rect[] mainMenuNewGame;
 	Rect[] mainMenuHighScores;
-	Rect[] mainMenuProfile;
+	Rect[] mainMenuMultiplayer;
 	Rect[] mainMenuHowToPlay;
 	Rect[] mainMenuOptions;	
 	Rect[] mainMenuAutoUpload;
@@ -50,7 +50,7 @@ public class MenuSplash : Menu
 											new Rect( 120, 393.75f, 350, 120 ),
 											new Rect( 238.75f, 462.5f, 262.5f, 80 ) };
 
-		mainMenuProfile = new Rect[] {
+		mainMenuMultiplayer = new Rect[] {
 										new Rect( 30f, 120, 99.75f, 48 ),
 										new Rect( 40, 160, 133, 64 ),
 										new Rect( 50f, 200, 166.25f, 80 ),
@@ -140,7 +140,7 @@ public class MenuSplash : Menu
 			menuController.SetMenu( "1Player" );
 		}
 
-		if ( GUI.Button( Animations.SineInFromLeft( mainMenuProfile[ menuController.GetResolutionIndex() ], animationFrame ), "Multiplayer", menuData.guiSkin.button ) )
+		if ( GUI.Button( Animations.SineInFromLeft( mainMenuMultiplayer[ menuController.GetResolutionIndex() ], animationFrame ), "Multiplayer", menuData.guiSkin.button ) )
 		{
 			menuController.PlayClick();
 			menuController.SetMenu( "Multiplayer" );

@@ -75,7 +75,6 @@ public class MenuStats : Menu
         if (nameForStats != null)
         {
             String toReturn = null;
-            String name = nameForStats;
             int gamesPlayed = dataController.GetGamesPlayed(nameForStats);
             int gamesWon = dataController.GetGamesWon(nameForStats);
             int overTimesPlayed = dataController.GetOverTimesPlayed(nameForStats);
