@@ -14,7 +14,7 @@ public class Animations {
     }
     
    	public static Rect MoveInFromRight ( Rect moveMe, float time ) { // ---------------------------------------
-        Rect from = new Rect( (float) Screen.width, moveMe.y, moveMe.width, moveMe.height );
+        Rect from = new Rect( Screen.width, moveMe.y, moveMe.width, moveMe.height );
     	
     	return Move ( from, moveMe, time );
     }
@@ -26,7 +26,7 @@ public class Animations {
     }
     
    	public static Rect MoveInFromBottom ( Rect moveMe, float time ) { // ---------------------------------------
-        Rect from = new Rect( moveMe.x, (float) Screen.height, moveMe.width, moveMe.height );
+        Rect from = new Rect( moveMe.x, Screen.height, moveMe.width, moveMe.height );
     	
     	return Move ( from, moveMe, time );
     }
@@ -41,7 +41,7 @@ public class Animations {
     }
     
    	public static Rect MoveInFromRight ( Rect moveMe, float time, float delay ) { // ---------------------------------------
-        Rect from = new Rect( (float) Screen.width, moveMe.y, moveMe.width, moveMe.height );
+        Rect from = new Rect( Screen.width, moveMe.y, moveMe.width, moveMe.height );
     	
     	return Move ( from, moveMe, time );
     }
@@ -53,7 +53,7 @@ public class Animations {
     }
     
    	public static Rect MoveInFromBottom ( Rect moveMe, float time, float delay ) { // ---------------------------------------
-        Rect from = new Rect( moveMe.x, (float) Screen.height, moveMe.width, moveMe.height );
+        Rect from = new Rect( moveMe.x, Screen.height, moveMe.width, moveMe.height );
     	
     	return Move ( from, moveMe, time );
     }
@@ -77,7 +77,7 @@ public class Animations {
     }
     
    	public static Rect SineInFromRight ( Rect moveMe, float time ) { // ---------------------------------------
-        Rect from = new Rect( (float) Screen.width, moveMe.y, moveMe.width, moveMe.height );
+        Rect from = new Rect( Screen.width, moveMe.y, moveMe.width, moveMe.height );
     	
     	return SineMove ( from, moveMe, time );
     }
@@ -89,7 +89,7 @@ public class Animations {
     }
     
    	public static Rect SineInFromBottom ( Rect moveMe, float time ) { // ---------------------------------------
-        Rect from = new Rect( moveMe.x, (float) Screen.height, moveMe.width, moveMe.height );
+        Rect from = new Rect( moveMe.x, Screen.height, moveMe.width, moveMe.height );
     	
     	return SineMove ( from, moveMe, time );
     }
@@ -101,7 +101,7 @@ public class Animations {
     }
     
    	public static Rect SineInFromRight ( Rect moveMe, float time, float delay ) { // ---------------------------------------
-        Rect from = new Rect( (float) Screen.width, moveMe.y, moveMe.width, moveMe.height );
+        Rect from = new Rect( Screen.width, moveMe.y, moveMe.width, moveMe.height );
     	
     	return SineMove ( from, moveMe, time );
     }
@@ -113,7 +113,7 @@ public class Animations {
     }
     
    	public static Rect SineInFromBottom ( Rect moveMe, float time, float delay ) { // ---------------------------------------
-        Rect from = new Rect( moveMe.x, (float) Screen.height, moveMe.width, moveMe.height );
+        Rect from = new Rect( moveMe.x, Screen.height, moveMe.width, moveMe.height );
     	
     	return SineMove ( from, moveMe, time );
     }

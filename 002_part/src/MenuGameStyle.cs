@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Cup-setup screen. It stores the chosen layout and starts a local match or moves to a networked
@@ -20,7 +19,7 @@ public class MenuGameStyle : Menu
     /// One rect per resolution index, from 0 to 4. The selection grid reads it with
     /// GetResolutionIndex, so the array needs an entry for every index that can return.
     /// </summary>
-    private Rect[] gameStyleStyles = ((Rect[])new UnityScript.Lang.Array(new object[] { new Rect(37.5f, 45, 150, 157.5f), new Rect(50, 60, 200, 210), new Rect(62.5f, 75, 250, 262.5f), new Rect(93.75f, 112.5f, 375, 393.75f), new Rect(30, 190, 280, 210) }).ToBuiltin(typeof(Rect)));
+    private Rect[] gameStyleStyles = new Rect[] { new Rect(37.5f, 45, 150, 157.5f), new Rect(50, 60, 200, 210), new Rect(62.5f, 75, 250, 262.5f), new Rect(93.75f, 112.5f, 375, 393.75f), new Rect(30, 190, 280, 210) };
 
     public GameRules gameRules;
 
@@ -30,7 +29,7 @@ public class MenuGameStyle : Menu
     {
         // GameRules is fetched before base.Awake, and useValues is cleared after it, so this
         // screen's value stays off until it is shown.
-        this.gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules);
+        this.gameRules = (GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules));
         base.Awake();
         this.useValues = false;
     }
@@ -82,7 +81,7 @@ public class MenuGameStyle : Menu
                     {
                         // Local match. useValues is set before SetUpMatch so the chosen cup style
                         // can be read when the match is built.
-                        GameRules gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)) as GameRules);
+                        GameRules gameRules = (GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules));
                         gameRules.SetIsNetworkedGame(false);
                         this.useValues = true;
                         this.menuController.SetUpMatch(false, false);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Rules screen. The text scrolls by dragging with the mouse, not only with the scroll bars.
@@ -24,10 +23,10 @@ public class MenuHowToPlay : Menu
         this.lastMousePos = Vector2.zero;
         // Viewports and content boxes are indexed by resolution from 0 to 4. Each size grows by
         // the same factor as the viewport, for example 290 to 362.5 wide is a factor of 1.25.
-        this.helpScrollView = ((Rect[])new UnityScript.Lang.Array(new object[] { new Rect(11.25f, 51, 217.5f, 142.5f), new Rect(15, 68, 290, 190), new Rect(18.75f, 85, 362.5f, 237.5f), new Rect(28.125f, 127.5f, 543.75f, 356.25f), new Rect(36, 163.2f, 696, 456) }).ToBuiltin(typeof(Rect)));
+        this.helpScrollView = new Rect[] { new Rect(11.25f, 51, 217.5f, 142.5f), new Rect(15, 68, 290, 190), new Rect(18.75f, 85, 362.5f, 237.5f), new Rect(28.125f, 127.5f, 543.75f, 356.25f), new Rect(36, 163.2f, 696, 456) };
         // The content rects are much taller than the viewports, so the text has room to scroll. At
         // index 1 the content is 1115 tall in a 190 tall view.
-        this.helpBox = ((Rect[])new UnityScript.Lang.Array(new object[] { new Rect(112.5f, 82.5f, 202.5f, 836.25f), new Rect(150, 110, 270, 1115), new Rect(187.5f, 137.5f, 337.5f, 1393.75f), new Rect(281.25f, 206.25f, 506.25f, 2090.625f), new Rect(360, 264, 648, 2676) }).ToBuiltin(typeof(Rect)));
+        this.helpBox = new Rect[] { new Rect(112.5f, 82.5f, 202.5f, 836.25f), new Rect(150, 110, 270, 1115), new Rect(187.5f, 137.5f, 337.5f, 1393.75f), new Rect(281.25f, 206.25f, 506.25f, 2090.625f), new Rect(360, 264, 648, 2676) };
     }
 
     public override void Start()
@@ -62,8 +61,7 @@ public class MenuHowToPlay : Menu
             this.helpScrollPos += ((Vector2)(2f * (Input.mousePosition - ((Vector3)this.lastMousePos))));
             this.lastMousePos = ((Vector2)Input.mousePosition);
         }
-        string helpText = null;
-        helpText = "// Game Play //" + "\n\n" + "Throwing the beer pong ball" + "\n\n";
+        string helpText = "// Game Play //" + "\n\n" + "Throwing the beer pong ball" + "\n\n";
         helpText = helpText + ("-Click the screen and hold." + "\n\n");
         helpText = helpText + ("-You will then see a transparent ball and a power bar to its right." + "\n\n");
         helpText = helpText + ("-Move the mouse around the screen to change your shot location." + "\n\n" + "-Hold the click down until you achieve the desired strength." + "\n\n");

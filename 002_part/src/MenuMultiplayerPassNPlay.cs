@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable, AddComponentMenu("Scripts/Menus/SubClasses/MenuMultiplayerPassNPlay")]
 public class MenuMultiplayerPassNPlay : Menu
@@ -9,7 +8,7 @@ public class MenuMultiplayerPassNPlay : Menu
     {
         base.Awake();
         // Cached in Awake; OnEnable looks up the object again for its own use.
-        gameRules = ((GameRules)((GameObject)GameObject.Find("GameRules")).GetComponent(typeof(GameRules)));
+        gameRules = ((GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules)));
         useValues = false;
     }
 
@@ -54,7 +53,7 @@ public class MenuMultiplayerPassNPlay : Menu
 
     public override void OnEnable()
     {
-        var gameRules = (GameRules)((GameObject)GameObject.Find("GameRules")).GetComponent(typeof(GameRules));
+        var gameRules = (GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules));
         // Unlike the online menu, the protocol is not reset here, so any protocol already set
         // carries into the game.
         gameRules.SetIsServer(true);
@@ -72,9 +71,7 @@ public class MenuMultiplayerPassNPlay : Menu
     public override Hashtable GetValues()
     {
         base.GetValues();
-        Hashtable values;
-        values = null;
-        values = new Hashtable();
+        Hashtable values = new Hashtable();
         // -2 marks pass-and-play. The server fields get fixed placeholder values, but the keys are
         // still added so the reading side finds every key it expects.
         values.Add("typeOfTwoPlayer", -2);
@@ -82,18 +79,18 @@ public class MenuMultiplayerPassNPlay : Menu
         values.Add("serverName", "0");
         values.Add("serverPassword", "0");
         int i;
-        for (i = 0; i < Extensions.get_length(playerAIDifficulty); i = checked(i+1))
+        for (i = 0; i < playerAIDifficulty.Length; i++)
         {
-            values.Add("playerAIDifficulty" + checked(i+1).ToString(), playerAIDifficulty[i]);
+            values.Add("playerAIDifficulty" + (i+1), playerAIDifficulty[i]);
         }
-        for (i = 0; i < Extensions.get_length(playerIsHuman); i = checked(i+1))
+        for (i = 0; i < playerIsHuman.Length; i++)
         {
-            values.Add("playerIsHuman" + checked(i+1).ToString(), playerIsHuman[i]);
+            values.Add("playerIsHuman" + (i+1), playerIsHuman[i]);
         }
-        for (i = 0; i < Extensions.get_length(playerIsHuman); i = checked(i+1))
+        for (i = 0; i < playerIsHuman.Length; i++)
         {
             // Every player slot gets 2 reracks, one entry per playerIsHuman slot.
-            values.Add("playerReracks" + checked(i+1).ToString(), 2);
+            values.Add("playerReracks" + (i+1), 2);
         }
         values.Add("numberOfPlayers", 2);
         return values;
@@ -125,9 +122,9 @@ public class MenuMultiplayerPassNPlay : Menu
 
     public MenuMultiplayerPassNPlay()
     {
-        playerAIDifficulty = (int[])new Array(new object[]{ 0, 0, 0, 0 }).ToBuiltin(typeof(int));
+        playerAIDifficulty = new int[]{ 0, 0, 0, 0 };
         // Both players are human on one device, and the two extra slots only fill the numbered
         // keys.
-        playerIsHuman = (bool[])new Array(new object[]{ true, true, false, false }).ToBuiltin(typeof(bool));
+        playerIsHuman = new bool[]{ true, true, false, false };
     }
 }

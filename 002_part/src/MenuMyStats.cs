@@ -42,15 +42,15 @@ public class MenuMyStats : MenuStats
 		AddGameInfo("View your stats.", true);
 		// If GetNames returns null, falses keeps its previous value, or null on first open.
 		names = dataController.GetNames();
-		var temp = new Array();
+		var falseFlags = new Array();
 		if(names != null)
 		{
 		for(var i = 0; i < names.GetLength(0); i++){
-			temp.Push(false);
+			falseFlags.Push(false);
 			}
 		// One false flag is made per name, so both arrays passed to DrawStats line up index for
 		// index.
-		falses = (bool[])temp.ToBuiltin(typeof(bool));
+		falses = (bool[])falseFlags.ToBuiltin(typeof(bool));
 		}
 	}
 	public override void Main()

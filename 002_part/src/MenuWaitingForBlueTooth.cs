@@ -9,7 +9,7 @@ using System;
 public class MenuWaitingForBlueTooth : Menu
 {
     private Rect[] waitingForPlayers = new [] { new Rect (7.5f, 45f, 225, 26.25f), new Rect (10f, 60f, 300, 35), new Rect (12.5f, 75.0f, 375, 43.75f), new Rect (18.75f, 112.5f, 562.5f, 65.62f), new Rect (24f, 144f, 720f, 84) };
-    private string errorMessage = "Waiting For Bluetooth.";
+    private string waitingMessage = "Waiting For Bluetooth.";
 
     private int numberOfPeriods;
     private int maxPeriods = 3;
@@ -55,7 +55,7 @@ public class MenuWaitingForBlueTooth : Menu
         
 		menuData.guiSkin.label.font = menuData.labelFont[menuController.GetResolutionIndex()];			
 		menuData.guiSkin.button.font = menuData.buttonFont[menuController.GetResolutionIndex()];		
-        GUI.Label(Animations.SineInFromLeft(waitingForPlayers[menuController.GetResolutionIndex()], animationFrame), errorMessage + periods, menuData.guiSkin.label);
+        GUI.Label(Animations.SineInFromLeft(waitingForPlayers[menuController.GetResolutionIndex()], animationFrame), waitingMessage + periods, menuData.guiSkin.label);
 
         if (GUI.Button(Animations.SineInFromLeft(genericBack[menuController.GetResolutionIndex()], animationFrame), "Cancel", menuData.guiSkin.button))
         {
@@ -63,7 +63,7 @@ public class MenuWaitingForBlueTooth : Menu
 			// this throw.
 			GameRules gameRules = (GameRules)GameObject.Find("GameRules").GetComponent(typeof(GameRules));
 			//Let the other player know you are leaving
-			(gameRules.GetCurrentProtocol() as Protocol).MessageDisconnect() ;
+			gameRules.GetCurrentProtocol().MessageDisconnect() ;
 			//Just set it back so we dont create another thing now
 			gameRules.SetIsNetworkedGame(false);
             // Disconnecting and clearing the networked flag come before leaving, so the Nearby

@@ -47,11 +47,10 @@ public class NetworkStatusChecker : MonoBehaviour
     //notify UIStuff of change
     public virtual void NotifyNetworkChange(bool isOn)
     {
-        ReceiveNetworkStates receiveObj = null;
         foreach (GameObject obj in objectsThatReceiveNetworkStates)
         {
             // Each entry must carry a ReceiveNetworkStates component.
-            receiveObj = obj.GetComponent(typeof(ReceiveNetworkStates)) as ReceiveNetworkStates;
+            ReceiveNetworkStates receiveObj = obj.GetComponent(typeof(ReceiveNetworkStates)) as ReceiveNetworkStates;
             receiveObj.SetNetworkState(isOn);
         }
     }

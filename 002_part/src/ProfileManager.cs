@@ -81,7 +81,7 @@ public class ProfileManager : MonoBehaviour
 			string[] str = System.Text.RegularExpressions.Regex.Split (Names, ","); //you could use the char version instead...
 			UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
 		    // Stops one short because the trailing comma leaves an empty last element.
-		    for( int len = str.Length-1, i = 0; i < len; ++i ) { arr.push((object)str[i]); } //done so we can sort them
+		    for( int len = str.Length-1, i = 0; i < len; ++i ) { arr.push(str[i]); } //done so we can sort them
 			arr.Sort();
 			return arr.ToBuiltin(typeof(string)) as string[]; //convert UnityScript.Lang Array to a string Array for ez use
 		} else {

@@ -7,7 +7,7 @@ using UnityEngine;
 [System.Serializable]
 public class ResetForCamera : MonoBehaviour {
     
-    Vector3 atStartOriginalPosition;
+    Vector3 atStartParentPosition;
     Vector3 atStartOriginalLocalPosition;
     
     Quaternion atStartOriginalRotation;
@@ -23,7 +23,7 @@ public class ResetForCamera : MonoBehaviour {
         // The parent's world position is stored as well, because Reset moves the parent back too;
         // with no parent it stays zero and is never used.
         if ( transform.parent != null ){
-            atStartOriginalPosition = transform.parent.transform.position;
+            atStartParentPosition = transform.parent.transform.position;
         }
     
         atStartOriginalLocalPosition = transform.localPosition;
@@ -47,7 +47,7 @@ public class ResetForCamera : MonoBehaviour {
         // The parent is placed before the local position is set, so the child ends at its stored
         // offset from the restored parent.
         if ( transform.parent != null ){
-            transform.parent.transform.position = atStartOriginalPosition;
+            transform.parent.transform.position = atStartParentPosition;
             
             if ( transform.parent.renderer != null ){
                 transform.parent.renderer.enabled = true;

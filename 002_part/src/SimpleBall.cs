@@ -43,19 +43,19 @@ public class SimpleBall {
 	/// Each setter keeps the old value first; setting the same value twice in a row makes last
 	/// equal current and can hide a change not yet cleaned.
 	/// </summary>
-	public virtual void SetIsDone (bool isd){
+	public virtual void SetIsDone (bool done){
 		lastIsDone = isDone;
-		isDone = isd;
+		isDone = done;
 	}
 	
-	public virtual void SetWasSwatted (bool ws){
+	public virtual void SetWasSwatted (bool swatted){
 		lastWasSwatted = wasSwatted;
-		wasSwatted = ws;
+		wasSwatted = swatted;
 	}
 	
-	public virtual void SetDidBounce (bool db){
+	public virtual void SetDidBounce (bool bounced){
 		lastDidBounce = didBounce;
-		didBounce = db;
+		didBounce = bounced;
 	}
 	
 	public virtual void SetIsThrown (bool isThrown) {
@@ -68,9 +68,9 @@ public class SimpleBall {
 		position = pos;
 	}
 	
-	public virtual void  SetForceToAdd ( Vector3 fta){
+	public virtual void  SetForceToAdd ( Vector3 force){
 		lastForceToAdd = forceToAdd;
-		forceToAdd = fta;
+		forceToAdd = force;
 	}
 	
 	public virtual bool IsDone (){ return isDone; }

@@ -61,13 +61,12 @@ public class Utilities
 		string str = "null!";
 		if (ht != null) {
 			str = "{";
-			System.Collections.ICollection ks = ht.Keys;
-			foreach (object de in ks)
+			foreach (object key in ht.Keys)
 			{
-				if (ht[de] != null) {
-					str += string.Empty + de + "=" + ht[de] + ", "; 
+				if (ht[key] != null) {
+					str += key + "=" + ht[key] + ", "; 
 				} else {
-					str += string.Empty + de + "=null" + ", "; 
+					str += key + "=null" + ", "; 
 				}
 			}
 
