@@ -30,7 +30,7 @@ namespace Host
             return (T)Resources.Load(name, typeof(T));
         }
 
-        static T[] Five<T>(string name) where T : UnityEngine.Object
+        static T[] PerResolution<T>(string name) where T : UnityEngine.Object
         {
             T[] all = new T[5];
             for (int i = 0; i < 5; i++) all[i] = Art<T>(name + i);
@@ -66,9 +66,9 @@ namespace Host
             loading.levelToLoad = "Game";
             // Longer than the licence refusal's delay and Appstore's wait after it together.
             loading.waitTime = 8;
-            loading.loadingScreen = Five<Texture2D>("LoadingScreen");
-            loading.loadingEmpty = Five<Texture2D>("LoadingEmpty");
-            loading.loadingFull = Five<Texture2D>("LoadingFull");
+            loading.loadingScreen = PerResolution<Texture2D>("LoadingScreen");
+            loading.loadingEmpty = PerResolution<Texture2D>("LoadingEmpty");
+            loading.loadingFull = PerResolution<Texture2D>("LoadingFull");
             loading.progressBar = new Rect[] { new Rect(0, 200, 240, 40), new Rect(0, 270, 320, 50), new Rect(0, 340, 400, 60), new Rect(0, 530, 600, 70), new Rect(0, 680, 768, 88) };
             loading.guiSkin = new GUISkin();
         }
@@ -225,13 +225,13 @@ namespace Host
             menuData.powerBarFilled = Art<Texture>("PowerBarFilled");
             menuData.powerBarEmpty = Art<Texture>("PowerBarEmpty");
             menuData.splashScreen = Art<Texture>("SplashScreen");
-            menuData.labelFont = Five<Font>("LabelFont");
-            menuData.smallButtonFont = Five<Font>("SmallButtonFont");
-            menuData.buttonFont = Five<Font>("ButtonFont");
-            menuData.titleFont = Five<Font>("TitleFont");
-            menuData.textFont = Five<Font>("TextFont");
-            menuData.smallDescriptionFont = Five<Font>("SmallDescriptionFont");
-            menuData.gameInfoFont = Five<Font>("GameInfoFont");
+            menuData.labelFont = PerResolution<Font>("LabelFont");
+            menuData.smallButtonFont = PerResolution<Font>("SmallButtonFont");
+            menuData.buttonFont = PerResolution<Font>("ButtonFont");
+            menuData.titleFont = PerResolution<Font>("TitleFont");
+            menuData.textFont = PerResolution<Font>("TextFont");
+            menuData.smallDescriptionFont = PerResolution<Font>("SmallDescriptionFont");
+            menuData.gameInfoFont = PerResolution<Font>("GameInfoFont");
 
             GameObject menuControl = Make("MenuControl", Vector3.zero);
             MenuController menuController = menuControl.AddComponent<MenuController>();

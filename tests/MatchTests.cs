@@ -61,7 +61,7 @@ public class MatchTests
         GameObject own = GameObject.Find("RightCup01"), theirs = GameObject.Find("LeftCup01");
         protocol.MessageThrowBall("RightPlayer1", Vector3.zero, own.transform.position + new Vector3(0, 3, 0), Time.timeSinceLevelLoad);
         match.WaitForTurn();
-        Assert.False(own.GetComponentInChildren(typeof(CupController)).GetComponent<CupController>().IsSank());
+        Assert.False(((CupController)own.GetComponentInChildren(typeof(CupController))).IsSank());
         Assert.Equal(0, match.Human.GetCupsSank());
         Assert.True(match.Human.IsTurn());
 

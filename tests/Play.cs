@@ -78,7 +78,7 @@ public class Match
     /// <summary>Runs the game until the condition holds, or for at most that long.</summary>
     public void WaitUntil(System.Func<bool> condition, float atMost = 60)
     {
-        for (float waited = 0; waited < atMost && !condition(); waited += 0.02f) Play.Console.Run(0.02f);
+        for (float waited = 0; waited < atMost && !condition(); waited += Engine.FrameTime) Play.Console.Run(Engine.FrameTime);
     }
 
     /// <summary>Runs the game until the human may throw again, or the screen shows the text.</summary>

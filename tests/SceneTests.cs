@@ -5,11 +5,11 @@ using Xunit;
 
 public class SceneTests
 {
-    static bool Playing(string source)
+    static bool Playing(string clipName)
     {
         foreach (Component c in GameObject.Find("MusicManager").GetComponents(typeof(AudioSource)))
-            if (((AudioSource)c).isPlaying) return ((AudioSource)c).clip.name == source;
-        return source == null;
+            if (((AudioSource)c).isPlaying) return ((AudioSource)c).clip.name == clipName;
+        return clipName == null;
     }
 
     [Fact]
@@ -78,7 +78,7 @@ public class SceneTests
         float away = Vector3.Distance(node.transform.position, blimp.transform.position);
         play.Console.Run(1);
         Assert.True(Vector3.Distance(node.transform.position, blimp.transform.position) < away);
-        for (float waited = 0; waited < 15 && follower.GetCurrentNode() == node; waited += 0.02f) play.Console.Run(0.02f);
+        for (float waited = 0; waited < 15 && follower.GetCurrentNode() == node; waited += Engine.FrameTime) play.Console.Run(Engine.FrameTime);
         Assert.NotEqual(node, follower.GetCurrentNode());
         new GameObject("Idle").AddComponent<PathFollower>();
         play.Console.Run(0.1f);

@@ -100,8 +100,8 @@ namespace Sfs2X
         public void Connect(string host, int port)
         {
             host = Environment.GetEnvironmentVariable("SFS_HOST") ?? "127.0.0.1";
-            string setPort = Environment.GetEnvironmentVariable("SFS_PORT");
-            if (setPort != null) port = int.Parse(setPort);
+            string portSetting = Environment.GetEnvironmentVariable("SFS_PORT");
+            if (portSetting != null) port = int.Parse(portSetting);
             TcpClient client;
             lock (gate)
             {
