@@ -344,9 +344,9 @@ public class HumanPlayer : Player
         return viewingRotation;
     }
 
-    public override void SetIsOnLeftSideOfTable(bool ls)
+    public override void SetIsOnLeftSideOfTable(bool onLeftSide)
     {
-        base.SetIsOnLeftSideOfTable(ls);
+        base.SetIsOnLeftSideOfTable(onLeftSide);
         // Camera views are mirrored across z for the two ends of the table.
         if (isOnLeftSideOfTable)
         {

@@ -114,11 +114,11 @@ public class MenuController : MonoBehaviour, ReceiveGameStates
 		int playerAIDifficulty4 = 0;
 		int playerReracks1 = 0;
 		int playerReracks2 = 0;
-		bool prespecPrize = false;
+		bool canOverTime = false;
 		bool assistTracer = false;
-		bool strictRack = true;
-		bool reracksEnabled = true;
-		int overtimeRule = 2;
+		bool usePowerBar = true;
+		bool useOscillation = true;
+		int bonusShots = 2;
 		
 		if(typeOfMatch == "Old School")
 		{
@@ -130,21 +130,21 @@ public class MenuController : MonoBehaviour, ReceiveGameStates
 			playerReracks1 = 0;
 			playerReracks2 = 0;
 			cupStyle = 2;	
-			prespecPrize = false;
+			canOverTime = false;
 			assistTracer = false;
-			strictRack = false;
-			reracksEnabled = false;
-			overtimeRule = 3;
+			usePowerBar = false;
+			useOscillation = false;
+			bonusShots = 3;
 			Menu.AddGameInfo("Old School Mode: " + numOfCups + " cups, No overtime", true);
 		}
 		else if(typeOfMatch == "New School")
 		{
-			prespecPrize = true;		
-			strictRack	 = true;
+			canOverTime = true;		
+			usePowerBar	 = true;
 			assistTracer = dataController.GetUseTracer();
-			reracksEnabled = true;
+			useOscillation = true;
 			Menu.AddGameInfo("Created new game of " + numOfCups + " cups, overtime mode " + numOfBalls + " cups", true);
-			overtimeRule = 2;	
+			bonusShots = 2;	
 			
 			// Two player game
 			numOfPlayers = 2;
@@ -162,12 +162,12 @@ public class MenuController : MonoBehaviour, ReceiveGameStates
 		}
 		else
 		{
-			prespecPrize = true;	
-			strictRack	 = true;
+			canOverTime = true;	
+			usePowerBar	 = true;
 			assistTracer = dataController.GetUseTracer();
-			reracksEnabled = true;
+			useOscillation = true;
 			Menu.AddGameInfo("Created new game of " + numOfCups + " cups, overtime mode " + numOfBalls + " cups", true);
-			overtimeRule = 2;	
+			bonusShots = 2;	
 			
 			// Every key parsed here must be present in the merged table, or the index returns null
 			// and the ToString call fails.
@@ -196,8 +196,8 @@ public class MenuController : MonoBehaviour, ReceiveGameStates
 			playerReracks1 = 2;
 			playerReracks2 = 2;
 			cupStyle = 1;
-			reracksEnabled = true;		
-			overtimeRule = 2;
+			useOscillation = true;		
+			bonusShots = 2;
 		}
 		
 		// A retry asks for the opponent difficulty again, so the last result moves the opponent up
@@ -280,7 +280,7 @@ public class MenuController : MonoBehaviour, ReceiveGameStates
 		GameRules gameRules = GameObject.Find("GameRules").GetComponent<GameRules>();
 		// For any player count other than 2 the order, human, difficulty and rerack arrays are
 		// passed as null.
-		gameRules.CreateNewGame(numOfPlayers, playerOrder, playerIsHuman, aiDifficulty, playerReracks, numOfCups, numOfBalls, "QuickPlay", prespecPrize, assistTracer, strictRack, reracksEnabled, overtimeRule, true, retrieveFromNetwork);
+		gameRules.CreateNewGame(numOfPlayers, playerOrder, playerIsHuman, aiDifficulty, playerReracks, numOfCups, numOfBalls, "QuickPlay", canOverTime, assistTracer, usePowerBar, useOscillation, bonusShots, true, retrieveFromNetwork);
 	}
 	
 	/// <summary>

@@ -33,11 +33,11 @@ public class Networked : Protocol
 		nv = gameRules.networkView;
 	}
 	
-	public override void MessageCreateOverTimeGame(string w, string l) 
+	public override void MessageCreateOverTimeGame(string winnerName, string loserName) 
 	{
 		// RPCMode.All also runs the call on this device, so the sender applies the event through
 		// the same path as the remote peer.
-		nv.RPC("CreateOverTimeGame", RPCMode.All, w, l);
+		nv.RPC("CreateOverTimeGame", RPCMode.All, winnerName, loserName);
 	}
 	
 	public override void MessagePlayerReceive(bool isDone, bool isThrown, bool wasSwatted, 
@@ -141,9 +141,9 @@ public class Networked : Protocol
 		nv.RPC("SetState", RPCMode.All, state);
 	}
 	
-	public override void MessageSetWinnerAndLoser(string w, string l) 
+	public override void MessageSetWinnerAndLoser(string winnerName, string loserName) 
 	{
-		nv.RPC("SetWinnerAndLoser", RPCMode.All, w, l);
+		nv.RPC("SetWinnerAndLoser", RPCMode.All, winnerName, loserName);
 	}
 	
 	public override void MessageAddGameInfo(string message, bool immediate) 
@@ -262,16 +262,16 @@ public class Networked : Protocol
 	
 	public override void MessageDisconnect() 
 	{
-		// Runs as a coroutine so the delay in MD does not block the frame that sent the last
-		// message.
-		StartCoroutine(MD());
+		// Runs as a coroutine so the delay in DelayedDisconnect does not block the frame that sent the
+		// last message.
+		StartCoroutine(DelayedDisconnect());
 	}
 	
 	/// <summary>
 	/// Waits one second, then disconnects only if still connected, so calling it twice or after the
 	/// peer has gone does nothing on the second pass.
 	/// </summary>
-	public virtual IEnumerator MD() {
+	public virtual IEnumerator DelayedDisconnect() {
 		yield return new WaitForSeconds(1); //give the other machine time to process the above message.
 		if(Network.peerType != NetworkPeerType.Disconnected) 
 		{

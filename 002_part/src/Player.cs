@@ -597,9 +597,9 @@ public class Player : MonoBehaviour
         bonusAfterShots = num;
     }
 
-    public virtual void SetIsOnLeftSideOfTable(bool ls)
+    public virtual void SetIsOnLeftSideOfTable(bool onLeftSide)
     {
-        isOnLeftSideOfTable = ls;
+        isOnLeftSideOfTable = onLeftSide;
         if (isOnLeftSideOfTable)
         {
             // Ball start points sit at opposite ends, at z = 15 and z = -15.

@@ -7,7 +7,7 @@ using UnityEngine;
 public abstract class Protocol : MonoBehaviour {
 	public abstract string GetName();
 
-	public abstract void MessageCreateOverTimeGame(string w, string l);
+	public abstract void MessageCreateOverTimeGame(string winnerName, string loserName);
 	public abstract void MessagePlayerReceive(bool isDone, bool isThrown, bool wasSwatted, bool didBounce, Vector3 position);
 	/// <summary>
 	/// The time argument travels with the physics state so the receiver can place the ball at the
@@ -36,7 +36,7 @@ public abstract class Protocol : MonoBehaviour {
 	public abstract void MessageResetForTurn(Vector3 target);
 	public abstract void MessageRerack(string target);
 	public abstract void MessageSetState(string state);
-	public abstract void MessageSetWinnerAndLoser(string w, string l);
+	public abstract void MessageSetWinnerAndLoser(string winnerName, string loserName);
 	public abstract void MessageAddGameInfo(string message, bool immediate);
 	public abstract void MessageSetPlayerNameAndScore(string gameObjectName, string playerName, int score);
 	/// <summary>

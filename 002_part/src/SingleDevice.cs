@@ -31,9 +31,9 @@ public class SingleDevice : Protocol {
 		nv = gameRules.networkView;
 	}
 	
-	public override void MessageCreateOverTimeGame(string w, string l) 
+	public override void MessageCreateOverTimeGame(string winnerName, string loserName) 
 	{
-		gameRules.CreateOverTimeGame(w, l);
+		gameRules.CreateOverTimeGame(winnerName, loserName);
 	}
 	
 	public override void MessagePlayerReceive(bool isDone, bool isThrown, bool wasSwatted, 
@@ -137,9 +137,9 @@ public class SingleDevice : Protocol {
 		gameRules.SetState(state);
 	}
 	
-	public override void MessageSetWinnerAndLoser(string w, string l) 
+	public override void MessageSetWinnerAndLoser(string winnerName, string loserName) 
 	{
-		gameRules.SetWinnerAndLoser(w, l);
+		gameRules.SetWinnerAndLoser(winnerName, loserName);
 	}
 	
 	public override void MessageAddGameInfo(string message, bool immediate) 

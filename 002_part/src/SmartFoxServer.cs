@@ -175,10 +175,10 @@ public class SmartFoxServer : Protocol
 	{}	
 	#region Send Messages
 	
-	public override void MessageCreateOverTimeGame(string w, string l)
+	public override void MessageCreateOverTimeGame(string winnerName, string loserName)
 	{
-		gameRules.CreateOverTimeGame(w, l);
-		Send(PackData(new string[] { "CreateOverTimeGame", w, l}), "Others", "TCP");
+		gameRules.CreateOverTimeGame(winnerName, loserName);
+		Send(PackData(new string[] { "CreateOverTimeGame", winnerName, loserName}), "Others", "TCP");
 	}
 	public override void MessagePlayerReceive(bool isDone, bool isThrown, bool wasSwatted, bool didBounce, Vector3 position)
 	{
@@ -330,10 +330,10 @@ public class SmartFoxServer : Protocol
 		Send(PackData(new string[] {  "SetState", state }),
 		     "Others", "TCP");
 	}
-	public override void MessageSetWinnerAndLoser(string w, string l)
+	public override void MessageSetWinnerAndLoser(string winnerName, string loserName)
 	{
-		gameRules.SetWinnerAndLoser(w, l);
-		Send(PackData(new string[] {  "SetWinnerAndLoser", w, l }),
+		gameRules.SetWinnerAndLoser(winnerName, loserName);
+		Send(PackData(new string[] {  "SetWinnerAndLoser", winnerName, loserName }),
 		     "Others", "TCP");
 	}
 	public override void MessageAddGameInfo(string message, bool immediate)
