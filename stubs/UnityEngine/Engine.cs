@@ -65,8 +65,8 @@ namespace UnityEngine.StandIn
             b.awoken = true;
             Version++;
             if (!(b is MonoBehaviour)) return;
-            Call(b, "Awake", null, false);
-            if (b.enabled && !b.destroyed) Call(b, "OnEnable", null, false);
+            Call(b, "Awake", null);
+            if (b.enabled && !b.destroyed) Call(b, "OnEnable", null);
         }
 
         internal static void ActiveChanged(GameObject go, bool wasActive)
@@ -76,8 +76,8 @@ namespace UnityEngine.StandIn
             {
                 Behaviour b = c as Behaviour;
                 if (b == null || !b.enabled) continue;
-                if (!wasActive) { if (!b.awoken) Awaken(b); else Call(b, "OnEnable", null, false); }
-                else if (b.awoken) { Call(b, "OnDisable", null, false); if (b is MonoBehaviour) StopCoroutines((MonoBehaviour)b); }
+                if (!wasActive) { if (!b.awoken) Awaken(b); else Call(b, "OnEnable", null); }
+                else if (b.awoken) { Call(b, "OnDisable", null); if (b is MonoBehaviour) StopCoroutines((MonoBehaviour)b); }
             }
         }
 
@@ -126,7 +126,7 @@ namespace UnityEngine.StandIn
                 if (!mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
                 {
                     mb.started = true;
-                    Call(mb, "Start", null, false);
+                    Call(mb, "Start", null);
                 }
             }
 
@@ -165,7 +165,7 @@ namespace UnityEngine.StandIn
             }
             if (QuitRequested)
             {
-                foreach (MonoBehaviour mb in Behaviours()) Call(mb, "OnApplicationQuit", null, false);
+                foreach (MonoBehaviour mb in Behaviours()) Call(mb, "OnApplicationQuit", null);
             }
         }
 
@@ -229,7 +229,7 @@ namespace UnityEngine.StandIn
 
         /// <summary>Calls a message on a component; a returned IEnumerator runs as a coroutine.
         /// Returns whether the component has such a method.</summary>
-        internal static bool Call(Component c, string name, object[] args, bool sendMessage)
+        internal static bool Call(Component c, string name, object[] args)
         {
             MethodInfo m = FindMessage(c.GetType(), name, args == null ? 0 : args.Length);
             if (m == null) return false;
@@ -342,8 +342,8 @@ namespace UnityEngine.StandIn
             Behaviour b = comp as Behaviour;
             if (b != null && b.awoken && b is MonoBehaviour)
             {
-                if (b.enabled && comp.gameObject.activeInHierarchy) Call(b, "OnDisable", null, false);
-                Call(b, "OnDestroy", null, false);
+                if (b.enabled && comp.gameObject.activeInHierarchy) Call(b, "OnDisable", null);
+                Call(b, "OnDestroy", null);
                 StopCoroutines((MonoBehaviour)b);
             }
             comp.destroyed = true;

@@ -59,7 +59,7 @@ namespace UnityEngine
             if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered) return;
             if (mode == RPCMode.Server && !Network.isServer) return;
             foreach (Component c in gameObject.GetComponents(typeof(MonoBehaviour)))
-                Engine.Call(c, name, args, true);
+                Engine.Call(c, name, args);
         }
     }
 
@@ -104,7 +104,7 @@ namespace UnityEngine
         static void Broadcast(string message, object arg)
         {
             foreach (Object o in Object.FindObjectsOfType(typeof(MonoBehaviour)))
-                Engine.Call((Component)o, message, arg == null ? null : new[] { arg }, true);
+                Engine.Call((Component)o, message, arg == null ? null : new[] { arg });
         }
     }
 

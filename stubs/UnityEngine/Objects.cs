@@ -163,7 +163,7 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in components.ToArray())
             {
-                if (c is MonoBehaviour && !c.destroyed && Engine.Call(c, methodName, value == null ? null : new object[] { value }, true))
+                if (c is MonoBehaviour && !c.destroyed && Engine.Call(c, methodName, value == null ? null : new object[] { value }))
                     received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
@@ -259,7 +259,7 @@ namespace UnityEngine
                 if (isEnabled == value) return;
                 isEnabled = value;
                 if (awoken && owner != null && owner.activeInHierarchy && !destroyed)
-                    Engine.Call(this, value ? "OnEnable" : "OnDisable", null, false);
+                    Engine.Call(this, value ? "OnEnable" : "OnDisable", null);
             }
         }
     }

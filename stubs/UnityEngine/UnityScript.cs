@@ -1,6 +1,6 @@
-// Stand-in for the UnityScript and Boo run-time pieces that scripts decompiled from UnityScript
-// call: UnityScript.Lang.Array and Extensions, UnityRuntimeServices, and Boo's RuntimeServices
-// with its equality and "+" as the languages define them.
+// Stand-in for the UnityScript and Boo run-time pieces that the scripts ported from UnityScript
+// call: UnityScript.Lang.Array, and Boo's RuntimeServices with its equality as the languages
+// define it.
 using System;
 using System.Collections;
 
@@ -36,22 +36,6 @@ namespace UnityScript.Lang
         }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
-
-    public static class Extensions
-    {
-        public static int get_length(string s) { return s.Length; }
-        public static int get_length(System.Array a) { return a.Length; }
-    }
-
-    public static class UnityRuntimeServices
-    {
-        public static IEnumerator GetEnumerator(object collection)
-        {
-            return collection == null ? new object[0].GetEnumerator() : ((IEnumerable)collection).GetEnumerator();
-        }
-        /// <summary>Writes a changed loop value back into its collection; these loops change none.</summary>
-        public static void Update(IEnumerator enumerator, object value) { }
-    }
 }
 
 namespace Boo.Lang.Runtime
@@ -72,28 +56,17 @@ namespace Boo.Lang.Runtime
             if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a) == Convert.ToDouble(b);
             return a.Equals(b);
         }
-
-        /// <summary>Boo's "+": strings join, numbers add.</summary>
-        public static object op_Addition(object a, object b)
-        {
-            if (a is string || b is string) return string.Concat(a, b);
-            if (IsNumber(a) && IsNumber(b)) return Convert.ToDouble(a) + Convert.ToDouble(b);
-            throw new InvalidOperationException("cannot add " + a + " and " + b);
-        }
-        public static string op_Addition(string a, string b) { return a + b; }
-        public static string op_Addition(string a, object b) { return a + b; }
-        public static string op_Addition(object a, string b) { return a + b; }
     }
 }
 
 namespace Boo.Lang
 {
-    /// <summary>Marks the namespace that decompiled scripts import.</summary>
+    /// <summary>Marks the namespace that the ported scripts import.</summary>
     public static class Builtins { }
 }
 
 namespace Boo.Lang.Runtime.DynamicDispatching
 {
-    /// <summary>Marks the namespace that decompiled scripts import.</summary>
+    /// <summary>Marks the namespace that the ported scripts import.</summary>
     public delegate object Dispatcher(object target, object[] args);
 }
