@@ -719,7 +719,7 @@ public class GameRules : MonoBehaviour, UsesInput, ReceiveGameStates, Resets
 
 	public virtual Player[] GetPlayers() 
 	{
-		return (new Array(new object[] { leftPlayer1, rightPlayer1}).ToBuiltin(typeof(Player)) as Player[]);
+		return new Player[] { leftPlayer1, rightPlayer1 };
 	}
 
 	public virtual Player GetThrower() 
